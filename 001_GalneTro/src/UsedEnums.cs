@@ -1,0 +1,9 @@
+/*
+ * Declares UsedEnums, an internal class with no members at all.
+ */
+namespace GalneTro
+{
+    class UsedEnums 
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace LanreVik
+{
+    public partial class dummy
+    {
+        protected global::System.Web.UI.WebControls.ContentPlaceHolder head;
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.ScriptManager ScriptManager1;
+        protected global::System.Web.UI.WebControls.ContentPlaceHolder cphAdminContent;
+    }
+}
