@@ -774,7 +774,7 @@ namespace GalneTro
                 // Ties the possible lockout sources found on the source machine to the lockout row
                 // id fetched above.
                 AccountLockoutDBUtilities.UpdatePossibleLockoutSources(domainName, possibleLockoutSource, lockedAccountId,
-                    lockReasonTableID);
+                    lockReasonTableID, null);
 
                 // DC failure events are annotated and stored only when source events exist to
                 // explain them.

@@ -13,14 +13,10 @@ using System.Linq;
 using System.Data;
 using System.DirectoryServices;
 using System.ServiceProcess;
-using System.Data.SqlServerCe;
 using System.Runtime.CompilerServices;
 using System.Management;
 
 using ElreVan.Utilities;
-using ElreVan.ElreVanSystem.DataAccess;
-using ElreVan.ElreVanSystem.ElreVanFramework;
-using ElreVan.ElreVanSystem.ElreVanFramework.PerformanceData;
 using ElreVan.ElreVanSystem.Configuration.Install;
 using ElreVan.ElreVanSystem.Security;
 using Microsoft.Win32.TaskScheduler;
@@ -265,7 +261,7 @@ namespace GalneTro
 
             Tracer.Log("OS Type: " + targetHostOsType);
 
-            if (targetHostOsType == OSType.WindowsXP || targetHostOsType == OSType.WindowsServer2003)
+            if (targetHostOsType == OSType.WindowsXP || targetHostOsType == OSType.Server2003)
             {
                 #region Taskschedular for XP and Windows2003
                 TaskScheduler.ScheduledTasks scObj = new TaskScheduler.ScheduledTasks(@"\\" + targetHostName);

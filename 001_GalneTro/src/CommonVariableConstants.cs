@@ -11,7 +11,6 @@
 using System;
 using System.Diagnostics;
 
-using GalneTro.SPP;
 
 namespace GalneTro
 {

@@ -10,12 +10,9 @@ using System;
 
 using System.Management;
 using Microsoft.Win32;
-using System.Data.SqlServerCe;
 using System.DirectoryServices;
-using ELREVAN.Services;
 
 using System.ServiceProcess;
-using Microsoft.Win32.TaskScheduler;
 #endregion
 
 namespace GalneTro

@@ -11,10 +11,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElreVan.DirectoryServicesUtilities;
 using ElreVan.Utilities;
 using System.Data;
-using ElreVan.XMLAndIOUtilities;
 using System.Management;
 
 namespace GalneTro

@@ -57,18 +57,6 @@ namespace GalneTro
                     logonFailureCode2008Dict.Add("0xC0000224", LogonFailureReason.UserChangePasswordAtNextLogon);
                     logonFailureCode2008Dict.Add("0xC000015b", LogonFailureReason.WindowsBug);
                     logonFailureCode2008Dict.Add("0xC000018C", LogonFailureReason.NoLogonRightAtThisMachine);
-                    logonFailureCode2008Dict.Add("0Xc0000064", LogonFailureReason.UserNameNotExist);
-                    logonFailureCode2008Dict.Add("0Xc000006a", LogonFailureReason.UserNameCorrectPasswordWrong);
-                    logonFailureCode2008Dict.Add("0Xc0000234", LogonFailureReason.UserLockedOut);
-                    logonFailureCode2008Dict.Add("0Xc0000072", LogonFailureReason.AccountDisabled);
-                    logonFailureCode2008Dict.Add("0Xc000006f", LogonFailureReason.UserLogonTimeRestriction);
-                    logonFailureCode2008Dict.Add("0Xc0000070", LogonFailureReason.WorkStationRestriction);
-                    logonFailureCode2008Dict.Add("0Xc0000193", LogonFailureReason.AccountExpired);
-                    logonFailureCode2008Dict.Add("0Xc0000071", LogonFailureReason.PasswordExpired);
-                    logonFailureCode2008Dict.Add("0Xc0000133", LogonFailureReason.DCAndComputerOutOfSync);
-                    logonFailureCode2008Dict.Add("0XC0000224", LogonFailureReason.UserChangePasswordAtNextLogon);
-                    logonFailureCode2008Dict.Add("0XC000015b", LogonFailureReason.WindowsBug);
-                    logonFailureCode2008Dict.Add("0XC000018C", LogonFailureReason.NoLogonRightAtThisMachine);
                 }
                 return logonFailureCode2008Dict;
             }

@@ -8,7 +8,6 @@ using System.Xml.Linq;
 using System.Reflection;
 using Microsoft.Win32;
 using ElreVan.Utilities;
-using ElreVan.ActiveDirectory;
 using System.Data;
 using System.Globalization;
 using System.Security.Cryptography;

@@ -12,8 +12,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using ElreVan.Utilities;
-using ElreVan.Common;
-using ElreVan.CommonLibs;
 using System.Globalization;
 namespace GalneTro
 {

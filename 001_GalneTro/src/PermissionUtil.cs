@@ -10,8 +10,8 @@
  * failures and catch them, so outcomes come back as strings, flags or empty values rather than
  * exceptions.
  */
-using ElreVan.LDAP.ActiveDirectory;
 using ElreVan.ElreVanSystem;
+using ElreVan.ElreVanSystem.Security;
 using ElreVan.DirectoryServices;
 using ElreVan.Utilities;
 using System;
@@ -294,7 +294,7 @@ namespace GalneTro
 
       // The SDDL string built above is the existing value with the account's entry appended. It is
       // written to the Security log key under HKEY_LOCAL_MACHINE through SetSecurityDescriptor.
-      mnmgtInParameter["hDefKey"] = HDefKeys.HKEY_LOCAL_MACHINE;
+      mnmgtInParameter["hDefKey"] = (uint)baseKey.HKEY_LOCAL_MACHINE;
       mnmgtInParameter["sSubKeyName"] = "SYSTEM\\CurrentControlSet\\Services\\Eventlog\\Security";
       mnmgtInParameter["sSD"] = values;
 

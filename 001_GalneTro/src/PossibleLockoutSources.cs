@@ -7,14 +7,8 @@
  * name, collect each category's list into a dictionary keyed by category constants, and return a
  * result rather than throwing, logging any error.
  */
-using ElreVan.ActiveDirectory;
-using ElreVan.JSON;
 using ElreVan.ElreVanSystem;
 using ElreVan.ElreVanSystem.Security;
-using ElreVan.SNL.Stores;
-using ElreVan.IO;
-using ElreVan.Sql;
-using ElreVan.ElreVanSystem.WMI;
 using System;
 using System.Collections.Generic;
 using System.Data.Linq;

@@ -1,0 +1,36 @@
+// Stand-in for the old TaskScheduler COM wrapper library (Task Scheduler 1.0 of Windows XP and
+// Server 2003, namespace TaskScheduler). It keeps the wrapper's members that GalneTro calls; the
+// Task Scheduler 1.0 COM service that they drive exists only on Windows, so opening it here
+// throws, as the wrapper does where the service cannot be reached.
+using System;
+
+namespace TaskScheduler
+{
+    public class ScheduledTasks
+    {
+        private readonly string machineName;
+
+        public ScheduledTasks(string machineName)
+        {
+            this.machineName = machineName;
+            throw new PlatformNotSupportedException("Task Scheduler 1.0 on " + machineName + " is reached through Windows COM, which this host does not have.");
+        }
+
+        public string[] GetTaskNames()
+        {
+            return new string[0];
+        }
+
+        public Task OpenTask(string name)
+        {
+            return null;
+        }
+    }
+
+    public class Task
+    {
+        public string Name { get; set; }
+
+        public string AccountName { get; set; }
+    }
+}
