@@ -189,5 +189,12 @@ namespace GalneTro
         public const string SessionVar_IsValidLicense = "isValidLicense";
         public const string SessionVar_ScopePermissionResultTable = "ScopePermissionResultTable";
         public const string SessionVar_ScopeDetailAsString = "ScopeDetailAsString";
+
+        /// <summary>
+        /// The lockout service's name with the service control manager (its key under
+        /// SYSTEM\CurrentControlSet\Services), and the install folder under the chosen root.
+        /// </summary>
+        public const string SERVICE_NAME = ElreVan.WindowsService.WSInternalSettings.AccountLockoutAnalyzerServiceName;
+        public const string QUABERIO_FOLDER = ElreVan.Common.Constants.QUABERIODirectoryFileName;
     }
 }

@@ -61,6 +61,10 @@ namespace ALASetup
         /// two differ in wording, so they are not interchangeable.
         /// </summary>
         public const string JALTService = "ElreVanALAService";
+        /// <summary>
+        /// The service name of SQL Server's default (unnamed) instance.
+        /// </summary>
+        public const string Default = "MSSQLSERVER";
         public const string JALTServiceDispName = "ElreVan Account Lockout Tool";
         public const string ServiceDescription = "It will process the ElreVan Account Lockout Tool.";
         public const string AuthenticationFails = "User authentication failed.";
@@ -445,6 +449,12 @@ namespace ALASetup
         #region scopes
 
         public readonly static string scopeAlreadyAdded = "Domain is already added.";
+
+        /// <summary>
+        /// Captions of the boxes that report a problem on the virtual directory or web site page.
+        /// </summary>
+        public readonly static string virtualDirectory = "Virtual Directory";
+        public readonly static string webSite = "Web Site";
         
         #endregion
 

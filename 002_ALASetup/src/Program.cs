@@ -11,9 +11,8 @@ using System.IO;
 using System.Windows.Forms;
 using ElreVan.Utilities;
 using System.Diagnostics;
-using ElreVanAccountLockoutAnalyzerService;
 using GalneTro;
-using ElreVanConstants;
+using Constants = ElreVanConstants.Constants;
 using System.Reflection;
 
 namespace ALASetup
