@@ -110,8 +110,8 @@ namespace GalneTro
                     LockedAccountDetail lockedItem = db.LockedAccountDetails.Where(i => i.UserName == samAccountName && i.DCName == dcName && i.Status == AccountStatus.AccountLocked.ToString()).FirstOrDefault();
                     if (lockedItem != null)
                     {
-                        // Only UnlockedType and UnlockedTime are written here; the Status column
-                        // keeps whatever value it already had.
+                        // The row leaves the locked list, so the user's next lockout gets a row of its own.
+                        lockedItem.Status = AccountStatus.AccountUnlocked.ToString();
                         lockedItem.UnlockedType = unlockedType;
                         // Stored in UTC, the same clock that GetTimeRemainingToUnlockAsTimeSpan
                         // uses when it compares against lockout times.

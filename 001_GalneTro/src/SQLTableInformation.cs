@@ -12,7 +12,7 @@ namespace GalneTro
 
         #region ErrorLog
 
-        public static string ErrorLogDB = "ADatSec2_AD_Permission";
+        public static string ErrorLogDB = "ErrorLogDB";
 
         #endregion
     }
