@@ -315,11 +315,11 @@ namespace System.Data.SqlServerCe
                 if (Regex.IsMatch(rest, @"\bIDENTITY\b", Options))
                 {
                     identityColumn = Unquote(Unmask(col.Groups[1].Value, literals));
-                    items[i] = "\n  " + col.Groups[1].Value + " INTEGER PRIMARY KEY AUTOINCREMENT" + IdentitySpec.Replace(rest, "");
+                    items[i] = col.Groups[1].Value + " INTEGER PRIMARY KEY AUTOINCREMENT" + IdentitySpec.Replace(rest, "");
                 }
                 else if (TextType.IsMatch(col.Groups[2].Value))
                 {
-                    items[i] = "\n  " + col.Groups[1].Value + " " + col.Groups[2].Value + col.Groups[3].Value + " COLLATE NOCASE" + rest;
+                    items[i] = col.Groups[1].Value + " " + col.Groups[2].Value + col.Groups[3].Value + " COLLATE NOCASE" + rest;
                 }
             }
             if (identityColumn != null)
@@ -328,7 +328,9 @@ namespace System.Data.SqlServerCe
                     Match pk = PrimaryKeyOn.Match(item);
                     return pk.Success && Unquote(Unmask(pk.Groups[2].Value, literals)) == identityColumn;
                 });
-            return code.Substring(0, open + 1) + string.Join(",", items).TrimEnd() + "\n  " + code.Substring(close);
+            for (int i = 0; i < items.Count; i++)
+                items[i] = "\n  " + Regex.Replace(items[i].Trim(), @"\s+", " ");
+            return code.Substring(0, open + 1) + string.Join(",", items) + "\n  " + code.Substring(close);
         }
     }
 }
