@@ -5,7 +5,7 @@ cd "$(dirname "$0")"
 dotnet build Security.sln -nologo -v q -clp:ErrorsOnly
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 set +e
-MONO_IOMAP=all mono "$runner" tests/Security.Tests/bin/Debug/Security.Tests.dll -noappdomain -parallel none | tee /tmp/security-tests.log
+MONO_IOMAP=all mono "$runner" tests/Security.Tests/bin/Debug/Security.Tests.dll -parallel none | tee /tmp/security-tests.log
 rc=${PIPESTATUS[0]}
 set -e
 summary=$(grep -E "Total: [0-9]+" /tmp/security-tests.log | tail -1)
