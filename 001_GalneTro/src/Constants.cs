@@ -43,6 +43,9 @@ namespace GalneTro
             }
         }
 
+        /// <summary>Separates the fields of the object strings sent to the site, which splits them on ';'.</summary>
+        public const string ClientSideFieldSeprators = ";";
+
         public static String[] PropertiesToLoad
         {
             get

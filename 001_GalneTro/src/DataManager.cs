@@ -20,8 +20,8 @@ namespace GalneTro
     #region OperatingSystemType Enum
 
     /// <summary>
-    /// Members have no explicit values, so they number 0 to 5 in order; NotFound is 5, and
-    /// inserting a member above it shifts its value.
+    /// Members have no explicit values, so they number 0 to 9 in order; NotFound is 5, and
+    /// inserting a member above it shifts its value. Windows2008_R2 and later follow it.
     /// </summary>
     public enum OSType
     {
@@ -30,7 +30,8 @@ namespace GalneTro
         WindowsXP,
         WindowsVista,
         Windows7,
-        NotFound
+        NotFound,
+        Windows2008_R2, Windows8_10, Windows2012_R2, Windows10_0
     }
 
     #endregion
