@@ -105,7 +105,7 @@ namespace AccountLockoutNotifier
                                     // the mail and the automatic unlock below run only when it
                                     // comes back false. insertedRowID is the row that both the
                                     // thread and the mail refer to.
-                                    long insertedRowID = AccountLockoutDBUtilities.UpdateLockedAccountDetail(lockoutUserDetail, AccountStatus.Locked, out isAccuntOlder);
+                                    long insertedRowID = AccountLockoutDBUtilities.UpdateLockedAccountDetail(lockoutUserDetail, AccountStatus.AccountLocked, out isAccuntOlder);
                                     Tracer.Log("UpdateInitiallyLockedAccounts updated row ID = {0}", insertedRowID);
 
                                     if (!isAccuntOlder)
@@ -139,7 +139,7 @@ namespace AccountLockoutNotifier
                                                 // UnlockUserAccount returns true. On failure the
                                                 // record stays Locked, and only the error log shows
                                                 // what happened.
-                                                string unlockType = UnlockType.AutomaticUnlocker.ToString();
+                                                string unlockType = UnlockType.AutomaticallyUnlocked.ToString();
 
                                                 // The record is matched by domain, DC short name and
                                                 // account name. The unlock type marks the unlock as
@@ -189,7 +189,7 @@ namespace AccountLockoutNotifier
                 using (domainUtilities)
                 {
                     bool isAccuntOlder = false;
-                    long insertedRowID = AccountLockoutDBUtilities.UpdateLockedAccountDetail(lockoutUserDetail, AccountStatus.Locked, out isAccuntOlder);
+                    long insertedRowID = AccountLockoutDBUtilities.UpdateLockedAccountDetail(lockoutUserDetail, AccountStatus.AccountLocked, out isAccuntOlder);
                     Tracer.Log("UpdateInitiallyLockedAccounts updated row ID = {0}", insertedRowID);
 
                     // The same new-lockout handling as in the sweep: a background collection
@@ -215,7 +215,7 @@ namespace AccountLockoutNotifier
                         if (generalSettingsData.isAutomaticUnlockEnabled)
                             if (UnlockUserAccount(domainName, domainUtilities.domain.GetDirectoryEntry(), lockoutUserDetail.samAccountName))
                             {
-                                string unlockType = UnlockType.AutomaticUnlocker.ToString();
+                                string unlockType = UnlockType.AutomaticallyUnlocked.ToString();
 
                                 AccountLockoutDBUtilities.ChangeAccountLockoutStatusToUnlocked(domainName, lockoutUserDetail.dcName,
                                                                                                lockoutUserDetail.samAccountName, unlockType);
@@ -583,7 +583,7 @@ namespace AccountLockoutNotifier
                                 // Looks for a stored Locked record with this name and lockout
                                 // time. A hit skips the AD tracing, the notification and the
                                 // unlock for this account.
-                                LockoutUserDetail resUserDetail = AccountLockoutDBUtilities.GetLockoutUserDetail(domain.Name, keyPairValue.Key, keyPairValue.Value, AccountStatus.Locked);
+                                LockoutUserDetail resUserDetail = AccountLockoutDBUtilities.GetLockoutUserDetail(domain.Name, keyPairValue.Key, keyPairValue.Value, AccountStatus.AccountLocked);
 
                                 if (resUserDetail != null)
                                     lockoutUserDetailList.Add(resUserDetail);
@@ -599,7 +599,7 @@ namespace AccountLockoutNotifier
                                     resUserDetail = GetLockoutUserDetailForThisUser(domainUtilities, userDirectoryEntry, dcName, samAccountName, userLockoutTime);
 
                                     bool isAccuntOlder = false;
-                                    long insertedRowID = AccountLockoutDBUtilities.UpdateLockedAccountDetail(resUserDetail, AccountStatus.Locked, out isAccuntOlder);
+                                    long insertedRowID = AccountLockoutDBUtilities.UpdateLockedAccountDetail(resUserDetail, AccountStatus.AccountLocked, out isAccuntOlder);
                                     Tracer.Log("GetCurrentlyLockedOutUsersDetailAsTable updated row ID = {0}", insertedRowID);
 
                                     if (!isAccuntOlder)
@@ -622,7 +622,7 @@ namespace AccountLockoutNotifier
                                         if (generalSettingsData.isAutomaticUnlockEnabled)
                                             if (UnlockUserAccount(scopeDetails.DomainName, domainUtilities.domain.GetDirectoryEntry(), resUserDetail.samAccountName))
                                             {
-                                                string unlockType = UnlockType.AutomaticUnlocker.ToString();
+                                                string unlockType = UnlockType.AutomaticallyUnlocked.ToString();
 
                                                 AccountLockoutDBUtilities.ChangeAccountLockoutStatusToUnlocked(scopeDetails.DomainName, resUserDetail.dcName,
                                                                                                                resUserDetail.samAccountName, unlockType);
@@ -1217,7 +1217,7 @@ namespace AccountLockoutNotifier
                         userDirectoryEntry.Close();
                         userDirectoryEntry.Dispose();
 
-                        string unlockType = UnlockType.ByServiceUnLocker.ToString();
+                        string unlockType = UnlockType.UnlockedByTool.ToString();
 
                         resultForUnlockList.Add(name, CommonVariableConstants.AccountSuccessfullyUnlocked);
 

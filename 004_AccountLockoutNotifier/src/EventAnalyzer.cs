@@ -4,14 +4,10 @@ using ElreVanAccountLockoutAnalyzerInterface;
 using GalneTro;
 using System.Data;
 using ElreVan.Utilities;
-using ElreVan.Utilities.DomainInformation;
 using System.Security.Principal;
 using System.Runtime.InteropServices;
 using System.DirectoryServices.ActiveDirectory;
-using ElreVan.CollectADEvents;
 using System.Runtime.CompilerServices;
-using ElreVan.HelperClasses;
-using ElreVan.Utilities.DirectoryServices;
 using System.DirectoryServices;
 using System.Text;
 
@@ -74,7 +70,7 @@ namespace AccountLockoutNotifier
             if (userName.Trim() == string.Empty) userName = EnvironmentInfo.GetCurrentUserWithoutDomain();
 
             CheckADAuthAndPermission authenticateCtrl = new CheckADAuthAndPermission(scopeName, serverName, userName, password);
-            return authenticateCtrl.IsAuthenticatedScope(ref errorMessage, ref userName, ref serverName, ref domainDN);
+            return authenticateCtrl.IsAuthenticatedScope(out errorMessage, out userName, out serverName, out domainDN);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -326,7 +322,7 @@ namespace AccountLockoutNotifier
         {
             Tracer.LogEntrace();
             message = string.Empty;
-            bool success = MailServerSettings.TestMailServerSettings(mailServerData, ref message);
+            bool success = MailServerSettings.TestMailServerSettings(mailServerData, out message);
             Tracer.LogExit(success, message);
             return success;
         }        
@@ -432,7 +428,7 @@ namespace AccountLockoutNotifier
         {
             Tracer.LogEntrace(licenseElt);
             message = string.Empty;
-            bool isRegistered = LicenseUtil.RegisterLicense(licenseElt, ref message);
+            bool isRegistered = LicenseUtil.RegisterLicense(licenseElt, out message);
             Tracer.LogExit(isRegistered, message);
             return isRegistered;
         }
@@ -460,7 +456,7 @@ namespace AccountLockoutNotifier
         {
             Tracer.LogEntrace(licenseElt);
             message = string.Empty;
-            bool isRegistered = LicenseUtil.RegisterSupportLicense(licenseElt, ref message);
+            bool isRegistered = LicenseUtil.RegisterSupportLicense(licenseElt, out message);
             Tracer.LogExit(isRegistered, message);
             return isRegistered;
         }
@@ -470,7 +466,7 @@ namespace AccountLockoutNotifier
         {
             Tracer.LogEntrace(licenseElt);
             message = string.Empty;
-            bool isRegistered = LicenseUtil.RegisterAdminCountLicense(licenseElt, ref message);
+            bool isRegistered = LicenseUtil.RegisterAdminCountLicense(licenseElt, out message);
             Tracer.LogExit(isRegistered, message);
             return isRegistered;
         }
@@ -479,7 +475,7 @@ namespace AccountLockoutNotifier
         {
             Tracer.LogEntrace(dictAdminElements.Count);
             message = string.Empty;
-            bool isAdded = LicenseUtil.AddAdmin(dictAdminElements, ref message);
+            bool isAdded = LicenseUtil.AddAdmin(dictAdminElements, out message);
             Tracer.LogExit(isAdded, message);
             return isAdded;
         }

@@ -22,7 +22,7 @@ namespace AccountLockoutNotifier
             DirectoryEntry de;
             de = Domain.GetCurrentDomain().GetDirectoryEntry();
 
-            arr[0] = ObjectType.Domain.ToString();
+            arr[0] = ObjectType.domainDNS.ToString();
 
             arr[1] = GetGuid(de);
 
