@@ -402,10 +402,10 @@ namespace GalneTro
                         else
                             hostDetail.isDomainController = isDomainController;
                         hostDetail.pingStatus = IPUtilities.PingMachineStatus(hostDetail.hostName);
-                        // Only a status equal to "Pingable" leads on to the OS and permission
+                        // Only a status equal to "Reachable" leads on to the OS and permission
                         // checks. Any other status still reaches the save below, which keeps the
                         // stored OS and permission values next to the new ping status.
-                        if (hostDetail.pingStatus.Equals("Pingable"))
+                        if (hostDetail.pingStatus.Equals("Reachable"))
                         {
                             // An OS type already known from the database is kept, so the
                             // dictionary's OSType text is parsed only for hosts not yet

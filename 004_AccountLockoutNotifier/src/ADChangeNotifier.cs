@@ -314,14 +314,14 @@ namespace AccountLockoutNotifier
 
                                 List<string> lstDCToRegister = new List<string>();
                                 string failedDCName = failureDC.DCName;
-                                // Only the exact text "Success", compared case-insensitively,
+                                // Only the text "Reachable", compared case-insensitively,
                                 // moves on to registration. Any other status leaves the row
                                 // untouched for the next hourly pass.
                                 string pingStatus = IPUtilities.PingMachineStatus(failedDCName);
 
                                 //Check if that DC was initially made a Registration from our Account Unlocking tool
                                 //Do this only if that failed DC is up now
-                                if ("Success".Equals(pingStatus
+                                if ("Reachable".Equals(pingStatus
                                     , StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     // A stored root controller is how startup records an empty

@@ -26,7 +26,7 @@ namespace AccountLockoutNotifier
             try
             {
                 string IPMachineStatus = IPUtilities.PingMachineStatus(dcDetail.dcName);
-                if (IPMachineStatus.Equals("ConnectionSucceed", StringComparison.InvariantCultureIgnoreCase))
+                if (IPMachineStatus.Equals("Reachable", StringComparison.InvariantCultureIgnoreCase))
                 {
                     uint lastRecordID_Current = 0;
                     List<EventLogWrapper> collectedEventList = new List<EventLogWrapper>();

@@ -260,11 +260,11 @@ namespace AccountLockoutNotifier
 
                 try
                 {
-                    // A DC is queried only if its ping status equals "success", ignoring case. Any
+                    // A DC is queried only if its ping status equals "Reachable", ignoring case. Any
                     // other status returns false without logging an error.
                     string dcStatus = IPUtilities.PingMachineStatus(dcName);
 
-                    if ("success".Equals(dcStatus, StringComparison.InvariantCultureIgnoreCase))
+                    if ("Reachable".Equals(dcStatus, StringComparison.InvariantCultureIgnoreCase))
                     {
                         // Binds to this server using the scope's settings. A null entry counts as
                         // no match.
@@ -368,7 +368,7 @@ namespace AccountLockoutNotifier
                     {
                         string dcStatus = IPUtilities.PingMachineStatus(dcName);
 
-                        if ("success".Equals(dcStatus, StringComparison.InvariantCultureIgnoreCase))
+                        if ("Reachable".Equals(dcStatus, StringComparison.InvariantCultureIgnoreCase))
                         {
                             bindEntry = ScopeDetailADBinder.GetDirectoryEntryByServerBind(dcName, scopeDetails);
                             if (bindEntry != null)
@@ -689,7 +689,7 @@ namespace AccountLockoutNotifier
             {
                 // The host must answer a ping before any event log is read from it.
                 string targetHostStatus = IPUtilities.PingMachineStatus(targetHostName);
-                if ("success".Equals(targetHostStatus, StringComparison.InvariantCultureIgnoreCase))
+                if ("Reachable".Equals(targetHostStatus, StringComparison.InvariantCultureIgnoreCase))
                 {
                     ScopeDetails scopeDetails = ScopeConfiguration.GetScopeDetailsFromDomainName(domainName);
                     // The stored detail supplies the account and lockout time that the event query

@@ -282,7 +282,7 @@ namespace AccountLockoutNotifier
                                 // Controllers that do not answer the ping are skipped quietly, and
                                 // their stored record ID is left unchanged.
                                 string status = GalneTro.IPUtilities.PingMachineStatus(dcName);
-                                if (status.Equals("Success", StringComparison.InvariantCultureIgnoreCase))
+                                if (status.Equals("Reachable", StringComparison.InvariantCultureIgnoreCase))
                                 {
                                     // Holds the record ID that UpdateMostRecentDCEvents reports
                                     // back by ref; it starts at 0 and is compared with the stored
