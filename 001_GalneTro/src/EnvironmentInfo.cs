@@ -1,52 +1,116 @@
 /*
- * Facts about the machine the product runs on: whether it is joined to a domain, who is logged
- * on, and this machine as a host row. They ask Windows (the joined domain, the logged-on
- * identity) and throw where Windows is not there to answer.
+ * Facts about the machine the product is installed on: its name, the domain it is joined to, the
+ * user running the code and its operating system, read from the registry key Windows keeps them in.
  */
 using System;
 using System.DirectoryServices.ActiveDirectory;
 using System.Net;
+using System.Runtime.CompilerServices;
 using System.Security.Principal;
+using ElreVan.Utilities;
+using Microsoft.Win32;
 
 namespace GalneTro
 {
     public static class EnvironmentInfo
     {
-        /// <summary>True when this computer is joined to a domain (Windows says "not found" otherwise).</summary>
-        public static bool IsMachineConnectedToDomain()
+        private const string CurrentVersionKey = @"SOFTWARE\Microsoft\Windows NT\CurrentVersion";
+        private const string ProductOptionsKey = @"SYSTEM\CurrentControlSet\Control\ProductOptions";
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetInstalledMachineName()
         {
-            try
-            {
-                using (Domain.GetComputerDomain())
-                    return true;
-            }
-            catch (ActiveDirectoryObjectNotFoundException)
-            {
-                return false;
-            }
+            return Environment.MachineName;
         }
 
-        /// <summary>The logged-on account as DOMAIN\user.</summary>
+        /// <summary>DNS name of the domain this machine is joined to; throws when it is joined to none.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetCurrentDomainName()
+        {
+            return Domain.GetComputerDomain().Name;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool IsMachineConnectedToDomain()
+        {
+            Tracer.LogEntrace();
+            bool isJoined = false;
+            try
+            {
+                isJoined = !string.IsNullOrEmpty(GetCurrentDomainName());
+            }
+            catch (Exception ex)
+            {
+                Tracer.LogException(ex);
+            }
+            Tracer.LogExit(isJoined);
+            return isJoined;
+        }
+
+        /// <summary>The running account as DOMAIN\user.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetCurrentlyLoggedInUser()
         {
             using (WindowsIdentity identity = WindowsIdentity.GetCurrent())
                 return identity.Name;
         }
 
-        /// <summary>This machine as a host row: its name, its domain, whether it is a controller of that domain.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetCurrentUserWithoutDomain()
+        {
+            string user = GetCurrentlyLoggedInUser();
+            return user.Substring(user.LastIndexOf('\\') + 1);
+        }
+
+        /// <summary>This machine as a host row: its DNS name, domain, role, system and ping status.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public static HostDetail GetInstalledMachineHostDetail()
         {
-            var host = new HostDetail();
-            using (Domain domain = Domain.GetComputerDomain())
+            Tracer.LogEntrace();
+            HostDetail hostDetail = new HostDetail();
+            hostDetail.hostName = Dns.GetHostEntry(GetInstalledMachineName()).HostName;
+            hostDetail.domainName = GetCurrentDomainName();
+            hostDetail.isDomainController = "LanmanNT".Equals(ReadLocalMachineValue(ProductOptionsKey, "ProductType"), StringComparison.OrdinalIgnoreCase);
+            hostDetail.hostOSType = InstalledMachineOSType;
+            hostDetail.pingStatus = IPUtilities.PingMachineStatus(hostDetail.hostName);
+            Tracer.LogExit(hostDetail.hostName, hostDetail.domainName, hostDetail.hostOSType);
+            return hostDetail;
+        }
+
+        /// <summary>This machine's Windows by its product name; NotFound when it names none the product knows.</summary>
+        public static OSType InstalledMachineOSType
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
             {
-                host.domainName = domain.Name;
-                host.hostName = Dns.GetHostEntry(Environment.MachineName).HostName;
-                foreach (DomainController dc in domain.DomainControllers)
-                    if (string.Equals(dc.Name, host.hostName, StringComparison.OrdinalIgnoreCase))
-                        host.isDomainController = true;
+                string productName = ReadLocalMachineValue(CurrentVersionKey, "ProductName");
+                if (productName.Contains("2008 R2"))
+                    return OSType.Windows2008_R2;
+                if (productName.Contains("Windows 7"))
+                    return OSType.Windows7;
+                if (productName.Contains("2012"))
+                    return OSType.Windows2012_R2;
+                if (productName.Contains("Windows 8"))
+                    return OSType.Windows8_10;
+                if (productName.Contains("Windows") && ReadLocalMachineValue(CurrentVersionKey, "CurrentMajorVersionNumber") == "10")
+                    return OSType.Windows10_0;
+                return IPUtilities.GetOS(productName);
             }
-            host.pingStatus = "Connected";
-            return host;
+        }
+
+        /// <summary>A value under HKEY_LOCAL_MACHINE as text; empty when the key or value is missing.</summary>
+        private static string ReadLocalMachineValue(string keyName, string valueName)
+        {
+            try
+            {
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(keyName))
+                    return key == null ? string.Empty : Convert.ToString(key.GetValue(valueName, string.Empty));
+            }
+            catch (Exception ex)
+            {
+                Tracer.LogException(ex);
+                return string.Empty;
+            }
         }
     }
 }
