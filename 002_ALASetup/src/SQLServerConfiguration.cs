@@ -523,9 +523,9 @@ namespace ALASetup
 
             //We start out by selecting the service running for each instance of the Database Engine
             string wmiSelectQueryForSqlServerService = string.Format(@"SELECT * FROM SqlService WHERE SQLServiceType = 1");
-            ManagementObjectSearcher wmiQueryForSqlEngineService = new ManagementObjectSearcher(wmiNameSpace, wmiSelectQueryForSqlServerService);
             try
             {
+                ManagementObjectSearcher wmiQueryForSqlEngineService = new ManagementObjectSearcher(wmiNameSpace, wmiSelectQueryForSqlServerService);
                 // Get() runs the query here for the count and again for the foreach, so WMI is
                 // queried twice. A zero count clears the flag; otherwise it keeps its earlier
                 // value until the first item is added.
@@ -811,10 +811,9 @@ namespace ALASetup
 
             string wmiNameSpace = GetCorrectWmiNameSpace();
             string wmiSelectQueryForSqlExpress = string.Format(@"SELECT * FROM SqlService WHERE ServiceName = 'MSSQL$SQLEXPRESS'");
-            ManagementObjectSearcher wmiQueryForSqlServer = new ManagementObjectSearcher(wmiNameSpace, wmiSelectQueryForSqlExpress);
-
             try
             {
+                ManagementObjectSearcher wmiQueryForSqlServer = new ManagementObjectSearcher(wmiNameSpace, wmiSelectQueryForSqlExpress);
                 // A non-zero count means the named service is known to the provider; whether it is
                 // running is not checked.
                 if (wmiQueryForSqlServer.Get().Count != 0)
@@ -845,10 +844,10 @@ namespace ALASetup
                 ManagementClass provider = new ManagementClass(new ManagementScope(wmiNameSpace), new ManagementPath("__NAMESPACE"), null);
                 foreach (ManagementObject mo in provider.GetInstances()) wmiSqlserverNamespace.Add(mo["Name"].ToString());
             }
-            catch (ManagementException memx)
+            catch (Exception memx)
             {
-                // A missing root namespace ends here, leaving the list empty so the method returns
-                // an empty string.
+                // A missing root namespace, or no WMI at all (Mono throws NotImplementedException),
+                // ends here, leaving the list empty so the method returns an empty string.
                 Console.WriteLine("[ERROR RETRIEVE WMI PROVIDERS]: " + memx.Message);
                 Tracer.LogException(memx);
             }
