@@ -60,6 +60,7 @@ namespace ALASetup
             this.btnCancel.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.btnCancel.Location = new System.Drawing.Point(411, 3);
             this.btnCancel.Size = new System.Drawing.Size(75, 23);
+            this.btnCancel.Text = "Cancel";
             this.btnCancel.TabIndex = 5;
             this.btnCancel.UseVisualStyleBackColor = true;
             this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
@@ -69,6 +70,7 @@ namespace ALASetup
             this.btnFinish.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.btnFinish.Location = new System.Drawing.Point(330, 3);
             this.btnFinish.Size = new System.Drawing.Size(75, 23);
+            this.btnFinish.Text = "Finish";
             this.btnFinish.TabIndex = 4;
             this.btnFinish.TextImageRelation = System.Windows.Forms.TextImageRelation.TextBeforeImage;
             this.btnFinish.UseVisualStyleBackColor = true;
@@ -80,6 +82,7 @@ namespace ALASetup
             this.btnAgree.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.btnAgree.Location = new System.Drawing.Point(249, 3);
             this.btnAgree.Size = new System.Drawing.Size(75, 23);
+            this.btnAgree.Text = "Agree";
             this.btnAgree.TabIndex = 0;
             this.btnAgree.UseVisualStyleBackColor = true;
             this.btnAgree.Click += new System.EventHandler(this.btnAgree_Click);
@@ -90,6 +93,7 @@ namespace ALASetup
             this.btnInstall.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.btnInstall.Location = new System.Drawing.Point(168, 3);
             this.btnInstall.Size = new System.Drawing.Size(75, 23);
+            this.btnInstall.Text = "Install";
             this.btnInstall.TabIndex = 3;
             this.btnInstall.UseVisualStyleBackColor = true;
             this.btnInstall.Click += new System.EventHandler(this.btnInstall_Click);
@@ -100,6 +104,7 @@ namespace ALASetup
             this.btnNext.ImageAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.btnNext.Location = new System.Drawing.Point(87, 3);
             this.btnNext.Size = new System.Drawing.Size(75, 23);
+            this.btnNext.Text = "Next";
             this.btnNext.TabIndex = 2;
             this.btnNext.UseVisualStyleBackColor = true;
             this.btnNext.Click += new System.EventHandler(this.btnNext_Click);
@@ -110,6 +115,7 @@ namespace ALASetup
             this.btnBack.ImageAlign = System.Drawing.ContentAlignment.MiddleLeft;
             this.btnBack.Location = new System.Drawing.Point(6, 3);
             this.btnBack.Size = new System.Drawing.Size(75, 23);
+            this.btnBack.Text = "Back";
             this.btnBack.TabIndex = 1;
             this.btnBack.UseVisualStyleBackColor = true;
             this.btnBack.Click += new System.EventHandler(this.btnBack_Click);
@@ -284,6 +290,7 @@ namespace ALASetup
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+            this.Text = "ElreVan Account Lockout Tool Setup";
             this.Load += new System.EventHandler(this.ALASetupForm_Load);
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.ALASetupForm_FormClosing);
             this.flowLayoutPanel1.ResumeLayout(false);

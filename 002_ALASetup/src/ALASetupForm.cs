@@ -491,10 +491,9 @@ namespace ALASetup
                 gpoSettings1.AccountLogonEvents = accountLogonEvents;
                 gpoSettings1.LogonEvents = logonEvents;
                 gpoSettings1.AccountmanagementEvents = accountmanagementEvents;
-                // String.Contains is case-sensitive, so the texts must match in case. For example,
-                // "Success", "Success" and "Success, Failure" leave the flag true, because the
-                // third does not contain lowercase "failure".
-                if (accountmanagementEvents.Contains("Success") && accountLogonEvents.Contains("Success") && logonEvents.Contains("failure"))
+                // String.Contains is case-sensitive; GPO writes "Success", "Failure" or both,
+                // comma-separated, so "Success", "Success" and "Failure" clear the flag.
+                if (accountmanagementEvents.Contains("Success") && accountLogonEvents.Contains("Success") && logonEvents.Contains("Failure"))
                     isShowGPOSettings = false;
                 else
                     isShowGPOSettings = true;
