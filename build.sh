@@ -4,6 +4,14 @@ set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build Security.sln -nologo -v q -clp:ErrorsOnly
 runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+# The setup's tests open its wizard: they need an X display, Xvfb when none is set.
+if [ -z "${DISPLAY:-}" ]; then
+    Xvfb :79 -screen 0 1024x768x24 -nolisten tcp >/dev/null 2>&1 &
+    xvfb=$!
+    trap 'kill $xvfb 2>/dev/null' EXIT
+    export DISPLAY=:79
+    sleep 1
+fi
 set +e
 MONO_IOMAP=all mono "$runner" tests/Security.Tests/bin/Debug/Security.Tests.dll -parallel none | tee /tmp/security-tests.log
 rc=${PIPESTATUS[0]}
