@@ -54,7 +54,17 @@ namespace AccountLockoutNotifier
             Thread cthread = Thread.CurrentThread;
             // Raises the priority of the thread that is running this tick, before the setup calls.
             cthread.Priority = ThreadPriority.Highest;
-            List<GalneTro.ScopeDetails> lstScope = GalneTro.ScopeConfiguration.GetAllScopeDetailsAsList();
+            // A failed read is logged and counts as no scopes, so the timer polls again.
+            List<GalneTro.ScopeDetails> lstScope = new List<GalneTro.ScopeDetails>();
+            try
+            {
+                lstScope = GalneTro.ScopeConfiguration.GetAllScopeDetailsAsList();
+            }
+            catch (Exception ex)
+            {
+                ElreVan.Utilities.Tracer.LogException(ex);
+                GalneTro.ErrorLog.UpdateErrorDetails("timer_StartInitialSettings_Elapsed", ex);
+            }
             // With one or more scopes, setup runs and the timer stays off, so setup runs only
             // once.
             if (lstScope.Count > 0)
@@ -78,8 +88,8 @@ namespace AccountLockoutNotifier
             }
             else
             {
-                // With no scopes yet, the next check comes 3000 ms later, e.g. ticks at 1 s, 4 s,
-                // 7 s.
+                // With no scopes yet (or none read), the next check comes 3000 ms later, e.g.
+                // ticks at 1 s, 4 s, 7 s.
                 timer_StartInitialSettings.Interval = 3000;
                 timer_StartInitialSettings.Enabled = true;
             }

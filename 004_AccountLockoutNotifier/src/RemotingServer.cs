@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Runtime.Remoting;
@@ -18,7 +19,8 @@ namespace AccountLockoutNotifier
 
             // create and register our channel
             TcpChannel chanel = new TcpChannel( props, null, null);
-            ChannelServices.RegisterChannel(chanel, true);
+            // Mono cannot secure a TCP channel and throws when asked to; .NET Framework secures it.
+            ChannelServices.RegisterChannel(chanel, Type.GetType("Mono.Runtime") == null);
 
             // register our service
             RemotingConfiguration.RegisterWellKnownServiceType(
