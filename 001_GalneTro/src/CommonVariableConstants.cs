@@ -14,7 +14,7 @@ using System.Diagnostics;
 
 namespace GalneTro
 {
-    public class CommonVariableConstants
+    public partial class CommonVariableConstants
     {
         /// <summary>
         /// local host constants

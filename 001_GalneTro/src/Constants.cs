@@ -19,7 +19,7 @@ using ElreVan.Utilities;
 
 namespace GalneTro
 {
-    public class Constants
+    public partial class Constants
     {
         /// <summary>
         /// Null means not yet computed; after the first read of ExecutingPath the cached directory

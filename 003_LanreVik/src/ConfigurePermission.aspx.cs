@@ -54,10 +54,10 @@ namespace LanreVik
             IEventAnalyzerInterface eventAnalizer = RemotingClient.GetInstance().GetEventAnalyzer();
             // ScopeAuthentication may rewrite domainname, useraccount and OUPath through ref. The
             // possibly rewritten useraccount is the one passed to SetAPIEventLogAccessPermission.
-            if (eventAnalizer.ScopeAuthentication(scopedetails.DomainName, ref domainname, ref useraccount, tbAdminPwd.Text, ref errormessage, ref OUPath))
+            if (eventAnalizer.ScopeAuthentication(scopedetails.DomainName, ref domainname, ref useraccount, tbAdminPwd.Text, out errormessage, out OUPath))
             {
                 string reportMessage = string.Empty;
-                if (!eventAnalizer.SetAPIEventLogAccessPermission(scopeDetailAsString, useraccount, tbAdminPwd.Text, ref reportMessage))
+                if (!eventAnalizer.SetAPIEventLogAccessPermission(scopeDetailAsString, useraccount, tbAdminPwd.Text, out reportMessage))
                 {
                     return;
                 }

@@ -500,5 +500,51 @@ namespace LanreVik
         }
         #endregion
         #endregion
+
+        #region License results
+        public static string AddAdminsSaveSuccessful
+        {
+            get { return "The administrators were saved successfully."; }
+        }
+
+        public static string AddAdminsDeleteError
+        {
+            get { return "The last administrator cannot be deleted."; }
+        }
+
+        public static string AddAdminsRootDeleteError
+        {
+            get { return "The root administrator cannot be deleted."; }
+        }
+
+        public static string SupportLicenseDeleteSuccessful
+        {
+            get { return "The support licence was deleted successfully."; }
+        }
+
+        public static string UpgradeLicenseDeleteSuccessful
+        {
+            get { return "The upgrade licence was deleted successfully."; }
+        }
+
+        public static string UpgradeLicenseUpdateSuccessful
+        {
+            get { return "The upgrade licence was updated successfully."; }
+        }
+
+        public static string LicenseUpdateSuccessful
+        {
+            get { return "The licence was updated successfully."; }
+        }
+
+        /// <summary>
+        /// Wraps a result message for the licence page's labels.
+        /// </summary>
+        public static string GenericDisplayLabel
+        {
+            get { return "<span>{0}</span>"; }
+        }
+        #endregion
+
     }
 }

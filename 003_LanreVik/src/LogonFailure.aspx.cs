@@ -59,9 +59,9 @@ namespace LanreVik
             // first, non-postback request.
             this.hidFirstLoad.Value = string.Empty;
 
-            if (Session["ScopeDomainName"] != null)
+            if (Session[Constants.SessionSelectedScopeDomainName] != null)
             {
-                this.selectedScopedomainName = Session["ScopeDomainName"].ToString();
+                this.selectedScopedomainName = Session[Constants.SessionSelectedScopeDomainName].ToString();
             }
 
             if (!this.Page.IsPostBack)

@@ -299,7 +299,7 @@ namespace LanreVik
                 string errorMessage = string.Empty;
                 // The label shows errorMessage whether or not AddAdmin succeeds. On success the
                 // label colour is also reset and the hosting window is closed.
-                if (eventAnalizer.AddAdmin(dictSelectedAdmins, ref errorMessage))
+                if (eventAnalizer.AddAdmin(dictSelectedAdmins, out errorMessage))
                 {
                     lblError.ForeColor = Color.Empty;
                     RadAjaxManager1.ResponseScripts.Add("GetRadWindow().close();");

@@ -160,7 +160,7 @@ namespace LanreVik
             IEventAnalyzerInterface EventAnalyzerInterface = RemotingClient.GetInstance().GetEventAnalyzer();
             // Tests the first selected available controller; the service fills error by ref, and
             // that text is placed in front of either result message.
-            if (EventAnalyzerInterface.TestingDC(selectedScopedomainName, rlbAvailableDCs.SelectedItem.Text, ref error))
+            if (EventAnalyzerInterface.TestingDC(selectedScopedomainName, rlbAvailableDCs.SelectedItem.Text, out error))
                 lblResult.Text = String.Format("{0} responded successfully", error);
 
             else
@@ -281,7 +281,7 @@ namespace LanreVik
             lblResult.Text = string.Empty;
             // On success the service's message is replaced with a fixed confirmation shown in
             // green; on failure the message the service returned is shown as is.
-            if (EventAnalyzerInterface.SaveNotToUseDomainControllers(selectedScopedomainName, GetNotToUserDCs(), ref msg))
+            if (EventAnalyzerInterface.SaveNotToUseDomainControllers(selectedScopedomainName, GetNotToUserDCs(), out msg))
             {
                 msg = "Settings saved successfully.";
                 lblResult.Text = String.Format("<font color=green>{0}</font>", msg);

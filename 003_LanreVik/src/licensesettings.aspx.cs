@@ -106,7 +106,7 @@ namespace LanreVik
                     settings.dictAddedAdmins[sGuid] = true;
 
                     string errorMsg = string.Empty;
-                    if (iInterface.RegisterLicense(LicenseSettings.GetXmlLicenseElementAsStringFromClass(settings), ref errorMsg))
+                    if (iInterface.RegisterLicense(LicenseSettings.GetXmlLicenseElementAsStringFromClass(settings), out errorMsg))
                     {
                         ((Label)rpbContent.Items[2].FindControl("lblAddAdminErrorMessage")).Text = HelpMessages.AddAdminsSaveSuccessful;
                         ((RadGrid)rpbContent.Items[2].FindControl("rgAdmins")).Rebind();
@@ -210,7 +210,7 @@ namespace LanreVik
 				{
                     settings.dictAddedAdmins.Remove(btnSender.CommandArgument);
                     string errorMsg = string.Empty;
-                    if (iInterface.RegisterLicense(LicenseSettings.GetXmlLicenseElementAsStringFromClass(settings), ref errorMsg))
+                    if (iInterface.RegisterLicense(LicenseSettings.GetXmlLicenseElementAsStringFromClass(settings), out errorMsg))
                     {
                         ((Label)rpbContent.Items[2].FindControl("lblAddAdminErrorMessage")).Text = HelpMessages.AddAdminsSaveSuccessful;
                         ((RadGrid)rpbContent.Items[2].FindControl("rgAdmins")).Rebind();

@@ -112,7 +112,7 @@ namespace LanreVik
             bool bIsLicenseExpired = false;
             // The remote call returns a reason in msg and the expiry flag in bIsLicenseExpired by
             // ref; msg is shown only when authentication fails.
-            if (eeAnalyzer.IsAuthenticatedAdmin(tbUserName.Text, tbPassword.Text, ref msg, ref bIsLicenseExpired))
+            if (eeAnalyzer.IsAuthenticatedAdmin(tbUserName.Text, tbPassword.Text, out msg, out bIsLicenseExpired))
             {
                 Session[SessionInfoSettings.UserName] = tbUserName.Text;
 
