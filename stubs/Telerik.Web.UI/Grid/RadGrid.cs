@@ -2,9 +2,10 @@
 // Life cycle: rows restored from view state need no data; a grid without rows asks for them
 // with NeedDataSource during Load (first request, or view state off) or PreRender; Rebind asks
 // again. Buttons inside rows bubble up as ItemCommand; the grid then does its own part for the
-// commands ExpandCollapse, Page, Sort, RebindGrid and ExportTo* (for these it raises
-// GridExporting first and exports itself if the handler did not). ExportTo* never raises
-// GridExporting.
+// commands ExpandCollapse (toggles the row unless the handler set Expanded itself, then raises
+// ItemCreated again for the row and its nested row), Page, Sort, RebindGrid and ExportTo* (for
+// these it raises GridExporting first and exports itself if the handler did not). ExportTo*
+// never raises GridExporting.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -231,6 +232,17 @@ namespace Telerik.Web.UI
                     if (e.Item != null && e.Item.Expanded == wasExpanded)
                     {
                         e.Item.Expanded = !wasExpanded;
+                    }
+                    // ItemCreated is raised again for the row and its nested row, so that handlers
+                    // that show or hide nested content by ParentItem.Expanded see the new state.
+                    GridDataItem dataItem = e.Item as GridDataItem;
+                    if (dataItem != null)
+                    {
+                        RaiseItemCreated(dataItem);
+                        if (dataItem.ChildItem != null)
+                        {
+                            RaiseItemCreated(dataItem.ChildItem);
+                        }
                     }
                     break;
                 case PageCommandName:
