@@ -104,9 +104,9 @@ namespace GalneTro
 
     public enum AuditType
     {
-        LockedHistory = 0,
-        UnlockedHistory = 1,
-        FailedNotificationDetail = 2
+        Lockout = 0,
+        Unlock = 1,
+        MailNotifyFailure = 2
     }
 
     #endregion

@@ -20,6 +20,9 @@ namespace LanreVik
 {
     public partial class ErrorLog : System.Web.UI.Page
     {
+        /// <summary>The values of the export buttons on the page's toolbar.</summary>
+        private enum FileType { Xls1, Xls, Csv, Pdf, Doc }
+
         protected void Page_Load(object sender, EventArgs e)
         {
             // Binding only on the first request avoids a remote call on every postback; after

@@ -7,7 +7,6 @@ using System.Web.UI.WebControls;
 using Telerik.Web.UI;
 using System.Data;
 
-using ElreVan.License;
 using ElreVan.Utilities;
 using GalneTro;
 using ElreVanAccountLockoutAnalyzerInterface;

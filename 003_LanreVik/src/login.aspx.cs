@@ -17,9 +17,7 @@ using ElreVanAccountLockoutAnalyzerInterface;
 using Telerik.Web.UI;
 using System.Xml.Linq;
 using GalneTro;
-using ElreVan.Utilities.ExceptionManagement;
 using ElreVan.Utilities;
-using ElreVan.Utilities.PerformanceLogManagement;
 
 namespace LanreVik
 {

@@ -1,0 +1,44 @@
+/*
+ * Code-behind for the site's outer master page: the main tab strip, the window manager that opens
+ * the dialogs (computer picker, unlock results, scope permissions) and the content placeholder.
+ */
+using System;
+using System.Web.UI;
+using GalneTro;
+
+namespace LanreVik
+{
+    public partial class Main : System.Web.UI.MasterPage
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            // Home's AJAX setting names the control whose requests refresh its audit zone.
+            Session[Constants.ajaxControlID] = "RadAjaxManager1";
+        }
+
+        public int SetSelectedTab
+        {
+            set { rtsMainNav.Tabs[value].Selected = true; }
+        }
+
+        public Control WindowManager
+        {
+            get { return RadWindowManager1; }
+        }
+
+        public bool ShowSelectComputerWindow
+        {
+            set { rwSelectComputer.VisibleOnPageLoad = value; }
+        }
+
+        public bool ShowUnlockResultWindow
+        {
+            set { rwUnlockResult.VisibleOnPageLoad = value; }
+        }
+
+        public bool ShowConfigurePermissionsWindow
+        {
+            set { rwConfigurePermission.VisibleOnPageLoad = value; }
+        }
+    }
+}
