@@ -97,7 +97,7 @@ namespace LanreVik
 
             // The generated client code sends "arg" to RaiseCallbackEvent. It then passes the
             // string from GetCallbackResult to the client function ReceiveServerDataCallback.
-            string cbReference = ClientScript.GetCallbackEventReference(this, "arg", "ReceiveServerDataCallback", "");
+            string cbReference = ClientScript.GetCallbackEventReference(this, "arg", "ReceiveServerDataCallback", "context");
             // Wraps the reference in a global CallServer(arg, context) function so page script can
             // start the callback.
             string callbackScript = @"function CallServer(arg, context){"

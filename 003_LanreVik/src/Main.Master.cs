@@ -10,9 +10,10 @@ namespace LanreVik
 {
     public partial class Main : System.Web.UI.MasterPage
     {
-        protected void Page_Load(object sender, EventArgs e)
+        protected void Page_Init(object sender, EventArgs e)
         {
-            // Home's AJAX setting names the control whose requests refresh its audit zone.
+            // Home's AJAX setting names the control whose requests refresh its audit zone; a
+            // master's Init runs before its page's Load, where Home reads it.
             Session[Constants.ajaxControlID] = "RadAjaxManager1";
         }
 

@@ -129,9 +129,9 @@ namespace LanreVik
 
                 Session[SessionInfoSettings.bIsLicenseExpired] = bIsLicenseExpired;
 
-                // Defaults to the account tracker start page unless an earlier request stored a
-                // referring URL in the session.
-                string baseDomain = "AccountTracker/Default.aspx";
+                // Defaults to the dashboard unless an earlier request stored a referring URL in the
+                // session.
+                string baseDomain = "Home.aspx";
 
                 if (Session[SessionInfoSettings.CurrentReferringUrl] != null)
                     baseDomain = Session[SessionInfoSettings.CurrentReferringUrl].ToString();
@@ -192,7 +192,8 @@ namespace LanreVik
         }
 
         /// <summary>
-        /// Stores the domain name of the selected scope in the session as the domain logged in.
+        /// Stores the domain name of the selected scope in the session as the domain logged in,
+        /// and the scope itself as the selected scope.
         /// </summary>
         private void SetSessionForSuperAdmin()
         {
@@ -205,6 +206,7 @@ namespace LanreVik
                 string domainNameConfigured = ScopeDetails.GetScopeDetails(XElement.Parse(scopeSelected)).DomainName;
                                 
                 Session[SessionInfoSettings.DomainLoggedIn] = domainNameConfigured;                
+                Session[Constants.selectedScope] = scopeSelected;
             }
         }
 
