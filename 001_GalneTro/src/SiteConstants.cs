@@ -39,9 +39,9 @@ namespace GalneTro
         public const string TimeStamp = "Generated at {0}";
 
         // Columns of the pre-authentication failure table and of the reason rows beneath it.
-        public const string ColumnIndex = "Index";
-        public const string ColumnName = "User Name";
-        public const string ColumnMachine = "Source Machine";
+        public const string ColumnIndex = "ItemIndex";
+        public const string ColumnName = "UserName";
+        public const string ColumnMachine = "SourceAddress";
         public const string Column_LogIndex = "LogIndex";
         public const string Column_UserName = "UserName";
         public const string Column_LogonFailureReason = "LogonFailureReason";

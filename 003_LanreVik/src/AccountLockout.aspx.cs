@@ -397,15 +397,15 @@ namespace LanreVik
             {
                 List<string> multiseltdUsers = new List<string>();
                 string tempUserName = string.Empty;
-                // Only the SAM account name is collected for unlocking; selected rows with an
-                // empty one are skipped.
+                // The service unlocks by locked item ID (the row's lID), so only that is collected;
+                // selected rows with an empty one are skipped.
                 foreach (GridItem item in rgLockedAccounts.SelectedItems)
                 {
                     if (item is GridDataItem)
                     {
                         GridDataItem dataItem = (GridDataItem)item;
                         string userName = System.Web.HttpUtility.HtmlDecode(dataItem[CommonVariableConstants.UserName].Text);//fetching the username
-                        tempUserName = System.Web.HttpUtility.HtmlDecode(dataItem[CommonVariableConstants.SamAccountName].Text); //fetching samAccountName
+                        tempUserName = System.Web.HttpUtility.HtmlDecode(dataItem[CommonVariableConstants.ID].Text); //fetching the locked item ID
                         if (!string.IsNullOrEmpty(tempUserName))
                             multiseltdUsers.Add(tempUserName);
                     }
