@@ -41,8 +41,8 @@ namespace AccountLockoutNotifier
         }
 
         /// <summary>
-        /// The reason stored with the row, or else the text of the pre-authentication failure code
-        /// the row's event carries.
+        /// The reason stored with the row, or else (while it is still Processing, as collected) the
+        /// text of the pre-authentication failure code the row's event carries.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetReasonForRequestedFailure(string domainName, long rowID, out string message)
@@ -55,7 +55,7 @@ namespace AccountLockoutNotifier
                 EventLogWrapper failure = EventLogDBUtilities.GetEventLogWrapperFromDBEventsLogsRowID(domainName, rowID);
                 if (failure == null)
                     message = string.Format(Strings.Failure_event_not_found, rowID);
-                else if (!string.IsNullOrEmpty(failure.Reason))
+                else if (!string.IsNullOrEmpty(failure.Reason) && failure.Reason != ClientReasonFoundType.Processing.ToString())
                     reason = failure.Reason;
                 else
                 {

@@ -13,7 +13,7 @@ using GalneTro;
 
 namespace LanreVik
 {
-    public partial class SelectComputer : BasePage
+    public partial class selectcomputer : BasePage
     {
         protected void Page_Load(object sender, EventArgs e)
         {

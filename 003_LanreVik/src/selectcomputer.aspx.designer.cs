@@ -6,7 +6,7 @@
 
 namespace LanreVik
 {
-    public partial class SelectComputer
+    public partial class selectcomputer
     {
         protected global::Telerik.Web.UI.RadScriptBlock rsb1;
         protected global::System.Web.UI.HtmlControls.HtmlForm form1;

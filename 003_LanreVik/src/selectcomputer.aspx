@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="SelectComputer.aspx.cs" Inherits="LanreVik.SelectComputer" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="selectcomputer.aspx.cs" Inherits="LanreVik.selectcomputer" %>
 <!DOCTYPE html>
 <html>
 <head runat="server">
