@@ -12,11 +12,12 @@ if [ -z "${DISPLAY:-}" ]; then
     export DISPLAY=:79
     sleep 1
 fi
+log=$(mktemp)
 set +e
-MONO_IOMAP=all mono "$runner" tests/Security.Tests/bin/Debug/Security.Tests.dll -parallel none | tee /tmp/security-tests.log
+MONO_IOMAP=all mono "$runner" tests/Security.Tests/bin/Debug/Security.Tests.dll -parallel none | tee "$log"
 rc=${PIPESTATUS[0]}
 set -e
-summary=$(grep -E "Total: [0-9]+" /tmp/security-tests.log | tail -1)
+summary=$(grep -E "Total: [0-9]+" "$log" | tail -1)
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$summary")
 failed=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$summary")
 errors=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$summary")
