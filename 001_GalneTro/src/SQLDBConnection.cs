@@ -282,9 +282,9 @@ namespace GalneTro
             {
                 string dbFilePath = Path.Combine(Constants.ExecutingPath, ElreVanALADBName) + @".sdf";
               
-                // The compact string reuses the registry user name and password, which are empty
-                // when those registry values are absent.
-                connectionString = @"datasource=" + dbFilePath + ";" + "Initial Catalog=" + ElreVanALADBName + ";User ID=" + SqlAuthUserName + ";Password=" + SqlAuthPassword;                
+                // SQL Server Compact takes no Initial Catalog or User ID (unknown keys fail); the
+                // password is the file's, empty as setup stores it for the compact edition.
+                connectionString = @"Data Source=" + dbFilePath + ";Password=" + SqlAuthPassword;                
                 connectionObject = new SqlCeConnection(connectionString);
             }
             else
