@@ -326,15 +326,6 @@ namespace ALASetup
         {
             Tracer.LogEntrace();
             pnlUserControl.Focus();
-            virtualDirInfoFetch1.Visible = false;
-            webSiteInfoFetch1.Visible = false;
-            // The progress page and the Finish button are shown before the inputs are read and the
-            // installation starts.
-            ProgressBarVisible();
-            btnFinish.Visible = true;
-            btnInstall.Visible = false;
-            btnBack.Visible = false;
-            btnCancel.Visible = false;
             string result = string.Empty;
             string installRootPath = installationPath1.InstallationRootPath;
             IISConfigurationDetails iisConfiguartionDetails = null;
@@ -366,6 +357,15 @@ namespace ALASetup
                     return;
                 }
             }
+            virtualDirInfoFetch1.Visible = false;
+            webSiteInfoFetch1.Visible = false;
+            // The progress page and the Finish button are shown once the inputs are valid, before
+            // they are read and the installation starts.
+            ProgressBarVisible();
+            btnFinish.Visible = true;
+            btnInstall.Visible = false;
+            btnBack.Visible = false;
+            btnCancel.Visible = false;
             // The same host method test as in btnNext_Click chooses which page supplies the IIS
             // settings.
             if (iisConfigurationOption1.GetHostMethod().Equals(HostMethod.virtualdirectory))            
@@ -422,9 +422,9 @@ namespace ALASetup
             if (progressBar1.IsRedirectToLogin())
             {
                 Close();
-                // The form is closed first, then Internet Explorer is started with LoginTargetPath
-                // followed by "/Login.aspx".
-                Process.Start("IExplore.exe", LoginTargetPath + @"/Login.aspx");
+                // The form is closed first, then Internet Explorer is started with LoginTargetPath,
+                // the login page's address.
+                Process.Start("IExplore.exe", LoginTargetPath);
             }
             else
             {

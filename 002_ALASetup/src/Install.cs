@@ -100,7 +100,7 @@ namespace ALASetup
         private IISConfigurationDetails iisConfigurationDetails;
 
         /// <summary>
-        /// Must contain the keys ServerName, Authentication and DatabaseName; a missing key throws
+        /// Must contain the AppConfiguration keys (server, user name, password); a missing key throws
         /// inside the database stage and ends the install there.
         /// </summary>
         private Dictionary<string, string> sqlServerDetails;
@@ -188,9 +188,9 @@ namespace ALASetup
             Tracer.Log("Creating Db");
             try
             {
-                // Records the server, authentication and database name with a UTC timestamp string
-                // before the database is created.
-                SQLDBConnection.StoreSqlServerinfo(sqlServerDetails["ServerName"], sqlServerDetails["Authentication"], sqlServerDetails["DatabaseName"],DateTime.Now.ToUniversalTime().ToString());
+                // Records the server, user name and password with a UTC timestamp string before the
+                // database is created.
+                SQLDBConnection.StoreSqlServerinfo(sqlServerDetails[AppConfiguration.sqlServerKey], sqlServerDetails[AppConfiguration.sqlUserNameKey], sqlServerDetails[AppConfiguration.sqlPasswordKey],DateTime.Now.ToUniversalTime().ToString());
                 string windowsFilesDirectoryPath = installPaths.GetWindowsFilesDirectoryPath();
                 // Receives the freshly copied Windows files folder, which is why both copies must
                 // have succeeded first.
@@ -228,9 +228,10 @@ namespace ALASetup
 
             Tracer.Log("Installing service");
             OnStepInProgress(false, "Installing Windows Service...");
-            // No message is raised here on failure because InstallService has already reported it
-            // with Revert set.
-            if (!InstallService(installPaths.GetJALTServiceExePath())) return false;
+            // No message is raised here when InstallService returns false, because it has already
+            // reported it with Revert set; a throw from the service control manager is reported here.
+            try { if (!InstallService(installPaths.GetJALTServiceExePath())) return false; }
+            catch (Exception exc) { Tracer.LogException(exc); OnStepInProgress(true, exc.Message); return false; }
             Tracer.Log("Success fully installed Windows Service.");
 
             // Create a shortcut for windows service
@@ -240,7 +241,8 @@ namespace ALASetup
             OnStepInProgress(false, "Creating Web Service...");
             // The ASP.NET registration runs before any site is created, so the new site or
             // directory can use it.
-            WebSiteConfig.WebConfigIIS.InstallAspVersion();
+            try { WebSiteConfig.WebConfigIIS.InstallAspVersion(); }
+            catch (AspNetRegistrationException exc) { Tracer.LogException(exc); OnStepInProgress(true, exc.Message); return false; }
             
             //  ASP 2.0 need to enable ib IIS 6..
             if (6 >= WebSiteConfig.WebConfigIIS.GetIISVersion())
@@ -249,8 +251,18 @@ namespace ALASetup
 
                 WebSiteConfig.WebConfigIIS.EnableAspVersion();
             }
+            return CreateWebClient();
+        }
 
-            
+        /// <summary>
+        /// The IIS step: creates the web site or the virtual directory over the copied web client
+        /// files, makes the login shortcut and writes the two settings files into QUABERIO\Config.
+        /// </summary>
+        public bool CreateWebClient()
+        {
+            Tracer.LogEntrace();
+            bool installationCompleted = false;
+            InstallPathUtil installPaths = new InstallPathUtil(installPath);
             // A new website is created when IsVirtualDirectory is false; otherwise a virtual
             // directory is added under the existing site named by websiteIdentifier.
             if (iisConfigurationDetails.IsVirtualDirectory == false)
@@ -287,6 +299,7 @@ namespace ALASetup
                 {
                     OnStepInProgress(true, exc.Message);
                     Tracer.LogException(exc);
+                    return false;
                 }
             }
             else
@@ -326,6 +339,7 @@ namespace ALASetup
             webCommonSetting.Add(new XAttribute("serverID", serverID));
             webCommonSetting.Add(new XAttribute("alias", aliasName));
             var webSettingsFilePath = Path.Combine(QUABERIODirectoryPath, CommonVariableConstants.webCommonSettingXml);
+            Directory.CreateDirectory(Path.GetDirectoryName(webSettingsFilePath));
             webCommonSetting.Save(webSettingsFilePath);
 
             XElement remotingScope = new XElement("remotingscopesettings");
@@ -434,9 +448,9 @@ namespace ALASetup
                 OnStepInProgress(false, "Service already installed.Shutting down existing service");
             }
 
-            if (!WindowsServiceHelper.InstallService(serviceExecutingPath, "Calsara ElreVan Account Lockout Analyzer Service",
+            if (!WindowsServiceHelper.InstallService(serviceExecutingPath, CommonVariableConstants.SERVICE_NAME,
                                                      "Service is responsible for Account Lockout Analysis", null, null,
-                                                     "Calsara ElreVan Account Lockout Analyzer"))
+                                                     ElreVan.WindowsService.WSInternalSettings.AccountLockoutAnalyzerDisplayName))
             {
                 OnStepInProgress(true, "Service could not be installed");
                 installationSucess = false;
@@ -480,7 +494,8 @@ namespace ALASetup
             Tracer.LogEntrace(windowsServiceFolderPath);
             string pathOfProgramFolder =  Environment.GetFolderPath(Environment.SpecialFolder.Programs);
             var path = new StringBuilder(260);
-            SHGetSpecialFolderPath(IntPtr.Zero, path, CSIDL_COMMON_STARTMENU, false);
+            // Without shell32 (Windows') no start menu is known, as when it has no Programs folder.
+            try { SHGetSpecialFolderPath(IntPtr.Zero, path, CSIDL_COMMON_STARTMENU, false); } catch (DllNotFoundException exc) { Tracer.LogException(exc); }
             var startupFolder = path.ToString();
             
             pathOfProgramFolder=Path.Combine(startupFolder, "Programs");
@@ -505,7 +520,7 @@ namespace ALASetup
 
                 // The target is the service executable in the folder passed in; the icon comes
                 // from the QUABERIO folder under the install path.
-                shortcut.TargetPath = Path.Combine(windowsServiceFolderPath, "ALAService.exe");
+                shortcut.TargetPath = Path.Combine(windowsServiceFolderPath, ElreVan.Common.AppFileList.ElreVanAccountLockoutAnalyzerService);
                 shortcut.IconLocation = Path.Combine(installPath, Path.Combine("QUABERIO", "ElreVan.ico"));
                 shortcut.Arguments = string.Empty;
                 OnStepInProgress(false, "Creating shortcut for default program");
@@ -552,7 +567,8 @@ namespace ALASetup
             string pathOfProgramFolder = Environment.GetFolderPath(Environment.SpecialFolder.Programs);
 
             var path = new StringBuilder(260);
-            SHGetSpecialFolderPath(IntPtr.Zero, path, CSIDL_COMMON_STARTMENU, false);
+            // Without shell32 (Windows') no start menu is known, as when it has no Programs folder.
+            try { SHGetSpecialFolderPath(IntPtr.Zero, path, CSIDL_COMMON_STARTMENU, false); } catch (DllNotFoundException exc) { Tracer.LogException(exc); }
             var startupFolder = path.ToString();      
 
             pathOfProgramFolder =  Path.Combine(startupFolder,"Programs");
@@ -632,8 +648,16 @@ namespace ALASetup
         {
             Tracer.LogEntrace();
             OnStepInProgress(false, "Attempting to remove services files");
-            if (IsServiceInstalled(CommonVariableConstants.SERVICE_NAME))
-                            WindowsServiceHelper.UnInstallService(CommonVariableConstants.SERVICE_NAME);
+            try
+            {
+                if (IsServiceInstalled(CommonVariableConstants.SERVICE_NAME))
+                    WindowsServiceHelper.UnInstallService(CommonVariableConstants.SERVICE_NAME);
+            }
+            catch (Exception exc)
+            {
+                // Without the service control manager (Windows') no service was installed.
+                Tracer.LogException(exc);
+            }
             OnStepInProgress(false, "Removing temporary files");
             if (Directory.Exists(installPath))
             {

@@ -43,7 +43,7 @@ namespace ALASetup
         {
             Tracer.LogEntrace();
             
-            serviceReg = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\ADLockOutAlertHub");
+            serviceReg = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\" + ElreVan.WindowsService.WSInternalSettings.AccountLockoutAnalyzerServiceName);
 
             Tracer.LogExit();
         }

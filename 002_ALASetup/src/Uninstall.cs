@@ -33,7 +33,8 @@ namespace ALASetup
         #endregion
 
         /// <summary>
-        /// Raised before each step with a message for the UI; Revert is always false in this class.
+        /// Raised before each step with a message for the UI; Revert is true only for the error that
+        /// stops the service step.
         /// </summary>
         public event UnInstallStepInProgressHandler StepInProgress;
 
@@ -88,7 +89,11 @@ namespace ALASetup
             
             Tracer.Log("Uninstalling AlertAnalyzer Service  ");
             OnStepInProgress(false, "Stopping AlertAnalyzerService....");
-            if ((WindowsServiceHelper.UnInstallService(ServiceInformation.SeriviceName)) == true)
+            bool serviceRemoved;
+            // A throw from the service control manager (Windows') ends the uninstall here too.
+            try { serviceRemoved = WindowsServiceHelper.UnInstallService(ServiceInformation.SeriviceName); }
+            catch (Exception ex) { Tracer.LogException(ex); OnStepInProgress(true, ex.Message); serviceRemoved = false; }
+            if (serviceRemoved == true)
             {
                 isUnInstallSuccess = true;
                 // Web removal runs only after the service is gone.
@@ -146,8 +151,8 @@ namespace ALASetup
                 {
                     //Code for Deleting the virtual directory and web site under IIS 7 or Greater.
                     ServerManager manager = new ServerManager();
-                    // A non-numeric id makes long.Parse throw; the catch below logs it and IIS is
-                    // left unchanged.
+                    // The id is the site's number, alone or after the last '/' ("/w3svc/1"); anything
+                    // else makes long.Parse throw, and the catch below logs it.
                     Site currentSite = GetSiteWithThisId(manager,websiteIdentifier);                    
                     // When no site matches, nothing is removed, but CommitChanges below still
                     // runs.
@@ -209,7 +214,7 @@ namespace ALASetup
             // Returns the first site whose numeric Id equals the parsed identifier, or null when
             // none match.
             foreach (Site MySite in manager.Sites)
-                if (MySite.Id.Equals(long.Parse(websiteIdentifier)))
+                if (MySite.Id.Equals(long.Parse(websiteIdentifier.Substring(websiteIdentifier.LastIndexOf('/') + 1))))
                 {
                     Tracer.LogExit(MySite.Name);                    
                     return MySite;
@@ -251,15 +256,15 @@ namespace ALASetup
             //2 locations are possible, thirdShortCutFolderPath is for fresh installation of 6.10
             //secondShortCutFolderPath is for upgraded installation of 6.9 to 6.10
             
-            secondShortCutFolderPath = Path.Combine(startMenuPath, "Programs\\jijitechnologies");
-            thirdShortCutFolderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Programs), "jijitechnologies");
+            secondShortCutFolderPath = Path.Combine(startMenuPath, "Programs\\Elrevan Solutions");
+            thirdShortCutFolderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Programs), "Elrevan Solutions");
 
             // Only one shortcut folder is removed: the Programs folder under the common start menu
             // is preferred, and the user Programs folder is tried only when the first is absent.
             // Each branch also sets a parent-level folder for the cleanup below.
             if (Directory.Exists(secondShortCutFolderPath))
             {
-                firstShortCutFolderPath = Path.Combine(startMenuPath, "jijitechnologies");
+                firstShortCutFolderPath = Path.Combine(startMenuPath, "Elrevan Solutions");
                 try
                 {
                     Directory.Delete(secondShortCutFolderPath, true);
@@ -271,7 +276,7 @@ namespace ALASetup
             }
             else if (Directory.Exists(thirdShortCutFolderPath))
             {                
-                firstShortCutFolderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Programs), "Programs\\jijitechnologies");
+                firstShortCutFolderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Programs), "Programs\\Elrevan Solutions");
 
                 try
                 {

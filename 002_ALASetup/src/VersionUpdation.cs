@@ -27,8 +27,6 @@ namespace ALASetup
         /// .xml is skipped.
         /// </summary>
         private static readonly string xmlFile = ".xml";
-        private static readonly string webServiceFiles = "\\Code\\WebClientFiles\\*.*";
-        private static readonly string windowsServiceFiles = "\\Code\\WindowsServiceFiles\\*.*";
 
         private string installatedPath = string.Empty;
         public string InstallatedPath
@@ -43,7 +41,7 @@ namespace ALASetup
         /// </summary>
         public string targetpath = string.Empty;
         /// <summary>
-        /// These are read from the ServerId and Alias attributes in OverWriteWebFiles and used
+        /// These are read from the serverID and alias attributes in OverWriteWebFiles and used
         /// there to look up the SSL state and URL.
         /// </summary>
         private string serverId = string.Empty;
@@ -155,7 +153,7 @@ namespace ALASetup
             Tracer.LogEntrace(destinationPath);
             bool result = false;
 
-            string source = Path.Combine(Constants.ExecutingPath, windowsServiceFiles);
+            string source = Common.GetWindowsFileDirectoryPath();
             if (source != null)
             {
                 string[] files = Directory.GetFiles(source);
@@ -202,8 +200,8 @@ namespace ALASetup
                 XElement xmlDoc = XElement.Load(_webCommonSettingPath);
                 // A missing attribute makes .Value throw, and the exception reaches StartUpdate's
                 // catch.
-                serverId = xmlDoc.Attribute("ServerId").Value;
-                alias = xmlDoc.Attribute("Alias").Value;
+                serverId = xmlDoc.Attribute("serverID").Value;
+                alias = xmlDoc.Attribute("alias").Value;
                 // Only files directly in the folder are deleted; subfolders are left. Failures are
                 // logged and the loop goes on.
                 foreach (string file in (Directory.GetFiles(webServiceFolderPath)))
@@ -217,7 +215,7 @@ namespace ALASetup
                         Tracer.LogException(ex);
                     }
                 }
-                string source = Path.Combine(Constants.ExecutingPath, webServiceFiles);
+                string source = Common.GetWebClientFilesDirectoryPath();
                 FileUtil.CopyDirectory(source, webServiceFolderPath, true);
                 OnStepInProgress(false, "Updating files");
                 // The SSL state is looked up first because GetUrl takes it as input.

@@ -56,6 +56,7 @@ namespace ALASetup
             IISConfigurationDetails iisConfigDetails = new IISConfigurationDetails();
             iisConfigDetails.IsSSLEnabled = cbEnableSSL.Checked;
             iisConfigDetails.thumbPrint = sslCertificateThumbPrint;
+            iisConfigDetails.SSLPort = tbSSLPort.Text;
             iisConfigDetails.IsVirtualDirectory = true;
             iisConfigDetails.alias = tbAlias.Text;
             try

@@ -17,7 +17,7 @@ namespace Security.Tests
     /// </summary>
     public class SetupTests
     {
-        private const string serviceKey = @"SYSTEM\CurrentControlSet\Services\ADLockOutAlertHub";
+        private const string serviceKey = @"SYSTEM\CurrentControlSet\Services\" + ElreVan.WindowsService.WSInternalSettings.AccountLockoutAnalyzerServiceName;
         private const string compactKey = @"SOFTWARE\Microsoft\Microsoft SQL Server Compact Edition\v4.0";
 
         /// <summary>Runs body with key (under HKLM) holding values, then puts the key back as it was.</summary>

@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using ALASetup;
+using ElreVan.ElreVanSystem.Security;
+using ElreVan.Utilities;
+using GalneTro;
+using Microsoft.Win32;
+using WebSiteConfig;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>
+    /// The setup's jobs as its forms run them: Install (StartInstallaion, then RevertInstallation on
+    /// failure), Uninstall and VersionUpdation, on an install root and an IIS stand-in folder in a
+    /// scratch folder. The setup's payload (WindowsServiceFiles/, WebServiceFiles/ beside ALASetup)
+    /// is made for the test and removed after it; so are the database settings in the registry.
+    /// </summary>
+    public class InstallTests : IDisposable
+    {
+        private const string dbKey = @"SOFTWARE\Wow6432Node\ElreVan Technologies\ElreVanDB";
+        private readonly string scratch = Path.Combine(Path.GetTempPath(), "install-" + Guid.NewGuid().ToString("N"));
+        private readonly string root, quaberio, previousIis = Environment.GetEnvironmentVariable(ServerManagerSetting);
+        private readonly string setupDir = Path.GetDirectoryName(typeof(Install).Assembly.Location);
+        private readonly List<string> payload = new List<string>();
+        private readonly Dictionary<string, object> dbValues;
+        private readonly List<StepInProgressEventArgs> steps = new List<StepInProgressEventArgs>();
+        private const string ServerManagerSetting = "IIS_STANDIN_DIR";
+
+        public InstallTests()
+        {
+            root = Path.Combine(scratch, "ALA");
+            quaberio = Path.Combine(root, "QUABERIO");
+            Environment.SetEnvironmentVariable(ServerManagerSetting, Path.Combine(scratch, "iis"));
+            foreach (string folder in new[] { Common.WindowsServiceFiles, Common.WebServiceFiles })
+            {
+                string dir = Path.Combine(setupDir, folder);
+                if (Directory.Exists(dir)) continue;   // a laid-out setup is left as it is
+                payload.Add(dir);
+                Directory.CreateDirectory(Path.Combine(dir, "bin"));
+                File.WriteAllText(Path.Combine(dir, folder + ".txt"), "v1");
+                File.WriteAllText(Path.Combine(dir, "bin", "part.txt"), "v1");
+            }
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(dbKey))
+                dbValues = key?.GetValueNames().ToDictionary(n => n, n => key.GetValue(n));
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable(ServerManagerSetting, previousIis);
+            payload.ForEach(dir => Directory.Delete(dir, true));
+            if (Directory.Exists(scratch)) Directory.Delete(scratch, true);
+            if (Registry.LocalMachine.OpenSubKey(dbKey) != null) Registry.LocalMachine.DeleteSubKeyTree(dbKey);
+            if (dbValues != null)
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(dbKey))
+                    foreach (var value in dbValues) key.SetValue(value.Key, value.Value);
+        }
+
+        private static readonly ScopeDetails scope = new ScopeDetails("corp.test", "DC=corp,DC=test", "dc1.corp.test", "admin", SecureStringUtil.GetSecureStringFromPasswordString("pw"));
+
+        private Install NewInstall(IISConfigurationDetails iis, params ScopeDetails[] scopes)
+        {
+            // The SQL page's details for SQL Server Compact: no server, user or password.
+            var sql = new Dictionary<string, string> { { AppConfiguration.sqlServerKey, "" }, { AppConfiguration.sqlUserNameKey, "" }, { AppConfiguration.sqlPasswordKey, "" } };
+            var install = new Install(root, SQLServerType.SqlCompactEdition, sql, scopes.Select(s => ScopeDetails.GetScopeDetailAsXElement(s).ToString()).ToList(), iis);
+            install.StepInProgress += (s, e) => steps.Add(e);
+            return install;
+        }
+
+        private static IISConfigurationDetails VirtualDirectory(string siteId) =>
+            new IISConfigurationDetails { IsVirtualDirectory = true, websiteIdentifier = siteId, alias = "ala", SSLPort = "" };
+
+        /// <summary>A web site already in IIS (the stand-in's file), as the virtual directory page lists it.</summary>
+        private static string ExistingSite()
+        {
+            string url = null;
+            return "/w3svc/" + WebConfigIIS.CreateWebSite("Default Web Site", "8081", "", "", Path.GetTempPath(), ref url);
+        }
+
+        private string Messages => string.Join("\n", steps.Select(s => (s.Revert ? "REVERT " : "") + s.MessageToDisplay));
+
+        [Fact]
+        public void A_compact_install_copies_stores_and_seeds_then_stops_at_the_audit_policy_and_reverts()
+        {
+            Install install = NewInstall(VirtualDirectory(ExistingSite()), scope);
+
+            Assert.False(install.StartInstallaion());
+
+            string windowsDir = Path.Combine(quaberio, "WindowsServiceFiles");
+            Assert.Equal("v1", File.ReadAllText(Path.Combine(windowsDir, "bin", "part.txt")));
+            Assert.True(File.Exists(Path.Combine(quaberio, "WebServiceFiles", "WebServiceFiles.txt")));
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(dbKey))
+            {
+                Assert.Equal("", key.GetValue("SQLServerNameWithInstance"));
+                Assert.Equal("SqlCompactEdition", key.GetValue("SQLAuthUserName"));
+            }
+            using (var db = new QuaberioDBDataContext(Path.Combine(windowsDir, SQLDBConnection.ElreVanALADBName + ".sdf")))
+            {
+                Assert.Equal("dc1.corp.test", db.ScopeDetailsTables.Single(s => s.DomainDB.Name == "corp.test").RootDc);
+                // This machine's host row needs its domain: Mono has no domain lookup, so
+                // UpdateInitialDetailsInDB logs that and the install goes on without the row.
+                Assert.Empty(db.Computers);
+            }
+            // The audit policy (the scope's Default Domain Policy on its SYSVOL share) is the first
+            // Windows-only step: its failure is the revert message, and nothing after it ran.
+            StepInProgressEventArgs last = steps.Last();
+            Assert.True(last.Revert, Messages);
+            Assert.Contains("SYSVOL", last.MessageToDisplay);
+            Assert.DoesNotContain(steps, s => s.MessageToDisplay.StartsWith("Installing Windows Service"));
+
+            steps.Clear();
+            install.RevertInstallation();
+            Assert.False(Directory.Exists(root));
+            Assert.Equal("Rollback complete...", steps.Last().MessageToDisplay);
+            Assert.DoesNotContain(steps, s => s.Revert);
+        }
+
+        [Fact]
+        public void Without_scopes_the_install_stops_at_the_service_control_manager()
+        {
+            Install install = NewInstall(VirtualDirectory(ExistingSite()));
+
+            Assert.False(install.StartInstallaion());
+            Assert.Contains(steps, s => s.MessageToDisplay == "Installing Windows Service...");
+            Assert.True(steps.Last().Revert, Messages);
+            Assert.DoesNotContain(steps, s => s.MessageToDisplay == "Creating Web Service...");
+            install.RevertInstallation();
+            Assert.False(Directory.Exists(root));
+        }
+
+        /// <summary>The IIS step alone, after the files were copied, then the uninstall and upgrade of that install.</summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void The_IIS_step_stores_the_site_and_the_settings_that_uninstall_and_upgrade_read(bool virtualDirectory)
+        {
+            string siteId = ExistingSite();
+            var iis = virtualDirectory ? VirtualDirectory(siteId)
+                : new IISConfigurationDetails { websitename = "ALA", port = "8092", IPaddress = "", hostHeader = "ala.test", SSLPort = "" };
+            string webDir = Path.Combine(quaberio, "WebServiceFiles"), windowsDir = Path.Combine(quaberio, "WindowsServiceFiles");
+            Directory.CreateDirectory(webDir);
+            Directory.CreateDirectory(windowsDir);
+            Install install = NewInstall(iis);
+
+            Assert.True(install.CreateWebClient(), Messages);
+
+            var host = XDocument.Load(Path.Combine(scratch, "iis", "applicationHost.config"));
+            var site = host.Descendants("site").Single(s => (string)s.Attribute("name") == (virtualDirectory ? "Default Web Site" : "ALA"));
+            var application = site.Elements("application").Single(a => (string)a.Attribute("path") == (virtualDirectory ? "/ala" : "/"));
+            Assert.Equal(webDir, (string)application.Element("virtualDirectory").Attribute("physicalPath"));
+            Assert.True(File.Exists(Path.Combine(webDir, "web.config")));   // the login page as default document
+            var settings = XElement.Load(Path.Combine(quaberio, "Config", "AccountLockoutSettings.xml"));
+            string serverId = (string)settings.Attribute("serverID"), alias = (string)settings.Attribute("alias");
+            Assert.Equal(virtualDirectory ? siteId : (string)site.Attribute("id"), serverId);
+            Assert.Equal(virtualDirectory ? "ala" : "", alias);
+            var remoting = XElement.Load(Path.Combine(quaberio, "Config", "RemotingScopeSettings.xml"));
+            Assert.Equal((string)site.Attribute("name"), (string)remoting.Element("websitename"));
+
+            // Upgrade (InstallOrUnInstallForm gives it the QUABERIO folder): stopping the service is
+            // its first step, Windows' service control manager, which ends it with a message box.
+            var update = new VersionUpdation { InstallatedPath = quaberio };
+            update.StepInProgress += (s, e) => steps.Add(e);
+            List<string> boxes = CloseMessageBoxes(() => Assert.False(update.StartUpdate()));
+            Assert.Single(boxes);
+            // Its next steps on their own: new payload over the install, and the login address
+            // from the install's Config XML.
+            payload.ForEach(dir => File.WriteAllText(Path.Combine(dir, "bin", "part.txt"), "v2"));
+            File.WriteAllText(Path.Combine(webDir, "old.txt"), "");
+            Assert.True(update.OverWriteWindowsFiles(windowsDir));
+            Assert.True(update.OverWriteWebFiles(webDir));
+            Assert.False(File.Exists(Path.Combine(webDir, "old.txt")));
+            if (payload.Count == 2)
+                Assert.Equal("v2", File.ReadAllText(Path.Combine(webDir, "bin", "part.txt")));
+            Assert.Equal(virtualDirectory ? "http://localhost:8081/ala/Login.aspx" : "http://ala.test:8092/Login.aspx", update.targetpath);
+
+            // Uninstall, with the site and alias the form reads from the same file: its first step
+            // removes the service through the service control manager (Windows'), whose failure
+            // ends it before the site, the shortcuts and the files.
+            steps.Clear();
+            var uninstall = new Uninstall(quaberio, serverId, alias);
+            uninstall.StepInProgress += (s, e) => steps.Add(e);
+            Assert.False(uninstall.StartUninstall());
+            Assert.True(steps.Last().Revert, Messages);
+            Assert.Contains("advapi32", steps.Last().MessageToDisplay);
+            Assert.Contains(virtualDirectory ? "/ala" : "ALA", File.ReadAllText(Path.Combine(scratch, "iis", "applicationHost.config")));
+            Assert.True(Directory.Exists(webDir));
+        }
+
+        /// <summary>Runs body; message boxes it opens are closed by a timer, and their texts returned.</summary>
+        private static List<string> CloseMessageBoxes(Action body)
+        {
+            var texts = new List<string>();
+            using (var timer = new Timer { Interval = 300 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    {
+                        texts.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box) ?? box.Text);
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                body();
+            }
+            return texts;
+        }
+    }
+}
