@@ -25,10 +25,31 @@ for bits in 32 64; do
     mkdir -p "$out/DirectoryObjectPicker/$bits"
     cp "$out/ElreVan.dll" "$out/DirectoryObjectPicker/$bits/DirectoryObjectPicker.dll"
 done
+# IIS here is the IIS stand-in (stubs/Microsoft.Web.Administration, its sites in IIS_STANDIN_DIR, by
+# default /usr/share/IIS): for this run Mono's registry (HKLM) says so, and that .NET 3.5 is there,
+# in the keys Windows keeps (InetStp, NDP\v3.5), so that Agree goes on to its domain check. The keys
+# made here are removed when the script ends.
+seeded=()
+seed() {   # seed KEY VALUE DWORD: makes HKLM\KEY holding VALUE unless KEY exists; keeps the topmost key made
+    local top
+    top=$(csharp -e "var r = Microsoft.Win32.Registry.LocalMachine; string top = @\"$1\";
+        if (r.OpenSubKey(top) == null) {
+            while (top.Contains(@\"\\\") && r.OpenSubKey(top.Substring(0, top.LastIndexOf(@\"\\\"))) == null) top = top.Substring(0, top.LastIndexOf(@\"\\\"));
+            r.CreateSubKey(@\"$1\").SetValue(\"$2\", $3); print(top); }")
+    [ -n "$top" ] && seeded+=("$top")
+    return 0
+}
+unseed() {
+    for key in "${seeded[@]}"; do csharp -e "Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@\"$key\");"; done
+    [ -n "${xvfb:-}" ] && kill $xvfb
+    return 0
+}
+trap unseed EXIT
+seed 'SOFTWARE\Microsoft\InetStp' MajorVersion 10
+seed 'SOFTWARE\Microsoft\NET Framework Setup\NDP\v3.5' Install 1
 if [ -z "${DISPLAY:-}" ]; then
     Xvfb :${XVFB_DISPLAY:-77} -screen 0 1024x768x24 -nolisten tcp >/dev/null 2>&1 &
     xvfb=$!
-    trap 'kill $xvfb' EXIT
     export DISPLAY=:${XVFB_DISPLAY:-77}
     sleep 1
 fi

@@ -191,6 +191,44 @@ namespace Security.Tests
             Assert.True(Directory.Exists(webDir));
         }
 
+        /// <summary>
+        /// From the wizard (its licence page passed as SetupTests does: this machine has no domain),
+        /// Compact edition and a virtual directory: Install shows each step on the progress page,
+        /// stops at the audit policy and reverts. IIS's InetStp key stands for the IIS stand-in.
+        /// </summary>
+        [Fact]
+        public void The_wizard_installs_up_to_the_audit_policy_and_reverts()
+        {
+            var compact = new Dictionary<string, object> { { "Version", "4.0.0.0" } };
+            string siteId = ExistingSite();
+            SetupTests.WithKey(@"SOFTWARE\Microsoft\InetStp", new Dictionary<string, object> { { "MajorVersion", 10 } }, () =>
+            SetupTests.WithKey(SetupTests.compactKey + @"\x86", compact, () => SetupTests.WithKey(SetupTests.compactKey + @"\amd64", compact, () =>
+            {
+                using (var wizard = new SetupTests.Wizard(false))
+                {
+                    wizard.Get<InstallationPath>("installationPath1").InstallationRootPath = root;
+                    ((List<ScopeDetails>)typeof(AddorEditScope).GetField("scopes", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .GetValue(wizard.Get<AddorEditScope>("addorEditScope1"))).Add(scope);
+                    SetupTests.Walk(wizard, "btnNext", "addorEditScope1", "btnNext", "sqlServerConfiguration1", "btnNext", "iisConfigurationOption1",
+                        "btnNext", "virtualDirInfoFetch1");
+                    Assert.Equal(SQLServerType.SqlCompactEdition, wizard.Get<SQLServerConfiguration>("sqlServerConfiguration1").sqlServerType);
+                    var progress = new List<string>();
+                    IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(child => All(child).Prepend(child));
+                    All(wizard.Get<ALASetup.ProgressBar>("progressBar1")).ToList().ForEach(c => c.TextChanged += (s, e) => progress.Add(c.Text));
+
+                    wizard.Click("btnInstall");
+
+                    Assert.Equal("progressBar1", wizard.Page);
+                    Assert.Contains("SYSVOL", wizard.Messages.Single());
+                    Assert.Contains(progress, p => p.Contains("Initialising settings in DB."));
+                    Assert.Contains(progress, p => p.Contains("Rollback complete..."));
+                    Assert.False(Directory.Exists(root));
+                    Assert.DoesNotContain("ElreVanAccountLockoutNotifier", File.ReadAllText(Path.Combine(scratch, "iis", "applicationHost.config")));
+                    Assert.True(wizard.Get<Button>("btnFinish").Visible);
+                }
+            })));
+        }
+
         /// <summary>Runs body; message boxes it opens are closed by a timer, and their texts returned.</summary>
         private static List<string> CloseMessageBoxes(Action body)
         {

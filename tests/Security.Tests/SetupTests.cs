@@ -18,10 +18,10 @@ namespace Security.Tests
     public class SetupTests
     {
         private const string serviceKey = @"SYSTEM\CurrentControlSet\Services\" + ElreVan.WindowsService.WSInternalSettings.AccountLockoutAnalyzerServiceName;
-        private const string compactKey = @"SOFTWARE\Microsoft\Microsoft SQL Server Compact Edition\v4.0";
+        internal const string compactKey = @"SOFTWARE\Microsoft\Microsoft SQL Server Compact Edition\v4.0";
 
         /// <summary>Runs body with key (under HKLM) holding values, then puts the key back as it was.</summary>
-        private static void WithKey(string key, Dictionary<string, object> values, Action body)
+        internal static void WithKey(string key, Dictionary<string, object> values, Action body)
         {
             bool existed = Registry.LocalMachine.OpenSubKey(key) != null;
             string created = key;   // the topmost key this call creates
@@ -76,7 +76,7 @@ namespace Security.Tests
         }
 
         /// <summary>The wizard, shown, with the object picker's library where its constructor copies it from.</summary>
-        private sealed class Wizard : IDisposable
+        internal sealed class Wizard : IDisposable
         {
             public readonly ALASetupForm Form;
             /// <summary>Texts of the message boxes closed by the watchdog while a button ran.</summary>
@@ -153,7 +153,7 @@ namespace Security.Tests
         }
 
         /// <summary>Clicks through pages, checking the page after each click.</summary>
-        private static void Walk(Wizard wizard, params string[] clicksAndPages)
+        internal static void Walk(Wizard wizard, params string[] clicksAndPages)
         {
             for (int i = 0; i < clicksAndPages.Length; i += 2)
             {
