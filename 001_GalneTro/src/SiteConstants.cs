@@ -22,7 +22,7 @@ namespace GalneTro
         public const string gridTableName = "selectedAuditType";
         public const string ajaxControlID = "ajaxControlID";
         public const string selectedScope = "SelectedScope";
-        public const string USER_ID = "USER_ID";
+        public const string USER_ID = "LoginDomainUserName";
         public const string PossibleSourcesTable = "PossibleSourcesTable";
         public const string LastNFailuresTable = "LastNFailuresTable";
 

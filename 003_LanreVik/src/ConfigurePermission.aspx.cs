@@ -59,6 +59,8 @@ namespace LanreVik
                 string reportMessage = string.Empty;
                 if (!eventAnalizer.SetAPIEventLogAccessPermission(scopeDetailAsString, useraccount, tbAdminPwd.Text, out reportMessage))
                 {
+                    lbErrorInfo.Style.Add(HtmlTextWriterStyle.Display, "block");
+                    lbErrorInfo.Text = reportMessage;
                     return;
                 }
                 // The window closes only after both authentication and the permission grant
@@ -83,13 +85,14 @@ namespace LanreVik
             hfscopeDetails.Value = scopeDetailAsString;
             ScopeDetails scopedetail = ScopeDetails.GetScopeDetails(scopeDetailAsString);
             lbuserinfo.Text = string.Format("The selected user is <b>{0}</b>.Before click on OK button, please make sure the below permissions are assigned to the selected account.", scopedetail.UserName);
-            // The rows are copied into a new table whose first column is Tests. Each source row
-            // must have Test and Result columns, or the indexer throws ArgumentException.
+            // Each row of GetRootDCPermissionAccessList holds both test outcomes as columns; each
+            // becomes one Tests/Result row named after its column.
             DataTable testtable = new DataTable();
             testtable.Columns.Add("Tests");
             testtable.Columns.Add("Result");
             foreach(DataRow dr in testresult.Rows)
-                testtable.Rows.Add(new object[]{dr["Test"], dr["Result"]});
+                foreach (string test in new[] { "APIEventLogReadPermission", "LDAPCreateDeletePermission" })
+                    testtable.Rows.Add(new object[]{test, dr[test]});
             rgTestResult.DataSource = testtable;
             rgTestResult.DataBind();
         }

@@ -69,25 +69,25 @@ namespace LanreVik
            * In this method creats the treenode with the child node based on the parent object guid
            ****************             End           ***************/
             if (Constants.IsDebugEnabled) Tracer.LogEntrace();
-            string tag = "treeview";
+            string tag = "organizationalUnit,container,user";
             IEventAnalyzerInterface eventAnalizer = RemotingClient.GetInstance().GetEventAnalyzer();
             // Each record is split into at least five semicolon-separated fields, used below as
-            // class, name, GUID, X500 path and domain FQDN. A record with fewer fields makes the
+            // class, GUID, description, name and display name. A record with fewer fields makes the
             // indexing throw IndexOutOfRangeException.
             List<string> childObjectString = eventAnalizer.GetChildObjectsDetails(e.Node.Value.ToString(), tag);
             foreach (string strChildObj in childObjectString)
             {
 
                 string[] ObjDetails = strChildObj.Split(';');
-                // The node shows field 2 as its text and keeps field 1 as its Value. That Value is
-                // what a later expansion passes to GetChildObjectsDetails and what
-                // GetSelectedUsers returns when the node is checked.
-                RadTreeNode child = new RadTreeNode(ObjDetails[2], ObjDetails[1]);
+                // The node shows field 3 (the name) as its text and keeps field 1 (the GUID) as its
+                // Value. That Value is what a later expansion passes to GetChildObjectsDetails and
+                // what GetSelectedUsers returns when the node is checked.
+                RadTreeNode child = new RadTreeNode(ObjDetails[3], ObjDetails[1]);
                 child.ToolTip = "Object Class : " + ObjDetails[0] + "\n" +
-                                       "Object Name : " + ObjDetails[1] + "\n" +
-                                       "Object GUID : " + ObjDetails[2] + "\n" +
-                                       "X500 Path   : " + ObjDetails[3] + "\n" +
-                                       "DomainFQDN  : " + ObjDetails[4];
+                                       "Object Name : " + ObjDetails[3] + "\n" +
+                                       "Object GUID : " + ObjDetails[1] + "\n" +
+                                       "Description : " + ObjDetails[2] + "\n" +
+                                       "Display Name: " + ObjDetails[4];
                
                 // Only objects whose class field equals User, ignoring case, get an icon and a
                 // checkbox, so CheckedNodes can hold only user nodes. For example, class "user"
@@ -124,13 +124,13 @@ namespace LanreVik
             // comes from its class field.
             string rootScopedetail = eventAnalizer.GetRootScopeDetails();
             string[] scopedetail = rootScopedetail.Split(';');
-            RadTreeNode RootNode = new RadTreeNode(scopedetail[2], scopedetail[1]);
+            RadTreeNode RootNode = new RadTreeNode(scopedetail[3], scopedetail[1]);
             RootNode.ImageUrl = "~/images/" + scopedetail[0] + ".gif";
             RootNode.ToolTip = "Object Class : " + scopedetail[0] + "\n" +
-                                       "Object Name : " + scopedetail[1] + "\n" +
-                                       "Object GUID : " + scopedetail[2] + "\n" +
-                                       "X500 Path   : " + scopedetail[3] + "\n" +
-                                       "DomainFQDN  : " + scopedetail[4];
+                                       "Object Name : " + scopedetail[3] + "\n" +
+                                       "Object GUID : " + scopedetail[1] + "\n" +
+                                       "Description : " + scopedetail[2] + "\n" +
+                                       "Display Name: " + scopedetail[4];
             RootNode.ExpandMode = TreeNodeExpandMode.ServerSideCallBack;
             // The root can't be checked, so it never shows up in CheckedNodes; its children arrive
             // only through radADTree_NodeExpand.
@@ -231,7 +231,7 @@ namespace LanreVik
             if (Constants.IsDebugEnabled) Tracer.LogEntrace();
             if (e.Argument.Equals("MergeSearchResult"))
             {
-                // Session["AdSearch"] must already hold a DataTable; nothing on this page sets it.
+                // Session["AdSearch"] holds the rows picked in searchedResult.aspx.
                 DataTable dtSearch = (DataTable)Session["AdSearch"];
                 DataTable dtVisibleRows = GetRowsFromGrid();
                 // preserveChanges true keeps the grid's current values for matching GUIDs, and

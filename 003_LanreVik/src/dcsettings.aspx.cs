@@ -92,13 +92,12 @@ namespace LanreVik
             if (Constants.IsDebugEnabled)
                 Tracer.LogEntrace();
 
-            // Reloads the lists only under the same first-request condition that Page_Load uses.
-            if (!Page.IsPostBack)
-            {
-                InitializeAvailableDomainControllers();
+            // Drops the unsaved moves and reloads both lists as stored.
+            rlbAvailableDCs.Items.Clear();
+            rlbDCsNotToUse.Items.Clear();
+            InitializeAvailableDomainControllers();
 
-                InitializeNotToUseDomainControllers();
-            }
+            InitializeNotToUseDomainControllers();
 
             if (Constants.IsDebugEnabled)
                 Tracer.LogExit();
@@ -158,13 +157,14 @@ namespace LanreVik
             string error = string.Empty;
             lblResult.Text = string.Empty;
             IEventAnalyzerInterface EventAnalyzerInterface = RemotingClient.GetInstance().GetEventAnalyzer();
-            // Tests the first selected available controller; the service fills error by ref, and
-            // that text is placed in front of either result message.
-            if (EventAnalyzerInterface.TestingDC(selectedScopedomainName, rlbAvailableDCs.SelectedItem.Text, out error))
-                lblResult.Text = String.Format("{0} responded successfully", error);
+            // Tests the first selected available controller; the service's message follows the
+            // result line.
+            string dcName = rlbAvailableDCs.SelectedItem.Text;
+            if (EventAnalyzerInterface.TestingDC(selectedScopedomainName, dcName, out error))
+                lblResult.Text = String.Format("{0} responded successfully. {1}", dcName, error);
 
             else
-                lblResult.Text = String.Format("{0} could not be reached. This Domain Controller will not be used", error);
+                lblResult.Text = String.Format("{0} could not be reached. This Domain Controller will not be used. {1}", dcName, error);
 
 
             if (Constants.IsDebugEnabled)
@@ -262,8 +262,8 @@ namespace LanreVik
 
             dicHelpMessages.Add("rlbAvailableDCs", HelpMessages.DCSettingAvailaleDCs);
             dicHelpMessages.Add("rlbDCsNotToUse", HelpMessages.DCSettingNotToUseDCs);
-            dicHelpMessages.Add("btnLeft", HelpMessages.DCSettingMoveToNotToUse);
-            dicHelpMessages.Add("btnRight", HelpMessages.DCSettingMoveToAvailable);
+            dicHelpMessages.Add("btnLeft", HelpMessages.DCSettingMoveToAvailable);
+            dicHelpMessages.Add("btnRight", HelpMessages.DCSettingMoveToNotToUse);
             dicHelpMessages.Add("btnTest", HelpMessages.DCSettingTestDC);
             dicHelpMessages.Add("btnSave", HelpMessages.DCSettingSave);
             dicHelpMessages.Add("btnCancel", HelpMessages.DCSettingCancel);

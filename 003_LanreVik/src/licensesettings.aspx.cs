@@ -24,7 +24,8 @@ namespace LanreVik
         protected void Page_Load(object sender, EventArgs e)
         {
             if (Constants.IsDebugEnabled) Tracer.LogEntrace();
-            if (!Boolean.Parse(Session["DebugActiveDirectoryOperation"].ToString()))
+            // Nothing in this site sets the flag or has the page named below: unset means stay.
+            if (!Boolean.Parse((Session["DebugActiveDirectoryOperation"] ?? true).ToString()))
                 Response.Redirect("ManageChangeDetection.aspx");
             Master.SetSelectedTab = TabTypeConstants.Misc;
             ((Label)rpbContent.Items[2].FindControl("lblAddAdminErrorMessage")).Text = string.Empty;
@@ -55,7 +56,10 @@ namespace LanreVik
             dt.Columns.Add("domainName");
             dt.Columns.Add("supportFromDate");
             dt.Columns.Add("supportToDate");
-            Session["ShowMoreAdmins"] = false;
+            // The administrators (and the upgrade licences of an unlimited licence) are shown only
+            // when a licence is registered.
+            Session["ShowMoreAdmins"] = settings != null;
+            Session["UnlimitedAdminCount"] = false;
             RadGrid gridSupports = (RadGrid)rpbContent.Items[1].FindControl("rgUpgradeLicense");
             
             if (settings != null)
@@ -63,7 +67,7 @@ namespace LanreVik
                 rpbContent.Items[0].FindControl("Table1").Visible = true;
                 ((Label)rpbContent.Items[0].FindControl("lblComputerName")).Text = settings.FullyQualifiedcomputerName;
                 ((Label)rpbContent.Items[0].FindControl("lblDomainName")).Text = settings.DomainName;
-                rpbContent.Items[0].FindControl("lbtnLicenseChange").Visible = !Boolean.Parse(Session["LocalEvaluationMode"].ToString());
+                rpbContent.Items[0].FindControl("lbtnLicenseChange").Visible = !Boolean.Parse(Session[SessionInfoSettings.IsTrial].ToString());
                 foreach (var lic in settings.lstUpgradeLicense)
                     dt.Rows.Add(new object[] { lic.FullyQualifiedcomputerName, lic.DomainName, lic.SupportFromDate.ToString(), lic.SupportToDate.ToString() });
                 Session["UnlimitedAdminCount"] = settings.IsUnlimitedAdminCount;
@@ -139,7 +143,7 @@ namespace LanreVik
 				{
                     string[] s = iInterface.GetUserDetailsFromGuid(obj.Key).Split(';');
                     if (s.Length > 2)
-                        dt.Rows.Add(new object[] { s[0], s[2], obj.Value.ToString(), obj.Key });
+                        dt.Rows.Add(new object[] { s[0], s[1], obj.Value.ToString(), obj.Key });
                 }
             }
             ((RadGrid)sender).DataSource = dt;
@@ -161,7 +165,7 @@ namespace LanreVik
                 {
                     if (settings.IsUnlimitedAdminCount)
                     {
-                        string val = @"<a href=""#"" onclick=""ShowDialog(null, 820, 120, 'addmailaddresses.aspx', 'add'); return false;"">here</a>";
+                        string val = @"<a href=""#"" onclick=""ShowDialog(null, 820, 120, 'browseADobjects.aspx', 'add'); return false;"">here</a>";
                         msg = string.Format(msg, val);
                     }
                     else
@@ -177,7 +181,7 @@ namespace LanreVik
                         }
                         else
                         {
-                            string msg1 = string.Format(@"<a href=""#"" onclick=""ShowDialog(null, 820, 120, 'addmailaddresses.aspx', 'add'); return false;"">here</a> (This license is applicable for {0} administrative accounts. You have used up {1} of them so far)", settings.NoOfAdminCount, count);
+                            string msg1 = string.Format(@"<a href=""#"" onclick=""ShowDialog(null, 820, 120, 'browseADobjects.aspx', 'add'); return false;"">here</a> (This license is applicable for {0} administrative accounts. You have used up {1} of them so far)", settings.NoOfAdminCount, settings.dictAddedAdmins.Count);
                             msg = string.Format(msg, msg1);
                         }
                     }
@@ -218,6 +222,18 @@ namespace LanreVik
                         ((Label)rpbContent.Items[2].FindControl("lblAddAdminErrorMessage")).Text = "Failed to Save Profile. ERROR: " + errorMsg;
                 }
             }
+            if (Constants.IsDebugEnabled) Tracer.LogExit();
+        }
+
+        protected void btnRegisterLicense_Click(object sender, EventArgs e)
+        {
+            if (Constants.IsDebugEnabled) Tracer.LogEntrace();
+            string errorMsg = string.Empty;
+            string key = ((TextBox)rpbContent.Items[0].FindControl("tbLicenseKey")).Text;
+            if (RemotingClient.GetInstance().GetEventAnalyzer().RegisterLicense(key, out errorMsg))
+                RadAjaxManager1_AjaxRequest(RadAjaxManager1, new AjaxRequestEventArgs("LicenseUpdated"));
+            else
+                ((Label)rpbContent.Items[0].FindControl("lblDisableLicenseInfo")).Text = string.Format(HelpMessages.GenericDisplayLabel, errorMsg);
             if (Constants.IsDebugEnabled) Tracer.LogExit();
         }
 

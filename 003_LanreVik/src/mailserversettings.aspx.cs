@@ -54,7 +54,7 @@ namespace LanreVik
              if (Constants.IsDebugEnabled) Tracer.LogEntrace();
 
              if (!string.IsNullOrEmpty(Request.QueryString[@"Default"]))// Coming from default.aspx
-                 this.MasterPageFile = "Default.Master";
+                 this.MasterPageFile = "~/dummy.Master";
              
              if (Constants.IsDebugEnabled) Tracer.LogExit();
          }

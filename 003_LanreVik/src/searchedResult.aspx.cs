@@ -2,7 +2,8 @@
  * Lists the users that match the "key" query-string value so an administrator can pick some of
  * them. On the first request the remoting service's search results are split into a five-column
  * table and bound to the grid. OK copies the selected grid rows back into a table with the same
- * columns, stores it in Session["selectedName"], and queues the client script CloseAndRebind().
+ * columns, stores it in Session["AdSearch"] for browseADobjects.aspx, and queues the client
+ * script CloseAndRebind().
  */
 using System;
 using System.Collections.Generic;
@@ -73,10 +74,10 @@ namespace LanreVik
                         // indexing throws IndexOutOfRangeException.
                         string[] valuse = user.Split(';');
 
-                        // Fields are reordered to match LoadColumns: for "a;b;c;d;e" the row is
-                        // DomainName=a, BadPwdCount=c, LastLogOn=e, Description=d, UserName=b.
-                        string[] rowItems = { valuse[0], valuse[2], valuse[4], valuse[3], valuse[1] };
-                        // UserName is the primary key, so two results with the same user name make
+                        // Each result is "class;GUID;description;name;displayName"; the row is
+                        // ObjectName=name, ObjectGUID=GUID, ObjectClass=class (no DC or DN comes back).
+                        string[] rowItems = { valuse[3], valuse[1], valuse[0], string.Empty, string.Empty };
+                        // ObjectGUID is the primary key, so two results with the same GUID make
                         // Rows.Add throw ConstraintException.
                         dataTableForData.Rows.Add(rowItems);
 
@@ -100,21 +101,21 @@ namespace LanreVik
         #region Utilitiy
 
         /// <summary>
-        /// Both the search table and the selection table are created here, so both have the same
-        /// column order and the unique UserName key.
+        /// Both the search table and the selection table are created here, with the columns and
+        /// the unique ObjectGUID key of browseADobjects' grid, into which the selection is merged.
         /// </summary>
         private void LoadColumns(DataTable dataTable)
         {
             if (Constants.IsDebugEnabled)
                 Tracer.LogEntrace();
 
-            dataTable.Columns.Add("DomainName");
-            dataTable.Columns.Add("Last Known BadPwdCount");
-            dataTable.Columns.Add("LastLogOn");
-            dataTable.Columns.Add("Description");
-            dataTable.Columns.Add("UserName");
+            dataTable.Columns.Add("ObjectName");
+            dataTable.Columns.Add("ObjectGUID");
+            dataTable.Columns.Add("ObjectClass");
+            dataTable.Columns.Add("SourceDC");
+            dataTable.Columns.Add("oDN");
 
-            dataTable.PrimaryKey = new DataColumn[] { dataTable.Columns["UserName"] };
+            dataTable.PrimaryKey = new DataColumn[] { dataTable.Columns["ObjectGUID"] };
 
             if (Constants.IsDebugEnabled)
                 Tracer.LogExit();
@@ -146,9 +147,9 @@ namespace LanreVik
             if (Constants.IsDebugEnabled)
                 Tracer.LogEntrace();
 
-            // Stores the selection for another page to read, then the queued CloseAndRebind()
-            // script runs on the client once the AJAX response arrives.
-            Session["selectedName"] = GetRowsFromGrid();
+            // Stores the selection for browseADobjects.aspx to merge, then the queued
+            // CloseAndRebind() script runs on the client once the AJAX response arrives.
+            Session["AdSearch"] = GetRowsFromGrid();
             RadAjaxManager1.ResponseScripts.Add("CloseAndRebind();");
 
             if (Constants.IsDebugEnabled)
