@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/Main.Master" AutoEventWireup="true" CodeBehind="licensesettings.aspx.cs" Inherits="LanreVik.licensesettings" %>
+<%@ Page Language="C#" MasterPageFile="~/Main.Master" AutoEventWireup="true" ValidateRequest="false" CodeBehind="licensesettings.aspx.cs" Inherits="LanreVik.licensesettings" %>
 <asp:Content ID="cLicense" ContentPlaceHolderID="cphMainContent" runat="server">
     <telerik:RadFormDecorator ID="RadFormDecorator1" runat="server" />
     <telerik:RadAjaxManager ID="RadAjaxManager1" runat="server" OnAjaxRequest="RadAjaxManager1_AjaxRequest" />

@@ -79,8 +79,16 @@ namespace LanreVik
                 rpbContent.Items[2].Visible = false;
             }
             Label lblAdminInfo = ((Label)rpbContent.Items[0].FindControl("lblAdminInfo"));
-            hfMachine.Value = iInterface.GetInstalledMachineName();
-            hfDomain.Value = iInterface.GetInstalledDomainName();
+            try
+            {
+                hfMachine.Value = iInterface.GetInstalledMachineName();
+                hfDomain.Value = iInterface.GetInstalledDomainName();
+            }
+            catch (Exception ex)
+            {
+                // The domain is the directory's answer; where none answers, its error is shown.
+                lblAdminInfo.Text = ex.Message;
+            }
             
             gridSupports.DataSource = dt;
             gridSupports.DataBind();
@@ -188,7 +196,7 @@ namespace LanreVik
                 }
                 else
                 {
-                    string computerName = string.Format("<span style=\"font-weight:bold;\">{0} - {1}</span>", iInterface.GetInstalledDomainName(), iInterface.GetInstalledMachineName());
+                    string computerName = string.Format("<span style=\"font-weight:bold;\">{0} - {1}</span>", hfDomain.Value, hfMachine.Value);
                     string msg1 = string.Format("Register for ElreVan AD Account Lockout and Management tool. This license applies only to the computer <span style=\"font-weight:bold;\">{0}</span>.", computerName);
                     msg = string.Format(msg, msg1);
                 }
