@@ -1,5 +1,8 @@
 <%@ Page Language="C#" MasterPageFile="~/Main.Master" AutoEventWireup="true" ValidateRequest="false" CodeBehind="licensesettings.aspx.cs" Inherits="LanreVik.licensesettings" %>
 <asp:Content ID="cLicense" ContentPlaceHolderID="cphMainContent" runat="server">
+    <script type="text/javascript">
+        function ShowDialog(sender, width, height, url, mode) { radopen(url + "?Mode=" + mode, null).setSize(width, height); }
+    </script>
     <telerik:RadFormDecorator ID="RadFormDecorator1" runat="server" />
     <telerik:RadAjaxManager ID="RadAjaxManager1" runat="server" OnAjaxRequest="RadAjaxManager1_AjaxRequest" />
     <telerik:RadAjaxLoadingPanel ID="RadAjaxLoadingPanel1" runat="server" />
