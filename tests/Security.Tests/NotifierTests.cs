@@ -21,7 +21,7 @@ namespace Security.Tests
     /// a fresh database beside GalneTro.dll holding one scope and its two DCs, then StartFunction,
     /// which brings up the remoting server and the startup timer. Tests call it through a proxy.
     /// </summary>
-    public class NotifierFixture
+    public class NotifierFixture : IDisposable
     {
         public const string Domain = "corp.test";
         public static readonly string[] Dcs = { "dc1.corp.test", "dc2.corp.test" };
@@ -47,6 +47,13 @@ namespace Security.Tests
             // The startup sequence runs on the timer; the tests start once it has run its last step.
             for (int i = 0; i < 120 && !Trace().Contains("APIEventUpdater.StartCollectEventsUsingAPI"); i++)
                 Thread.Sleep(500);
+        }
+
+        /// <summary>Stops the event collector and frees port 8090 for the site's tests, which start the service as its own process.</summary>
+        public void Dispose()
+        {
+            APIEventUpdater.StopAPIEventUpdater();
+            System.Runtime.Remoting.Channels.ChannelServices.UnregisterChannel(System.Runtime.Remoting.Channels.ChannelServices.GetChannel("tcpremotesample"));
         }
 
         public string Trace()
