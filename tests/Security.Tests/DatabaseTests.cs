@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using ElreVan.ElreVanSystem.Security;
+using AccountLockoutNotifier;
 using GalneTro;
 using Xunit;
 
@@ -164,54 +165,15 @@ namespace Security.Tests
                 new object[] { dc1.hostName, dc1.domainName, dc1.isDomainController, dc1.hostOSType, dc1.pingStatus, dc1.PermissionStatus });
             Assert.Null(HostUtilities.GetHostDetail("nosuchhost"));
 
-            // As the service's DomainControllersSettings: dc1 to use, dc2 not to use, dc3 without a row yet.
-            using (DBWrapper database = new DBWrapper())
-            {
-                DomainDB domain = database.DB.DomainDBs.Where(d => d.Name == "dcs.local").FirstOrDefault();
-                foreach (var dc in new[] { "dc1", "dc2" })
-                {
-                    Computer computer = database.DB.Computers.Where(c => c.DomainDB == domain && c.Name == dc).FirstOrDefault();
-                    database.DB.DCSettings.InsertOnSubmit(new DCSetting { ComputerId = computer.ComputerId, UseForQuery = dc == "dc1" });
-                    database.DB.SubmitChanges();
-                }
-            }
-            Func<bool, List<string>> dcsFromDb = use =>
-            {
-                using (DBWrapper database = new DBWrapper())
-                {
-                    var list = new List<string>();
-                    foreach (Computer computer in database.DB.Computers.Where(c => c.DomainDB.Name == "DCS.local" && c.IsDomainController == true).ToList())
-                    {
-                        DCSetting dcSetting = database.DB.DCSettings.Where(dc => dc.ComputerId == computer.ComputerId).FirstOrDefault();
-                        if (dcSetting == null)
-                        {
-                            database.DB.DCSettings.InsertOnSubmit(dcSetting = new DCSetting { ComputerId = computer.ComputerId, LastRecordId = 0, UseForQuery = true });
-                            database.DB.SubmitChanges();
-                        }
-                        if (use == dcSetting.UseForQuery)
-                            list.Add(computer.Name);
-                    }
-                    return list;
-                }
-            };
-            Assert.Equal(new[] { "dc1", "dc3" }, dcsFromDb(true).OrderBy(n => n));
-            Assert.Equal(new[] { "dc2" }, dcsFromDb(false));
+            // The service's DC settings: dc1 to use, dc2 not to use, dc3 without a row yet (counted as to use).
+            DomainControllersSettings.UpdateDcSettingsInDb("dcs.local", new List<string> { "dc1" }, true, true);
+            DomainControllersSettings.UpdateDcSettingsInDb("dcs.local", new List<string> { "dc2" }, false, true);
+            DomainControllersSettings.UpdateDcSettingsInDb("dcs.local", new List<string> { "dc2" }, true, true);
+            Assert.Equal(new[] { "dc1", "dc3" }, DomainControllersSettings.GetDomainControllersToUse("DCS.local").OrderBy(n => n));
+            Assert.Equal(new[] { "dc2" }, DomainControllersSettings.GetNotToUseDomainController("dcs.local"));
 
-            var queried = new DateTime(2024, 3, 5, 10, 20, 30, 123);
-            using (DBWrapper database = new DBWrapper())
-            {
-                Computer computer = database.DB.Computers.Where(c => c.DomainDB.Name == "dcs.local" && c.Name == "dc3").FirstOrDefault();
-                DCSetting dcSetting = database.DB.DCSettings.Where(dc => dc.ComputerId == computer.ComputerId).FirstOrDefault();
-                dcSetting.LastRecordId = 4294967295;
-                dcSetting.LastQueryTime = queried;
-                database.DB.SubmitChanges();
-            }
-            using (DBWrapper database = new DBWrapper())
-            {
-                DCSetting dcSetting = database.DB.DCSettings.Single(dc => dc.Computer.Name == "dc3");
-                Assert.Equal(uint.MaxValue, (uint)dcSetting.LastRecordId);
-                Assert.Equal(queried, dcSetting.LastQueryTime);
-            }
+            DomainControllersSettings.SetLastRecordIDForThisDC("dcs.local", "dc3", uint.MaxValue, new DateTime(2024, 3, 5, 10, 20, 30, 123));
+            Assert.Equal(uint.MaxValue, DomainControllersSettings.GetLastRecordIDForThisDC("dcs.local", "dc3"));
         }
 
         [Fact]

@@ -122,7 +122,7 @@ namespace Security.Tests
         [Fact]
         public void Mail_server_settings_are_saved_loaded_and_tested_against_an_SMTP_server()
         {
-            using (var smtp = new SmtpListener())
+            using (var smtp = new SmtpSink())
             {
                 var settings = new MailServerData { SMTPServer = "127.0.0.1", SMTPPort = smtp.Port, UserName = "alerts@corp.test", Password = "", TimeOut = 30, isHighPriority = true };
                 string message;
@@ -132,7 +132,7 @@ namespace Security.Tests
                     new object[] { loaded.SMTPServer, loaded.SMTPPort, loaded.UserName, loaded.TimeOut, loaded.isHighPriority });
 
                 Assert.True(analyzer.TestMailServerSettings(loaded, out message), message);
-                Assert.Contains("RCPT TO:<alerts@corp.test>", smtp.Received());
+                Assert.Contains("alerts@corp.test", Assert.Single(smtp.Mails).To);
                 smtp.Dispose();
                 Assert.False(analyzer.TestMailServerSettings(loaded, out message));
                 Assert.StartsWith("Cannot send the test mail", message);
@@ -227,71 +227,6 @@ namespace Security.Tests
             bool isStored;
             AccountLockoutDBUtilities.UpdateLockedAccountDetail(new LockoutUserDetail { domainName = Domain, samAccountName = user, displayName = user, dcName = NotifierFixture.Dcs[0],
                 siteName = "Default-First-Site-Name", lockoutTime = lockoutTime, lockoutDuration = 30, lockoutThreshold = 5 }, AccountStatus.AccountLocked, out isStored);
-        }
-    }
-
-    /// <summary>A one-connection SMTP server on 127.0.0.1 that accepts a mail and keeps the dialogue.</summary>
-    internal sealed class SmtpListener : IDisposable
-    {
-        private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        private readonly StringBuilder received = new StringBuilder();
-        private readonly Thread thread;
-
-        public SmtpListener()
-        {
-            listener.Start();
-            thread = new Thread(Serve) { IsBackground = true };
-            thread.Start();
-        }
-
-        public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
-
-        public string Received()
-        {
-            thread.Join(10000);
-            lock (received)
-                return received.ToString();
-        }
-
-        private void Serve()
-        {
-            try
-            {
-                using (TcpClient client = listener.AcceptTcpClient())
-                using (var reader = new StreamReader(client.GetStream(), Encoding.ASCII))
-                using (var writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" })
-                {
-                    writer.WriteLine("220 localhost");
-                    for (string line; (line = reader.ReadLine()) != null;)
-                    {
-                        lock (received)
-                            received.AppendLine(line);
-                        string verb = line.Split(' ')[0].ToUpperInvariant();
-                        if (verb == "DATA")
-                        {
-                            writer.WriteLine("354 go on");
-                            for (string data; (data = reader.ReadLine()) != null && data != ".";)
-                                lock (received)
-                                    received.AppendLine(data);
-                        }
-                        else if (verb == "QUIT")
-                        {
-                            writer.WriteLine("221 bye");
-                            return;
-                        }
-                        writer.WriteLine("250 ok");
-                    }
-                }
-            }
-            catch (Exception)
-            {
-                // Stopped by Dispose.
-            }
-        }
-
-        public void Dispose()
-        {
-            listener.Stop();
         }
     }
 }

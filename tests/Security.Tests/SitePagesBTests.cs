@@ -87,13 +87,13 @@ namespace Security.Tests
             Assert.Equal(HttpStatusCode.OK, page.Status);
             Assert.DoesNotContain("rtsAdminNav", page.Html);
 
-            using (var smtp = new SmtpListener())
+            using (var smtp = new SmtpSink())
             {
                 var fields = new[] { (Name(page, "tbMailServer"), "127.0.0.1"), (Name(page, "tbPortAddress"), smtp.Port.ToString()),
                     (Name(page, "tbTimeOut"), "30"), (Name(page, "tbUserName"), "alerts@corp.local"), (Name(page, "tbPassword"), "Mail-Pwd1") };
                 var tested = client.Post(page, fields.Concat(new[] { (Name(page, "btnTestSettings"), "Test Mail") }).ToArray());
                 Assert.Contains("Mail server settings tested successfully.", tested.Element(Id(tested, "lblResult")));
-                Assert.Contains("RCPT TO:<alerts@corp.local>", smtp.Received());
+                Assert.Contains("alerts@corp.local", Assert.Single(smtp.Mails).To);
 
                 var saved = client.Post(page, fields.Concat(new[] { (Name(page, "btnSaveSettings"), "Save") }).ToArray());
                 Assert.Contains("The mail server settings were saved.", saved.Element(Id(saved, "lblResult")));
