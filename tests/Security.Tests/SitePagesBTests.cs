@@ -122,6 +122,7 @@ namespace Security.Tests
             // request ends in the error page.
             var browse = client.Get("browseADobjects.aspx?Mode=add", page.Url);
             Assert.Equal(HttpStatusCode.InternalServerError, browse.Status);
+            Assert.Contains("The method or operation is not implemented.", browse.Text);
 
             var search = client.Get("searchedResult.aspx", page.Url);
             Assert.Contains("No results were returned for .", search.Text);
