@@ -187,6 +187,13 @@ namespace Security.Tests
             }).ToList());
         }
 
+        /// <summary>An error the service recorded in its error log.</summary>
+        public void LogError(string function, string message)
+        {
+            try { throw new InvalidOperationException(message); }
+            catch (Exception ex) { ErrorLog.UpdateErrorDetails(function, ex); }
+        }
+
         public override object InitializeLifetimeService() { return null; }
     }
 

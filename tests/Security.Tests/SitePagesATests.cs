@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Text.RegularExpressions;
 using GalneTro;
 using Xunit;
@@ -82,7 +81,7 @@ namespace Security.Tests
         public void ErrorLog_shows_the_service_log_and_exports_it()
         {
             string marker = "site test " + Guid.NewGuid().ToString("N");
-            ServiceErrorLog.Write("SitePagesATests", marker);
+            site.Db.LogError("SitePagesATests", marker);
             var client = site.NewClient();
             Assert.Contains(marker, client.Get("ErrorLog.aspx").Element("rgErrorDetails"));
 
@@ -101,7 +100,7 @@ namespace Security.Tests
         public void ViewReport_runs_a_query_on_the_service_database_and_exports_it()
         {
             string marker = "report " + Guid.NewGuid().ToString("N");
-            ServiceErrorLog.Write("ViewReportTest", marker);
+            site.Db.LogError("ViewReportTest", marker);
             var client = site.NewClient();
             var page = client.Post(client.Get("ViewReport.aspx"), ("tbQuery", "SELECT FunctionName, Message FROM ErrorLogDB WHERE FunctionName = 'ViewReportTest'"), ("btnGenerateReport", "Generate Report"));
             Assert.Contains("<td>ViewReportTest</td><td>" + marker + "</td>", page.Element("rgViewReport"));
@@ -122,30 +121,6 @@ namespace Security.Tests
             Assert.Contains("An error occurred", page.Text);
             Assert.Contains("Object reference not set to an instance of an object", page.Element("lblError"));
             Assert.Contains("UnlockUsersAccount", page.Element("lblStack"));
-        }
-    }
-
-    /// <summary>ErrorLog.UpdateErrorDetails run in an AppDomain based in the service's folder, so it writes the service's database.</summary>
-    public class ServiceErrorLog : MarshalByRefObject
-    {
-        public static void Write(string function, string message)
-        {
-            string bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(new Uri(typeof(ServiceErrorLog).Assembly.CodeBase).LocalPath), "..", "..", "..", "..", "004_AccountLockoutNotifier", "bin", "Debug"));
-            AppDomain domain = AppDomain.CreateDomain("service-errorlog", null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = Path.Combine(bin, "AccountLockoutNotifier.exe.config") });
-            try
-            {
-                ((ServiceErrorLog)domain.CreateInstanceFromAndUnwrap(new Uri(typeof(ServiceErrorLog).Assembly.CodeBase).LocalPath, typeof(ServiceErrorLog).FullName)).Log(function, message);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
-        }
-
-        public void Log(string function, string message)
-        {
-            try { throw new InvalidOperationException(message); }
-            catch (Exception ex) { ErrorLog.UpdateErrorDetails(function, ex); }
         }
     }
 }
