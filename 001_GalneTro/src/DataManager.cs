@@ -231,7 +231,29 @@ namespace GalneTro
         ProductLicenseFuturedAndSupportLicenseSoonToExpire = 30,
         ProductLicenseFuturedAndSupportLicenseExpired = 31,
         ProductLicenseFuturedAndSupportLicenseExpiredAndFutured = 32,
-        ProductLicenseFuturedAndSupportLicenseFutured = 33
+        ProductLicenseFuturedAndSupportLicenseFutured = 33,
+        Basic_Success = 34,
+        AccGde_Success = 35,
+        LicFile_WrongProductPrefix = 36,
+        LicFile_WrongCheckSum = 37,
+        Expired = 38,
+        TrialPeriod_Success = 39,
+        ERP_AccGde_Success = 40,
+        ERP_DmaAdv_Success = 41,
+        ERP_LicEvl_Success = 42,
+        Standard_Success = 43,
+        SA_Success = 44,
+        OU_Success = 45,
+        Grp_Success = 46,
+        Usr_Success = 47,
+        Apcon_Success = 48,
+        AC_Norm_Success = 49,
+        AC_Norm_Eval = 50,
+        Gov_OU_EVAl_Success = 51,
+        Gov_Group_EVAl_Success = 52,
+        Gov_User_EVAl_Success = 53,
+        ERP_Gov_AdHoc_DmaAdv_Eval = 54,
+        ERP_Gov_AdHoc_LicEvl_Success = 55
     }
 
     #endregion

@@ -52,8 +52,9 @@ namespace LanreVik
             string domainname = scopedetails.DomainController;
             string OUPath = string.Empty;
             IEventAnalyzerInterface eventAnalizer = RemotingClient.GetInstance().GetEventAnalyzer();
-            // ScopeAuthentication may rewrite domainname, useraccount and OUPath through ref. The
-            // possibly rewritten useraccount is the one passed to SetAPIEventLogAccessPermission.
+            // ScopeAuthentication may rewrite domainname and useraccount through ref and sets OUPath
+            // through out. The possibly rewritten useraccount is the one passed to
+            // SetAPIEventLogAccessPermission.
             if (eventAnalizer.ScopeAuthentication(scopedetails.DomainName, ref domainname, ref useraccount, tbAdminPwd.Text, out errormessage, out OUPath))
             {
                 string reportMessage = string.Empty;

@@ -108,8 +108,8 @@ namespace LanreVik
 
             string msg = string.Empty;
             bool bIsLicenseExpired = false;
-            // The remote call returns a reason in msg and the expiry flag in bIsLicenseExpired by
-            // ref; msg is shown only when authentication fails.
+            // The remote call returns a reason in msg and the expiry flag in bIsLicenseExpired
+            // through out; msg is shown only when authentication fails.
             if (eeAnalyzer.IsAuthenticatedAdmin(tbUserName.Text, tbPassword.Text, out msg, out bIsLicenseExpired))
             {
                 Session[SessionInfoSettings.UserName] = tbUserName.Text;

@@ -28,6 +28,18 @@ namespace Security.Tests
             string[] admin = Constants.GetDefaultAdmin().Split('|');
             Assert.Contains("Default admin user id is " + admin[0] + " and password is " + admin[1], login.Text);
             Assert.Contains("value=\"" + admin[0] + "\"", login.Element("tbUserName"));
+
+            // Signed in on the trial, LogonFailure enables only the first row and shows the licence message.
+            DateTime day = DateTime.Today.AddDays(-50);
+            site.Db.AddLogonFailures(SiteFixture.Domain, "dc1.corp.local", "trial1", day.AddHours(12).ToUniversalTime());
+            site.Db.AddLogonFailures(SiteFixture.Domain, "dc1.corp.local", "trial2", day.AddHours(13).ToUniversalTime());
+            var client = site.SignedIn(out var home);
+            var page = client.Get("LogonFailure.aspx", home.Url);
+            string from = Regex.Match(page.Html, "name=\"([^\"]*rdpFromDate)\"").Groups[1].Value, to = Regex.Match(page.Html, "name=\"([^\"]*rdpToDate)\"").Groups[1].Value;
+            page = client.Post(page, (from, day.ToString("yyyy-MM-dd")), (to, day.ToString("yyyy-MM-dd")), ("ctl00$cphMainContent$rtpActions", "3"));
+            Assert.Contains("tool after month of trial usage", page.Element("ctl00_cphMainContent_rgLogonFailures_mtv_cmdTop_lblLicenseMessage"));
+            Assert.Matches("id=\"ctl00_cphMainContent_rgLogonFailures_mtv_i0\">\\s*<td><a [^>]* href=[^\\n]*<td>trial2</td>", page.Html);
+            Assert.Matches("id=\"ctl00_cphMainContent_rgLogonFailures_mtv_i1\" class=\"aspNetDisabled\">\\s*[^\\n]*<td class=\"aspNetDisabled\">trial1</td>", page.Html);
         }
 
         [Fact]
