@@ -431,18 +431,17 @@ namespace LanreVik
                 Tracer.LogEntrace();
             }
 
-            // Both charts share this conversion. Unlike the grid range, each bound is moved
-            // forward one day after conversion to UTC.
+            // Both charts share these bounds. Unlike the grid range, they stay on the picked days:
+            // the service keys each bar by the date of its bound.
             IEventAnalyzerInterface ea = RemotingClient.GetInstance().GetEventAnalyzer();
             // below two lines get the start(00:00:00) and end (23:59:59) time for the dates selected
-            // and  the ToUniversalTime() converts the local time to universal time.
-            DateTime startTime = new DateTime(from.Year, from.Month, from.Day, 0, 0, 0).ToUniversalTime().AddDays(1);
+            DateTime startTime = new DateTime(from.Year, from.Month, from.Day, 0, 0, 0);
             DateTime endTime = new DateTime(to.Year,
                                        to.Month,
                                        to.Day,
                                        to.AddHours(-to.Hour + 23).Hour,
                                        to.AddMinutes(-to.Minute + 59).Minute,
-                                       to.AddSeconds(-to.Second + 59).Second).ToUniversalTime().AddDays(1);
+                                       to.AddSeconds(-to.Second + 59).Second);
 
             Dictionary<DateTime, int> dicHistory = null;
             if (updateLogonFails)

@@ -84,8 +84,10 @@ namespace Security.Tests
 
             // The first load's script asks for "Rebind": both charts and the history of today.
             var rebind = client.PostBack(home, "ctl00$cphMainContent$RadAjaxManager1", "Rebind");
-            Assert.Equal(new[] { 1, 2 }, Bars(rebind, "ctl00_cphMainContent_rcAccountLocks"));
-            Assert.Equal(new[] { 3 }, Bars(rebind, "ctl00_cphMainContent_rcLogonFailures"));
+            // One bar a picked day, from a week back to today, which the axis label names: today's
+            // bar holds the two lockouts, the one three days back the unlocked one.
+            Assert.Equal(new[] { 0, 0, 0, 0, 1, 0, 0, 2 }, Bars(rebind, "ctl00_cphMainContent_rcAccountLocks"));
+            Assert.Equal(new[] { 0, 0, 0, 0, 0, 0, 0, 3 }, Bars(rebind, "ctl00_cphMainContent_rcLogonFailures"));
             string grid = rebind.Element("ctl00_cphMainContent_Lockout");
             Assert.Contains("jdoe", grid);
             Assert.Contains("asmith", grid);
@@ -112,11 +114,12 @@ namespace Security.Tests
             return Regex.Match(page.Element(id), "value=\"([^\"]*)\"").Groups[1].Value;
         }
 
-        /// <summary>The chart's non-zero bar values, in ascending order.</summary>
+        /// <summary>The chart's bar values in order; its axis label names the last bar's day, today.</summary>
         private static int[] Bars(SitePage page, string chartId)
         {
-            return Regex.Matches(page.Element(chartId), "title=\"[^\"]*: (\\d+)\"").Cast<Match>()
-                .Select(m => int.Parse(m.Groups[1].Value)).Where(v => v > 0).OrderBy(v => v).ToArray();
+            string chart = page.Element(chartId);
+            Assert.Contains("<div class=\"rcAxisLabels\" style=\"font-size:smaller\">" + DateTime.Today.ToShortDateString() + "</div>", chart);
+            return Regex.Matches(chart, "title=\"[^\"]*: (\\d+)\"").Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
         }
     }
 }
