@@ -10,15 +10,21 @@ rm -rf "$out"
 mkdir -p "$out/WindowsServiceFiles" "$out/WebServiceFiles"
 cp -r 002_ALASetup/bin/Debug/. "$out/"
 if [ -d 004_AccountLockoutNotifier/bin/Debug ]; then
-    cp -r 004_AccountLockoutNotifier/bin/Debug/. "$out/WindowsServiceFiles/"
+    # What the build makes: the database and logs that start-service.sh's runs leave there stay out.
+    tar -C 004_AccountLockoutNotifier/bin/Debug --exclude='*.sdf' --exclude='*.log' -cf - . | tar -C "$out/WindowsServiceFiles" -xf -
 else
     echo "start.sh: no service build (004_AccountLockoutNotifier/bin/Debug); WindowsServiceFiles/ is empty" >&2
 fi
-if [ -d 003_LanreVik/bin ]; then
-    tar -C 003_LanreVik --exclude=./obj --exclude=./src --exclude='*.csproj' -cf - . | tar -C "$out/WebServiceFiles" -xf -
+if [ -d 003_LanreVik/src/bin ]; then
+    # The site as IIS serves it: its pages, web.config, theme, images and bin/, without the C# sources.
+    tar -C 003_LanreVik/src --exclude=./obj --exclude='*.cs' --exclude='*.csproj' -cf - . | tar -C "$out/WebServiceFiles" -xf -
 else
-    echo "start.sh: no site build (003_LanreVik/bin); WebServiceFiles/ is empty" >&2
+    echo "start.sh: no site build (003_LanreVik/src/bin); WebServiceFiles/ is empty" >&2
 fi
+# The maker's UnZip tool (UnZip.exe and its config) is not rebuilt: plain placeholders, which
+# `ALASetup.exe tempSetupFile` copies into its backup folder with the setup.
+echo "placeholder for the maker's UnZip tool, which is not rebuilt" > "$out/UnZip.exe"
+echo '<?xml version="1.0" encoding="utf-8"?><configuration />' > "$out/UnZip.exe.config"
 # The setup copies DirectoryObjectPicker\<32|64>\DirectoryObjectPicker.dll beside itself: the
 # object picker's wrapper, which here is ElreVan.dll's DSObjectPicker.
 for bits in 32 64; do
@@ -45,7 +51,7 @@ unseed() {
     return 0
 }
 trap unseed EXIT
-seed 'SOFTWARE\Microsoft\InetStp' MajorVersion 10
+seed 'SOFTWARE\Microsoft\InetStp' MajorVersion 7
 seed 'SOFTWARE\Microsoft\NET Framework Setup\NDP\v3.5' Install 1
 if [ -z "${DISPLAY:-}" ]; then
     Xvfb :${XVFB_DISPLAY:-77} -screen 0 1024x768x24 -nolisten tcp >/dev/null 2>&1 &

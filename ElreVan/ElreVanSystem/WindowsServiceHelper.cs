@@ -66,13 +66,14 @@ namespace ElreVan.ElreVanSystem.Configuration.Install
         [DllImport("advapi32.dll", SetLastError = true)]
         private static extern bool CloseServiceHandle(IntPtr handle);
 
+        /// <summary>The image path is stored as given, unquoted: the setup reads it back into Assembly.LoadFrom.</summary>
         public static bool InstallService(string executablePath, string serviceName, string description, string userName, string password, string displayName)
         {
             IntPtr manager = OpenManager(null, SC_MANAGER_ALL_ACCESS);
             try
             {
                 IntPtr service = CreateService(manager, serviceName, displayName, SERVICE_ALL_ACCESS, SERVICE_WIN32_OWN_PROCESS, SERVICE_AUTO_START,
-                    SERVICE_ERROR_NORMAL, "\"" + executablePath + "\"", null, IntPtr.Zero, null, userName, password);
+                    SERVICE_ERROR_NORMAL, executablePath, null, IntPtr.Zero, null, userName, password);
                 if (service == IntPtr.Zero)
                     return false;
                 var info = new SERVICE_DESCRIPTION { lpDescription = description };

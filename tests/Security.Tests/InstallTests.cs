@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -19,7 +20,8 @@ namespace Security.Tests
     /// The setup's jobs as its forms run them: Install (StartInstallaion, then RevertInstallation on
     /// failure), Uninstall and VersionUpdation, on an install root and an IIS stand-in folder in a
     /// scratch folder. The setup's payload (WindowsServiceFiles/, WebServiceFiles/ beside ALASetup)
-    /// is made for the test and removed after it; so are the database settings in the registry.
+    /// is laid out by 002_ALASetup/start.sh for the test and removed after it; so are the database
+    /// settings in the registry.
     /// </summary>
     public class InstallTests : IDisposable
     {
@@ -37,15 +39,7 @@ namespace Security.Tests
             root = Path.Combine(scratch, "ALA");
             quaberio = Path.Combine(root, "QUABERIO");
             Environment.SetEnvironmentVariable(ServerManagerSetting, Path.Combine(scratch, "iis"));
-            foreach (string folder in new[] { Common.WindowsServiceFiles, Common.WebServiceFiles })
-            {
-                string dir = Path.Combine(setupDir, folder);
-                if (Directory.Exists(dir)) continue;   // a laid-out setup is left as it is
-                payload.Add(dir);
-                Directory.CreateDirectory(Path.Combine(dir, "bin"));
-                File.WriteAllText(Path.Combine(dir, folder + ".txt"), "v1");
-                File.WriteAllText(Path.Combine(dir, "bin", "part.txt"), "v1");
-            }
+            LayOutPayload();
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(dbKey))
                 dbValues = key?.GetValueNames().ToDictionary(n => n, n => key.GetValue(n));
         }
@@ -59,6 +53,32 @@ namespace Security.Tests
             if (dbValues != null)
                 using (RegistryKey key = Registry.LocalMachine.CreateSubKey(dbKey))
                     foreach (var value in dbValues) key.SetValue(value.Key, value.Value);
+        }
+
+        /// <summary>
+        /// start.sh lays the setup out (its argument "none" makes the setup exit at once) after a run of
+        /// the service has left its database beside it; its payload folders are moved beside ALASetup.
+        /// </summary>
+        private void LayOutPayload()
+        {
+            string repo = Path.GetDirectoryName(new Uri(typeof(InstallTests).Assembly.CodeBase).LocalPath), layout = Path.Combine(setupDir, "layout");
+            while (!File.Exists(Path.Combine(repo, "Security.sln")))
+                repo = Path.GetDirectoryName(repo);
+            string runFile = Path.Combine(repo, "004_AccountLockoutNotifier", "bin", "Debug", SQLDBConnection.ElreVanALADBName + ".sdf");
+            bool madeRunFile = !File.Exists(runFile);
+            if (madeRunFile) File.WriteAllText(runFile, "");
+            var start = new ProcessStartInfo("bash", "002_ALASetup/start.sh none") { WorkingDirectory = repo, UseShellExecute = false };
+            start.EnvironmentVariables["SETUP_DIR"] = layout;
+            using (Process process = Process.Start(start))
+                process.WaitForExit();
+            if (madeRunFile) File.Delete(runFile);
+            foreach (string folder in new[] { Common.WindowsServiceFiles, Common.WebServiceFiles })
+            {
+                payload.Add(Path.Combine(setupDir, folder));
+                if (Directory.Exists(payload.Last())) Directory.Delete(payload.Last(), true);
+                Directory.Move(Path.Combine(layout, folder), payload.Last());
+            }
+            Directory.Delete(layout, true);
         }
 
         private static readonly ScopeDetails scope = new ScopeDetails("corp.test", "DC=corp,DC=test", "dc1.corp.test", "admin", SecureStringUtil.GetSecureStringFromPasswordString("pw"));
@@ -91,9 +111,13 @@ namespace Security.Tests
 
             Assert.False(install.StartInstallaion());
 
+            // The payload start.sh lays out: the service's build without its database, the site's pages and bin/.
             string windowsDir = Path.Combine(quaberio, "WindowsServiceFiles");
-            Assert.Equal("v1", File.ReadAllText(Path.Combine(windowsDir, "bin", "part.txt")));
-            Assert.True(File.Exists(Path.Combine(quaberio, "WebServiceFiles", "WebServiceFiles.txt")));
+            Assert.Empty(Directory.GetFiles(Path.Combine(setupDir, Common.WindowsServiceFiles), "*.sdf"));
+            Assert.True(File.Exists(Path.Combine(windowsDir, "AccountLockoutNotifier.exe")));
+            Assert.True(File.Exists(Path.Combine(quaberio, "WebServiceFiles", "login.aspx")));
+            Assert.True(File.Exists(Path.Combine(quaberio, "WebServiceFiles", "bin", "LanreVik.dll")));
+            Assert.Empty(Directory.GetFiles(Path.Combine(quaberio, "WebServiceFiles"), "*.cs", SearchOption.AllDirectories));
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(dbKey))
             {
                 Assert.Equal("", key.GetValue("SQLServerNameWithInstance"));
@@ -169,13 +193,15 @@ namespace Security.Tests
             Assert.Single(boxes);
             // Its next steps on their own: new payload over the install, and the login address
             // from the install's Config XML.
-            payload.ForEach(dir => File.WriteAllText(Path.Combine(dir, "bin", "part.txt"), "v2"));
+            payload.ForEach(dir => File.WriteAllText(Path.Combine(dir, "part.txt"), "v2"));
             File.WriteAllText(Path.Combine(webDir, "old.txt"), "");
             Assert.True(update.OverWriteWindowsFiles(windowsDir));
             Assert.True(update.OverWriteWebFiles(webDir));
             Assert.False(File.Exists(Path.Combine(webDir, "old.txt")));
-            if (payload.Count == 2)
-                Assert.Equal("v2", File.ReadAllText(Path.Combine(webDir, "bin", "part.txt")));
+            Assert.Equal("v2", File.ReadAllText(Path.Combine(windowsDir, "part.txt")));
+            Assert.Equal("v2", File.ReadAllText(Path.Combine(webDir, "part.txt")));
+            // The site's own web.config, copied over the installed one, keeps the login page as default document.
+            Assert.Equal("Login.aspx", (string)XElement.Load(Path.Combine(webDir, "web.config")).Descendants("defaultDocument").Descendants("add").Single().Attribute("value"));
             Assert.Equal(virtualDirectory ? "http://localhost:8081/ala/Login.aspx" : "http://ala.test:8092/Login.aspx", update.targetpath);
 
             // Uninstall, with the site and alias the form reads from the same file: its first step
@@ -201,7 +227,7 @@ namespace Security.Tests
         {
             var compact = new Dictionary<string, object> { { "Version", "4.0.0.0" } };
             string siteId = ExistingSite();
-            SetupTests.WithKey(@"SOFTWARE\Microsoft\InetStp", new Dictionary<string, object> { { "MajorVersion", 10 } }, () =>
+            SetupTests.WithKey(@"SOFTWARE\Microsoft\InetStp", new Dictionary<string, object> { { "MajorVersion", 7 } }, () =>
             SetupTests.WithKey(SetupTests.compactKey + @"\x86", compact, () => SetupTests.WithKey(SetupTests.compactKey + @"\amd64", compact, () =>
             {
                 using (var wizard = new SetupTests.Wizard(false))

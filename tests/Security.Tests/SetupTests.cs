@@ -57,11 +57,13 @@ namespace Security.Tests
         [Fact]
         public void Mode_comes_from_the_service_key_and_the_installed_version()
         {
-            string setup = typeof(SetUpModeUtil).Assembly.Location;   // version 2.0.0.0
+            // The installed service (the setup's version, 2.0.0.0) at its path as
+            // WindowsServiceHelper.InstallService stores it in the service key: unquoted.
+            string service = typeof(AccountLockoutNotifier.EventAnalyzer).Assembly.Location;
             string older = typeof(ScopeDetails).Assembly.Location;    // GalneTro, 0.0.0.0
 
             Assert.Equal(SetUpMode.install, ModeWithImagePath(null));
-            Assert.Equal(SetUpMode.Reinstall, ModeWithImagePath(setup));
+            Assert.Equal(SetUpMode.Reinstall, ModeWithImagePath(service));
             Assert.Equal(SetUpMode.UpGrade, ModeWithImagePath(older));
             string setupVersion = typeof(SetUpModeUtil).Assembly.GetName().Version.ToString();
             SetUpModeUtil.PreviousVersions.Add(setupVersion);
