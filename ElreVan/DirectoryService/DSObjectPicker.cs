@@ -23,8 +23,6 @@ namespace ElreVan.DirectoryService
         {
             public string Name;
             public string ADsPath;
-            public string ClassName;
-            public string UPN;
         }
 
         public bool MultiSelect { get; set; }
@@ -100,7 +98,7 @@ namespace ElreVan.DirectoryService
                 for (int i = 0; i < count; i++)
                 {
                     var item = (DS_SELECTION)Marshal.PtrToStructure(new IntPtr(list.ToInt64() + offset + i * size), typeof(DS_SELECTION));
-                    SelectedObject.Add(new DSObject { Name = item.pwzName, ADsPath = item.pwzADsPath, ClassName = item.pwzClass, UPN = item.pwzUPN });
+                    SelectedObject.Add(new DSObject { Name = item.pwzName, ADsPath = item.pwzADsPath });
                 }
             }
             finally
