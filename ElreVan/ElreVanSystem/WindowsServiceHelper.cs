@@ -9,9 +9,6 @@ namespace ElreVan.ElreVanSystem.Configuration.Install
     {
         public class ServiceInfo
         {
-            public string serviceName;
-            public string displayName;
-            public string binaryPath;
             public string startName;
         }
 
@@ -120,7 +117,7 @@ namespace ElreVan.ElreVanSystem.Configuration.Install
                     throw new Win32Exception(Marshal.GetLastWin32Error());
                 var config = new QUERY_SERVICE_CONFIG();
                 Marshal.PtrToStructure(buffer, config);
-                return new ServiceInfo { serviceName = serviceName, displayName = config.lpDisplayName, binaryPath = config.lpBinaryPathName, startName = config.lpServiceStartName };
+                return new ServiceInfo { startName = config.lpServiceStartName };
             }
             finally
             {
