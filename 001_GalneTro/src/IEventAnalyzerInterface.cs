@@ -11,10 +11,8 @@ namespace ElreVanAccountLockoutAnalyzerInterface
     /// </summary>
     public interface IEventAnalyzerInterface
     {
-        bool CheckServiceStatus();
         string GetInstalledMachineName();
         string GetInstalledDomainName();
-        string GetInstalledMachinsFQDN();
         List<string> GetListOfScopeDetailsAsString();
         string GetScopeDetailAsStringForThisDomain(string domainName);
         bool ScopeAuthentication(string scopeName, ref string serverName, ref string userName, string password, out string errorMessage, out string domainDN);
@@ -38,8 +36,6 @@ namespace ElreVanAccountLockoutAnalyzerInterface
         MailServerData LoadMailServerSettingsData();
         bool SaveMaileServerSettingsData(MailServerData mailServerData, out string message);
         bool TestMailServerSettings(MailServerData mailServerData, out string message);
-        bool SaveGeneralSettings(GeneralSettingsData generalSettingsData, out string message);
-        GeneralSettingsData LoadGeneralSettings();
         DataTable GetMailNotifyFailureTable(DateTime from, DateTime to);
         string GetRootScopeDetails();
         string GetUserDetailsFromGuid(string userGuid);
@@ -48,14 +44,9 @@ namespace ElreVanAccountLockoutAnalyzerInterface
         bool RegisterLicense(string licenseElt, out string message);
         string GetRegisteredLicense();
         ServiceCodes CheckLicense(out Dictionary<string, string> dictLicenseParameters);
-        bool RegisterSupportLicense(string licenseElt, out string message);
-        bool RegisterAdminCountLicense(string licenseElt, out string message);
         bool AddAdmin(Dictionary<string, bool> dictAdminElements, out string message);
-        bool IsAuthenticatedUser(string userName, string password, out string message);
         bool IsAuthenticatedAdmin(string userName, string password, out string message, out bool isRootAdmin);
         DataTable GetReportDetails(string query);
-        DCQueryStatus GetDcQueryStatusForThisDC(string domainName, string dcName);
-        List<DCQueryStatus> GetDcQueryStatusForThisdomain(string domainName);
         DataTable GetErrorDetails();
     }
 }

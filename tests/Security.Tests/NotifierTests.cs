@@ -87,7 +87,7 @@ namespace Security.Tests
                 Assert.True(at > last, step + " did not run in its turn");
                 last = at;
             }
-            Assert.True(analyzer.CheckServiceStatus());
+            Assert.True(((EventAnalyzer)analyzer).CheckServiceStatus());
             Assert.Equal(string.Empty, GeneralSettingUtilities.GetServiceErrorMessage());
             List<string> failedSteps = analyzer.GetErrorDetails().Rows.Cast<DataRow>().Select(row => string.Join("|", row.ItemArray)).ToList();
             Assert.Contains(failedSteps, row => row.Contains("InitialUpdationOfDCSettings"));
@@ -144,8 +144,8 @@ namespace Security.Tests
         {
             var settings = new GeneralSettingsData { isAutomaticUnlockEnabled = true, isMailNotifyOnAccountLockoutEnabled = true, TargetMailIDs = new List<string> { "a@corp.test", "b@corp.test" } };
             string message;
-            Assert.True(analyzer.SaveGeneralSettings(settings, out message), message);
-            GeneralSettingsData loaded = analyzer.LoadGeneralSettings();
+            Assert.True(((EventAnalyzer)analyzer).SaveGeneralSettings(settings, out message), message);
+            GeneralSettingsData loaded = ((EventAnalyzer)analyzer).LoadGeneralSettings();
             Assert.True(loaded.isAutomaticUnlockEnabled && loaded.isMailNotifyOnAccountLockoutEnabled);
             Assert.Equal(settings.TargetMailIDs, loaded.TargetMailIDs);
             Assert.Equal(EnvironmentInfo.InstalledMachineOSType.ToString(), loaded.InstalledMachineOS);
