@@ -1,7 +1,6 @@
 // Stand-ins for Telerik's RadTabStrip, RadTab, RadMultiPage and RadPageView (Telerik.Web.UI).
 // Written from 003_LanreVik's calls: tabs render as links (NavigateUrl, or a postback that
-// selects the tab and the page view of the multipage named by MultiPageID).
-using System;
+// selects the tab).
 using System.ComponentModel;
 using System.Web;
 using System.Web.UI;
@@ -18,8 +17,6 @@ namespace Telerik.Web.UI
         public RadTab(string text) { Text = text; }
 
         public string NavigateUrl { get; set; }
-
-        public string PageViewID { get; set; }
 
         public bool Selected
         {
@@ -69,8 +66,6 @@ namespace Telerik.Web.UI
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public ControlItemCollection<RadTab> Tabs { get { return tabs; } }
 
-        public string MultiPageID { get; set; }
-
         public int SelectedIndex
         {
             get
@@ -110,33 +105,6 @@ namespace Telerik.Web.UI
         }
 
         protected override HtmlTextWriterTag TagKey { get { return HtmlTextWriterTag.Div; } }
-
-        protected override void OnPreRender(EventArgs e)
-        {
-            base.OnPreRender(e);
-            SyncMultiPage();
-        }
-
-        private void SyncMultiPage()
-        {
-            if (string.IsNullOrEmpty(MultiPageID) || NamingContainer == null)
-            {
-                return;
-            }
-            RadMultiPage multiPage = NamingContainer.FindControl(MultiPageID) as RadMultiPage;
-            RadTab tab = SelectedTab;
-            if (multiPage != null && tab != null)
-            {
-                if (!string.IsNullOrEmpty(tab.PageViewID))
-                {
-                    multiPage.SelectPageView(tab.PageViewID);
-                }
-                else
-                {
-                    multiPage.SelectedIndex = SelectedIndex;
-                }
-            }
-        }
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
@@ -179,23 +147,6 @@ namespace Telerik.Web.UI
         {
             get { object o = ViewState["SelectedIndex"]; return o == null ? 0 : (int)o; }
             set { ViewState["SelectedIndex"] = value; }
-        }
-
-        internal void SelectPageView(string id)
-        {
-            int index = 0;
-            foreach (Control c in Controls)
-            {
-                if (c is RadPageView)
-                {
-                    if (c.ID == id)
-                    {
-                        SelectedIndex = index;
-                        return;
-                    }
-                    index++;
-                }
-            }
         }
 
         protected override HtmlTextWriterTag TagKey { get { return HtmlTextWriterTag.Div; } }
