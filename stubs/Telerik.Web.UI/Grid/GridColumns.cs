@@ -37,8 +37,6 @@ namespace Telerik.Web.UI
         internal virtual string HeaderDisplayText { get { return HeaderText ?? string.Empty; } }
 
         internal abstract void InitializeCell(TableCell cell, int columnIndex, GridItem item, GridTableView view, string[] row);
-
-        internal virtual void InitializeFooterCell(TableCell cell) { }
     }
 
     public class GridBoundColumn : GridColumn
@@ -70,11 +68,6 @@ namespace Telerik.Web.UI
         [Browsable(false)]
         public ITemplate ItemTemplate { get; set; }
 
-        [PersistenceMode(PersistenceMode.InnerProperty)]
-        [TemplateContainer(typeof(GridItem))]
-        [Browsable(false)]
-        public ITemplate FooterTemplate { get; set; }
-
         public string DataField { get; set; }
 
         internal override string DataFieldName { get { return DataField; } }
@@ -84,14 +77,6 @@ namespace Telerik.Web.UI
             if (ItemTemplate != null)
             {
                 ItemTemplate.InstantiateIn(cell);
-            }
-        }
-
-        internal override void InitializeFooterCell(TableCell cell)
-        {
-            if (FooterTemplate != null)
-            {
-                FooterTemplate.InstantiateIn(cell);
             }
         }
     }
@@ -105,40 +90,17 @@ namespace Telerik.Web.UI
 
         public string Text { get; set; }
 
-        /// <summary>Field whose value is the button's text.</summary>
-        public string DataTextField { get; set; }
-
-        public string ImageUrl { get; set; }
-
-        public GridButtonColumnType ButtonType { get; set; }
-
         internal override string DefaultUniqueName { get { return CommandName ?? string.Empty; } }
 
         internal override void InitializeCell(TableCell cell, int columnIndex, GridItem item, GridTableView view, string[] row)
         {
-            string text = string.IsNullOrEmpty(DataTextField) ? (Text ?? CommandName) : view.GetFieldValue(row, DataTextField);
-            IButtonControl button;
-            switch (ButtonType)
-            {
-                case GridButtonColumnType.PushButton:
-                    button = new Button();
-                    break;
-                case GridButtonColumnType.ImageButton:
-                    ImageButton image = new ImageButton();
-                    image.ImageUrl = ImageUrl;
-                    image.AlternateText = text;
-                    button = image;
-                    break;
-                default:
-                    button = new LinkButton();
-                    break;
-            }
-            ((Control)button).ID = "b" + columnIndex;
-            button.Text = text;
+            LinkButton button = new LinkButton();
+            button.ID = "b" + columnIndex;
+            button.Text = Text ?? CommandName;
             button.CommandName = CommandName;
             button.CommandArgument = CommandArgument;
             button.CausesValidation = false;
-            cell.Controls.Add((Control)button);
+            cell.Controls.Add(button);
         }
     }
 

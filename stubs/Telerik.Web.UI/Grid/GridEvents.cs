@@ -46,13 +46,6 @@ namespace Telerik.Web.UI
         TopAndBottom
     }
 
-    public enum GridButtonColumnType
-    {
-        LinkButton,
-        PushButton,
-        ImageButton
-    }
-
     public class GridNeedDataSourceEventArgs : EventArgs
     {
         public GridNeedDataSourceEventArgs(bool isFromDetailTable, GridTableView detailTableView)

@@ -4,7 +4,6 @@
 // pages need.
 using System.ComponentModel;
 using System.Web.UI;
-using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
@@ -53,8 +52,6 @@ namespace Telerik.Web.UI
 
         /// <summary>Kept for markup; the header scrolls with the rows here.</summary>
         public bool UseStaticHeaders { get; set; }
-
-        public Unit ScrollHeight { get; set; } = Unit.Pixel(300);
     }
 
     [TypeConverter(typeof(ExpandableObjectConverter))]
@@ -81,7 +78,6 @@ namespace Telerik.Web.UI
     [TypeConverter(typeof(ExpandableObjectConverter))]
     public class GridCommandItemSettings
     {
-        public bool ShowRefreshButton { get; set; } = true;
         public bool ShowExportToExcelButton { get; set; }
         public bool ShowExportToWordButton { get; set; }
         public bool ShowExportToCsvButton { get; set; }

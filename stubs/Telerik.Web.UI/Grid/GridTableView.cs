@@ -41,7 +41,6 @@ namespace Telerik.Web.UI
             pagingManager = new GridPagingManager(this);
             sortExpressions = new GridSortExpressionCollection(this);
             AutoGenerateColumns = true;
-            ShowHeader = true;
             NoMasterRecordsText = "No records to display.";
         }
 
@@ -61,8 +60,6 @@ namespace Telerik.Web.UI
         public bool OverrideDataSourceControlSorting { get; set; }
 
         public string NoMasterRecordsText { get; set; }
-
-        public bool ShowHeader { get; set; }
 
         public bool ShowFooter { get; set; }
 
@@ -262,7 +259,6 @@ namespace Telerik.Web.UI
             copy.SetParent(grid, parentItem);
             copy.AutoGenerateColumns = AutoGenerateColumns;
             copy.NoMasterRecordsText = NoMasterRecordsText;
-            copy.ShowHeader = ShowHeader;
             copy.ShowFooter = ShowFooter;
             copy.Name = Name;
             copy.Width = Width;
@@ -518,36 +514,33 @@ namespace Telerik.Web.UI
                 AddItem(CreateCommandItem("cmdTop", span), binding, null);
             }
 
-            if (ShowHeader)
+            GridHeaderItem header = new GridHeaderItem(this);
+            header.ID = "h";
+            header.TableSection = TableRowSection.TableHeader;
+            for (int c = 0; c < cols.Count; c++)
             {
-                GridHeaderItem header = new GridHeaderItem(this);
-                header.ID = "h";
-                header.TableSection = TableRowSection.TableHeader;
-                for (int c = 0; c < cols.Count; c++)
+                TableHeaderCell cell = new TableHeaderCell();
+                cell.Visible = cols[c].Visible;
+                string text = cols[c].HeaderDisplayText;
+                string sortField = cols[c].SortExpression ?? cols[c].DataFieldName;
+                if (ownerGrid != null && ownerGrid.AllowSorting && ParentItem == null && !string.IsNullOrEmpty(sortField))
                 {
-                    TableHeaderCell cell = new TableHeaderCell();
-                    cell.Visible = cols[c].Visible;
-                    string text = cols[c].HeaderDisplayText;
-                    string sortField = cols[c].SortExpression ?? cols[c].DataFieldName;
-                    if (ownerGrid != null && ownerGrid.AllowSorting && ParentItem == null && !string.IsNullOrEmpty(sortField))
-                    {
-                        LinkButton sort = new LinkButton();
-                        sort.ID = "s" + c;
-                        sort.CommandName = RadGrid.SortCommandName;
-                        sort.CommandArgument = sortField;
-                        sort.CausesValidation = false;
-                        sort.Text = HttpUtility.HtmlEncode(text) + SortMark(sortField);
-                        cell.Controls.Add(sort);
-                    }
-                    else
-                    {
-                        cell.Text = HttpUtility.HtmlEncode(text);
-                    }
-                    header.Cells.Add(cell);
-                    header.RegisterCell(cols[c].UniqueName, cell);
+                    LinkButton sort = new LinkButton();
+                    sort.ID = "s" + c;
+                    sort.CommandName = RadGrid.SortCommandName;
+                    sort.CommandArgument = sortField;
+                    sort.CausesValidation = false;
+                    sort.Text = HttpUtility.HtmlEncode(text) + SortMark(sortField);
+                    cell.Controls.Add(sort);
                 }
-                AddItem(header, binding, null);
+                else
+                {
+                    cell.Text = HttpUtility.HtmlEncode(text);
+                }
+                header.Cells.Add(cell);
+                header.RegisterCell(cols[c].UniqueName, cell);
             }
+            AddItem(header, binding, null);
 
             List<string[]> all = Rows;
             int size = EffectivePageSize;
@@ -617,7 +610,6 @@ namespace Telerik.Web.UI
                 {
                     TableCell cell = new TableCell();
                     cell.Visible = cols[c].Visible;
-                    cols[c].InitializeFooterCell(cell);
                     footer.Cells.Add(cell);
                     footer.RegisterCell(cols[c].UniqueName, cell);
                 }
@@ -676,7 +668,7 @@ namespace Telerik.Web.UI
             }
             else
             {
-                AddCommandButton(cell, commandItemSettings.ShowRefreshButton, "rb", "Refresh", RadGrid.RebindGridCommandName);
+                AddCommandButton(cell, true, "rb", "Refresh", RadGrid.RebindGridCommandName);
                 AddCommandButton(cell, commandItemSettings.ShowExportToExcelButton, "xl", "Export to Excel", RadGrid.ExportToExcelCommandName);
                 AddCommandButton(cell, commandItemSettings.ShowExportToWordButton, "wd", "Export to Word", RadGrid.ExportToWordCommandName);
                 AddCommandButton(cell, commandItemSettings.ShowExportToCsvButton, "csv", "Export to CSV", RadGrid.ExportToCsvCommandName);

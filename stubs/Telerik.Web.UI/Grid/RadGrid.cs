@@ -291,7 +291,7 @@ namespace Telerik.Web.UI
                 writer.AddStyleAttribute("overflow", "auto");
                 if (Height.IsEmpty)
                 {
-                    writer.AddStyleAttribute("max-height", clientSettings.Scrolling.ScrollHeight.ToString());
+                    writer.AddStyleAttribute("max-height", "300px");
                 }
             }
             base.AddAttributesToRender(writer);
