@@ -110,8 +110,6 @@ namespace Telerik.Web.UI
         public AjaxUpdatedControl() { }
 
         public string ControlID { get; set; }
-
-        public string LoadingPanelID { get; set; }
     }
 
     public class AjaxSettingsCollection : List<AjaxSetting>

@@ -34,9 +34,6 @@ namespace Telerik.Web.UI
 
         public bool IsSeparator { get; set; }
 
-        /// <summary>The toolbar this item belongs to.</summary>
-        public RadToolBar ToolBar { get { return Owner as RadToolBar; } }
-
         internal void EnsureTemplate()
         {
             if (!templateDone && ItemTemplate != null)

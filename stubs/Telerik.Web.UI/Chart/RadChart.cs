@@ -142,8 +142,7 @@ namespace Telerik.Web.UI
                     string border = s.Appearance.Border.Color.IsEmpty ? string.Empty : "border:1px solid " + ColorTranslator.ToHtml(s.Appearance.Border.Color) + ";";
                     string valueText = value.ToString(CultureInfo.CurrentCulture);
                     sb.Append("<div title=\"").Append(HttpUtility.HtmlAttributeEncode((s.Name ?? string.Empty) + " " + label + ": " + valueText))
-                      .Append("\" style=\"display:inline-block;height:14px;min-width:1px;background:")
-                      .Append(ColorTranslator.ToHtml(s.Appearance.FillColor)).Append(";").Append(border)
+                      .Append("\" style=\"display:inline-block;height:14px;min-width:1px;background:SteelBlue;").Append(border)
                       .Append("width:").Append(percent.ToString("0.##", CultureInfo.InvariantCulture)).Append("%\"></div>");
                     if (s.Appearance.ShowLabels)
                     {

@@ -38,7 +38,5 @@ namespace Telerik.Charting.Styles
 
         /// <summary>Show each item's value beside its bar.</summary>
         public bool ShowLabels { get; set; } = true;
-
-        public Color FillColor { get; set; } = Color.SteelBlue;
     }
 }
