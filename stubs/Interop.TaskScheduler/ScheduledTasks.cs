@@ -1,7 +1,7 @@
 // Stand-in for the old TaskScheduler COM wrapper library (Task Scheduler 1.0 of Windows XP and
 // Server 2003, namespace TaskScheduler). It keeps the wrapper's members that GalneTro calls; the
-// Task Scheduler 1.0 COM service that they drive exists only on Windows, so opening it here
-// throws, as the wrapper does where the service cannot be reached.
+// Task Scheduler 1.0 COM service that they drive exists only on Windows, so each of them throws
+// here, as the wrapper does where the service cannot be reached.
 using System;
 
 namespace TaskScheduler
@@ -13,17 +13,22 @@ namespace TaskScheduler
         public ScheduledTasks(string machineName)
         {
             this.machineName = machineName;
-            throw new PlatformNotSupportedException("Task Scheduler 1.0 on " + machineName + " is reached through Windows COM, which this host does not have.");
+            throw NotReachable();
         }
 
         public string[] GetTaskNames()
         {
-            return new string[0];
+            throw NotReachable();
         }
 
         public Task OpenTask(string name)
         {
-            return null;
+            throw NotReachable();
+        }
+
+        private PlatformNotSupportedException NotReachable()
+        {
+            return new PlatformNotSupportedException("Task Scheduler 1.0 on " + machineName + " is reached through Windows COM, which this host does not have.");
         }
     }
 
