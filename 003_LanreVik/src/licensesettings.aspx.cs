@@ -151,7 +151,7 @@ namespace LanreVik
 				{
                     string[] s = iInterface.GetUserDetailsFromGuid(obj.Key).Split(';');
                     if (s.Length > 2)
-                        dt.Rows.Add(new object[] { s[0], s[1], obj.Value.ToString(), obj.Key });
+                        dt.Rows.Add(new object[] { s[0], s[2], obj.Value.ToString(), obj.Key });
                 }
             }
             ((RadGrid)sender).DataSource = dt;
