@@ -157,14 +157,13 @@ namespace LanreVik
             string error = string.Empty;
             lblResult.Text = string.Empty;
             IEventAnalyzerInterface EventAnalyzerInterface = RemotingClient.GetInstance().GetEventAnalyzer();
-            // Tests the first selected available controller; the service's message follows the
-            // result line.
-            string dcName = rlbAvailableDCs.SelectedItem.Text;
-            if (EventAnalyzerInterface.TestingDC(selectedScopedomainName, dcName, out error))
-                lblResult.Text = String.Format("{0} responded successfully. {1}", dcName, error);
+            // Tests the first selected available controller; the service fills error by ref, and
+            // that text is placed in front of either result message.
+            if (EventAnalyzerInterface.TestingDC(selectedScopedomainName, rlbAvailableDCs.SelectedItem.Text, out error))
+                lblResult.Text = String.Format("{0} responded successfully", error);
 
             else
-                lblResult.Text = String.Format("{0} could not be reached. This Domain Controller will not be used. {1}", dcName, error);
+                lblResult.Text = String.Format("{0} could not be reached. This Domain Controller will not be used", error);
 
 
             if (Constants.IsDebugEnabled)

@@ -60,7 +60,7 @@ namespace Security.Tests
             Assert.Empty(Options(page, "rlbDCsNotToUse"));
 
             var tested = client.Post(page, (Name(page, "rlbAvailableDCs"), "0"), (Name(page, "btnTest"), "Test"));
-            Assert.Contains("dc1.corp.local could not be reached. This Domain Controller will not be used. Could not connect to the domain controller dc1.corp.local: ",
+            Assert.Matches("Could not connect to the domain controller dc1.corp.local: [\\s\\S]*could not be reached. This Domain Controller will not be used",
                 tested.Element(Id(tested, "lblResult")));
 
             var moved = client.Post(page, (Name(page, "rlbAvailableDCs"), "1"), (Name(page, "btnRight"), ">>"));
