@@ -261,8 +261,8 @@ namespace LanreVik
 
             dicHelpMessages.Add("rlbAvailableDCs", HelpMessages.DCSettingAvailaleDCs);
             dicHelpMessages.Add("rlbDCsNotToUse", HelpMessages.DCSettingNotToUseDCs);
-            dicHelpMessages.Add("btnLeft", HelpMessages.DCSettingMoveToAvailable);
-            dicHelpMessages.Add("btnRight", HelpMessages.DCSettingMoveToNotToUse);
+            dicHelpMessages.Add("btnLeft", HelpMessages.DCSettingMoveToNotToUse);
+            dicHelpMessages.Add("btnRight", HelpMessages.DCSettingMoveToAvailable);
             dicHelpMessages.Add("btnTest", HelpMessages.DCSettingTestDC);
             dicHelpMessages.Add("btnSave", HelpMessages.DCSettingSave);
             dicHelpMessages.Add("btnCancel", HelpMessages.DCSettingCancel);
