@@ -60,8 +60,6 @@ namespace LanreVik
                 string reportMessage = string.Empty;
                 if (!eventAnalizer.SetAPIEventLogAccessPermission(scopeDetailAsString, useraccount, tbAdminPwd.Text, out reportMessage))
                 {
-                    lbErrorInfo.Style.Add(HtmlTextWriterStyle.Display, "block");
-                    lbErrorInfo.Text = reportMessage;
                     return;
                 }
                 // The window closes only after both authentication and the permission grant
