@@ -27,17 +27,26 @@ namespace GalneTro
         /// <summary>domain is the domain's DNS name or any DN within it ("…,DC=corp,DC=local").</summary>
         public static string GetAuditAccountLogonSettingForDefaultDomainPolicy(string domain)
         {
-            return AuditText(ReadAudit(DomainName(domain), AuditAccountLogon));
+            Tracer.LogEntrace(domain);
+            string setting = AuditText(ReadAudit(DomainName(domain), AuditAccountLogon));
+            Tracer.LogExit(setting);
+            return setting;
         }
 
         public static string GetAuditLogonEventsSettingForDefaultDomainPolicy(string domain)
         {
-            return AuditText(ReadAudit(DomainName(domain), AuditLogonEvents));
+            Tracer.LogEntrace(domain);
+            string setting = AuditText(ReadAudit(DomainName(domain), AuditLogonEvents));
+            Tracer.LogExit(setting);
+            return setting;
         }
 
         public static string GetAuditAccountManageSettingForDefaultDomainPolicy(string domain)
         {
-            return AuditText(ReadAudit(DomainName(domain), AuditAccountManage));
+            Tracer.LogEntrace(domain);
+            string setting = AuditText(ReadAudit(DomainName(domain), AuditAccountManage));
+            Tracer.LogExit(setting);
+            return setting;
         }
 
         /// <summary>
@@ -46,6 +55,7 @@ namespace GalneTro
         /// </summary>
         public static void UpdateGPoSettings(List<ScopeDetails> scopes)
         {
+            Tracer.LogEntrace(scopes.Count);
             foreach (ScopeDetails scope in scopes)
             {
                 string inf = TemplatePath(scope.DomainName);
@@ -56,6 +66,7 @@ namespace GalneTro
                 File.WriteAllLines(inf, lines, Encoding.Unicode);
                 RaiseMachineVersion(scope);
             }
+            Tracer.LogExit();
         }
 
         private static string DomainName(string domain)
@@ -75,13 +86,19 @@ namespace GalneTro
 
         private static int ReadAudit(string domainName, string key)
         {
+            Tracer.LogEntrace(domainName, key);
+            int value = 0;
             foreach (string line in File.ReadAllLines(TemplatePath(domainName), Encoding.Unicode))
             {
                 string[] pair = line.Split('=');
                 if (pair.Length == 2 && pair[0].Trim().Equals(key, StringComparison.OrdinalIgnoreCase))
-                    return int.Parse(pair[1].Trim());
+                {
+                    value = int.Parse(pair[1].Trim());
+                    break;
+                }
             }
-            return 0;
+            Tracer.LogExit(value);
+            return value;
         }
 
         private static string AuditText(int value)
@@ -120,6 +137,7 @@ namespace GalneTro
         /// <summary>The machine half of a policy version is its low 16 bits, kept alike in GPT.INI and versionNumber.</summary>
         private static void RaiseMachineVersion(ScopeDetails scope)
         {
+            Tracer.LogEntrace(scope.DomainName, scope.DomainController);
             string password = SecureStringUtil.GetPasswordStringFromSecureString(scope.Password);
             string path = string.Format("LDAP://{0}/CN={1},CN=Policies,CN=System,{2}", scope.DomainController, DefaultDomainPolicyGuid, scope.DomainDN);
             using (var policy = new DirectoryEntry(path, scope.UserName, password))
@@ -133,6 +151,7 @@ namespace GalneTro
                     if (lines[i].StartsWith("Version=", StringComparison.OrdinalIgnoreCase))
                         lines[i] = "Version=" + version;
                 File.WriteAllLines(ini, lines);
+                Tracer.LogExit(version);
             }
         }
     }
