@@ -5,6 +5,7 @@
 using System;
 using System.Web.UI;
 using GalneTro;
+using ElreVan.Utilities;
 
 namespace LanreVik
 {
@@ -12,9 +13,11 @@ namespace LanreVik
     {
         protected void Page_Init(object sender, EventArgs e)
         {
+            if (Constants.IsDebugEnabled) Tracer.LogEntrace();
             // Home's AJAX setting names the control whose requests refresh its audit zone; a
             // master's Init runs before its page's Load, where Home reads it.
             Session[Constants.ajaxControlID] = "RadAjaxManager1";
+            if (Constants.IsDebugEnabled) Tracer.LogExit();
         }
 
         public int SetSelectedTab

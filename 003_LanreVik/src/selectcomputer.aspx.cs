@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Web;
 using Telerik.Web.UI;
 using GalneTro;
+using ElreVan.Utilities;
 
 namespace LanreVik
 {
@@ -17,6 +18,7 @@ namespace LanreVik
     {
         protected void Page_Load(object sender, EventArgs e)
         {
+            if (Constants.IsDebugEnabled) Tracer.LogEntrace();
             if (!IsPostBack)
             {
                 List<string> machines = Session[Constants.SessionDCOrClientMachineNames] as List<string>;
@@ -30,17 +32,22 @@ namespace LanreVik
                 lbHeader.Text = string.Format("Select the computer on which to analyse the lockout of {0}:",
                     Session[Constants.SessionLockedAccountUsername]);
             }
+            if (Constants.IsDebugEnabled) Tracer.LogExit();
         }
 
         protected void btnOK_Click(object sender, EventArgs e)
         {
+            if (Constants.IsDebugEnabled) Tracer.LogEntrace();
             if (rlbComputers.SelectedItem == null)
             {
                 lblError.Text = "Select a computer.";
-                return;
             }
-            // The argument of close() is what OnClientClose hands to the page's AJAX request.
-            RadAjaxManager1.ResponseScripts.Add("GetRadWindow().close(" + HttpUtility.JavaScriptStringEncode(rlbComputers.SelectedItem.Value, true) + ");");
+            else
+            {
+                // The argument of close() is what OnClientClose hands to the page's AJAX request.
+                RadAjaxManager1.ResponseScripts.Add("GetRadWindow().close(" + HttpUtility.JavaScriptStringEncode(rlbComputers.SelectedItem.Value, true) + ");");
+            }
+            if (Constants.IsDebugEnabled) Tracer.LogExit();
         }
     }
 }
