@@ -28,27 +28,40 @@ namespace WebSiteConfig
         /// <summary>IIS's MajorVersion from InetStp (native, then 32-bit view); null when IIS is absent.</summary>
         public static int? GetIISVersion()
         {
-            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(InetStpKey)
-                                     ?? Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\Microsoft\InetStp"))
+            RegistryKey key = Registry.LocalMachine.OpenSubKey(InetStpKey);
+            if (key == null)
+                key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\Microsoft\InetStp");
+            if (key == null)
+                return null;
+            using (key)
             {
-                object version = key?.GetValue("MajorVersion");
+                object version = key.GetValue("MajorVersion");
                 return version == null ? (int?)null : Convert.ToInt32(version);
             }
         }
 
-        public static bool IsIISInstalled() => GetIISVersion() > 0;
+        public static bool IsIISInstalled()
+        {
+            return GetIISVersion() > 0;
+        }
 
         public static bool IsDotNet3Point5Installed()
         {
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v3.5"))
-                return Convert.ToInt32(key?.GetValue("Install") ?? 0) == 1;
+                return key != null && Convert.ToInt32(key.GetValue("Install")) == 1;
         }
 
         /// <summary>Registers this framework's ASP.NET with IIS (aspnet_regiis -i).</summary>
-        public static void InstallAspVersion() => RunAspNetRegIis("-i");
+        public static void InstallAspVersion()
+        {
+            RunAspNetRegIis("-i");
+        }
 
         /// <summary>Registers ASP.NET and allows it among IIS 6's web service extensions.</summary>
-        public static void EnableAspVersion() => RunAspNetRegIis("-i -enable");
+        public static void EnableAspVersion()
+        {
+            RunAspNetRegIis("-i -enable");
+        }
 
         private static void RunAspNetRegIis(string arguments)
         {
@@ -141,7 +154,10 @@ namespace WebSiteConfig
         public static bool IsVirtualDirectoryExist(string siteId, string alias)
         {
             using (var manager = new ServerManager())
-                return FindSite(manager, siteId)?.Applications["/" + alias] != null;
+            {
+                Site site = FindSite(manager, siteId);
+                return site != null && site.Applications["/" + alias] != null;
+            }
         }
 
         /// <summary>
@@ -154,8 +170,9 @@ namespace WebSiteConfig
             string folder;
             using (var manager = new ServerManager())
             {
-                Application application = GetSite(manager, siteId).Applications["/" + alias]
-                    ?? throw new DirectoryNotFoundException("The web site " + siteId + " has no /" + alias + ".");
+                Application application = GetSite(manager, siteId).Applications["/" + alias];
+                if (application == null)
+                    throw new DirectoryNotFoundException("The web site " + siteId + " has no /" + alias + ".");
                 folder = Environment.ExpandEnvironmentVariables(application.VirtualDirectories["/"].PhysicalPath);
             }
             string webConfig = Path.Combine(folder, "web.config");
@@ -204,11 +221,17 @@ namespace WebSiteConfig
         public static bool IsSSLEnabled(string siteId)
         {
             using (var manager = new ServerManager())
-                return FindSite(manager, siteId)?.Bindings.Any(b => b.Protocol == "https") == true;
+            {
+                Site site = FindSite(manager, siteId);
+                return site != null && site.Bindings.Any(b => b.Protocol == "https");
+            }
         }
 
         /// <summary>A virtual directory is served over its site's bindings.</summary>
-        public static bool IsSSLEnabled(string siteId, string alias) => IsSSLEnabled(siteId);
+        public static bool IsSSLEnabled(string siteId, string alias)
+        {
+            return IsSSLEnabled(siteId);
+        }
 
         /// <summary>The address of the site's root (empty alias) or virtual directory, over https or http.</summary>
         public static string GetUrl(string siteId, string alias, bool ssl)
@@ -240,8 +263,12 @@ namespace WebSiteConfig
                 Site site = FindSite(manager, siteId);
                 if (site != null && string.IsNullOrEmpty(alias))
                     manager.Sites.Remove(site);
-                else if (site?.Applications["/" + alias] is Application application)
-                    site.Applications.Remove(application);
+                else if (site != null)
+                {
+                    Application application = site.Applications["/" + alias];
+                    if (application != null)
+                        site.Applications.Remove(application);
+                }
                 manager.CommitChanges();
             }
             Tracer.LogExit();
@@ -250,8 +277,9 @@ namespace WebSiteConfig
         private static string Url(Site site, string alias, bool ssl)
         {
             string protocol = ssl ? "https" : "http";
-            Binding binding = site.Bindings.FirstOrDefault(b => b.Protocol == protocol)
-                ?? throw new InvalidOperationException(site.Name + " has no " + protocol + " binding.");
+            Binding binding = site.Bindings.FirstOrDefault(b => b.Protocol == protocol);
+            if (binding == null)
+                throw new InvalidOperationException(site.Name + " has no " + protocol + " binding.");
             string[] parts = binding.BindingInformation.Split(':');
             string host = parts.Length > 2 && parts[2] != "" ? parts[2] : parts[0] == "*" || parts[0] == "" ? "localhost" : parts[0];
             string port = parts.Length > 1 && parts[1] != (ssl ? "443" : "80") ? ":" + parts[1] : "";
@@ -260,8 +288,13 @@ namespace WebSiteConfig
 
         private static long? SiteNumber(string siteId)
         {
-            string number = siteId?.Substring(siteId.LastIndexOf('/') + 1);
-            return long.TryParse(number, out long id) ? id : (long?)null;
+            if (siteId == null)
+                return null;
+            string number = siteId.Substring(siteId.LastIndexOf('/') + 1);
+            long id;
+            if (long.TryParse(number, out id))
+                return id;
+            return null;
         }
 
         private static Site FindSite(ServerManager manager, string siteId)
@@ -270,8 +303,13 @@ namespace WebSiteConfig
             return manager.Sites.FirstOrDefault(s => s.Id == id);
         }
 
-        private static Site GetSite(ServerManager manager, string siteId) =>
-            FindSite(manager, siteId) ?? throw new WebSiteNotFoundException(siteId);
+        private static Site GetSite(ServerManager manager, string siteId)
+        {
+            Site site = FindSite(manager, siteId);
+            if (site == null)
+                throw new WebSiteNotFoundException(siteId);
+            return site;
+        }
 
         private static byte[] Hash(string thumbPrint)
         {
