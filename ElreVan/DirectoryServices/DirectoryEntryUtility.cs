@@ -13,7 +13,8 @@ namespace ElreVan.DirectoryServices
         public static object GetSID(DirectoryEntry entry, string attributeName)
         {
             object value = entry.Properties[attributeName].Value;
-            return value is byte[] bytes ? new SecurityIdentifier(bytes, 0) : value;
+            byte[] bytes = value as byte[];
+            return bytes != null ? new SecurityIdentifier(bytes, 0) : value;
         }
 
         /// <summary>A SID as "S-1-5-…"; several values are joined with ';'.</summary>
@@ -26,9 +27,11 @@ namespace ElreVan.DirectoryServices
         {
             if (value == null)
                 return string.Empty;
-            if (value is byte[] bytes)
+            byte[] bytes = value as byte[];
+            if (bytes != null)
                 return bytes.Length >= 8 && bytes[0] == 1 ? new SecurityIdentifier(bytes, 0).Value : BitConverter.ToString(bytes);
-            if (value is IEnumerable list && !(value is string))
+            IEnumerable list = value as IEnumerable;
+            if (list != null && !(value is string))
                 return string.Join(";", list.Cast<object>().Select(v => GetActiveDirectoryValueAsString(attributeName, v)));
             return value.ToString();
         }
