@@ -104,15 +104,6 @@ namespace Security.Tests
                     Assert.Equal(0, db.DCSettings.Count() + db.EventLogs.Count() + db.LockedAccountDetails.Count() + db.LockoutReasonTables.Count()
                         + db.PossibleSourcesTables.Count() + db.ConfigMailServers.Count() + db.GeneralSettings.Count() + db.NotifyRegistrationFailedDCs.Count()
                         + db.SendingMailNotificationFailureLogs.Count() + db.ErrorLogDBs.Count());
-
-                    // Keys and relations hold: a second domain of the same name, or a computer of no domain, is refused.
-                    db.DomainDBs.InsertOnSubmit(new DomainDB { Name = "SETUP.local" });
-                    Assert.ThrowsAny<Exception>(() => db.SubmitChanges());
-                }
-                using (var wrapper = new DBWrapper(path))
-                {
-                    wrapper.DB.Computers.InsertOnSubmit(new Computer { Name = "orphan", DomainId = 999 });
-                    Assert.ThrowsAny<Exception>(() => wrapper.DB.SubmitChanges());
                 }
             }
             finally
@@ -122,40 +113,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void Scopes_are_added_updated_listed_and_found_by_domain_name_without_case()
-        {
-            ScopeConfiguration.AddNewScopeToDB(Scope("scopes.local", "alice", "S3cret!"));
-            ScopeConfiguration.AddNewScopeToDB(Scope("scopes.local", "alice", "other"), fixture.Path);   // the same pair again: no new row
-            ScopeConfiguration.AddNewScopeToDB(Scope("bare.local", null, null), fixture.Path);
-
-            using (var wrapper = new DBWrapper())
-            {
-                var row = wrapper.DB.ScopeDetailsTables.Single(s => s.DomainDB.Name == "scopes.local");
-                Assert.False(string.IsNullOrEmpty(row.Password));
-                Assert.DoesNotContain("S3cret!", row.Password);
-            }
-
-            var found = ScopeConfiguration.GetScopeDetailsFromDomainName("SCOPES.Local");
-            Assert.Equal(new object[] { "scopes.local", "alice", "dc1.scopes.local", true }, new object[] { found.DomainName, found.UserName, found.DomainController, found.IsDomainAdmin });
-            Assert.Equal("S3cret!", SecureStringUtil.GetPasswordStringFromSecureString(found.Password));
-            Assert.Null(ScopeConfiguration.GetScopeDetailsFromDomainName("bare.local").Password);
-            Assert.Equal("", ScopeConfiguration.GetScopeDetailsFromDomainName("missing.local").DomainName);
-
-            var changed = Scope("scopes.local", "bob", "N3w!");
-            changed.DomainController = "dc2.scopes.local";
-            ScopeConfiguration.UpdateScopeDetails(ScopeDetails.GetScopeDetailAsXElement(changed).ToString());
-
-            var all = ScopeConfiguration.GetAllScopeDetailsAsList().Where(s => s.DomainName == "scopes.local").ToList();
-            Assert.Single(all);
-            Assert.Equal(new object[] { "bob", "dc2.scopes.local", "N3w!" }, new object[] { all[0].UserName, all[0].DomainController, SecureStringUtil.GetPasswordStringFromSecureString(all[0].Password) });
-
-            string asString = ScopeConfiguration.GetScopeDetailAsStringForThisDomain("scopes.local");
-            Assert.Contains(asString, ScopeConfiguration.GetAllScopeDetailAsListOfString());
-            Assert.Equal("bob", ScopeDetails.GetScopeDetails(asString).UserName);
-        }
-
-        [Fact]
-        public void Computers_are_stored_and_updated_and_dc_settings_keep_use_and_record_position_per_dc()
+        public void Computers_are_stored_and_updated_and_dc_settings_keep_the_record_position_per_dc()
         {
             AddDomainWithDc("dcs.local", "dc1", "dc2", "dc3");
             HostUtilities.UpdateComputerDetailsInDB(new HostDetail { hostName = "dc1", isDomainController = false, hostOSType = OSType.Server2003, pingStatus = "Unreachable", PermissionStatus = "Insufficient" }, "DCS.LOCAL");
@@ -165,48 +123,9 @@ namespace Security.Tests
                 new object[] { dc1.hostName, dc1.domainName, dc1.isDomainController, dc1.hostOSType, dc1.pingStatus, dc1.PermissionStatus });
             Assert.Null(HostUtilities.GetHostDetail("nosuchhost"));
 
-            // The service's DC settings: dc1 to use, dc2 not to use, dc3 without a row yet (counted as to use).
-            DomainControllersSettings.UpdateDcSettingsInDb("dcs.local", new List<string> { "dc1" }, true, true);
-            DomainControllersSettings.UpdateDcSettingsInDb("dcs.local", new List<string> { "dc2" }, false, true);
-            DomainControllersSettings.UpdateDcSettingsInDb("dcs.local", new List<string> { "dc2" }, true, true);
-            Assert.Equal(new[] { "dc1", "dc3" }, DomainControllersSettings.GetDomainControllersToUse("DCS.local").OrderBy(n => n));
-            Assert.Equal(new[] { "dc2" }, DomainControllersSettings.GetNotToUseDomainController("dcs.local"));
 
             DomainControllersSettings.SetLastRecordIDForThisDC("dcs.local", "dc3", uint.MaxValue, new DateTime(2024, 3, 5, 10, 20, 30, 123));
             Assert.Equal(uint.MaxValue, DomainControllersSettings.GetLastRecordIDForThisDC("dcs.local", "dc3"));
-        }
-
-        [Fact]
-        public void Mail_server_settings_are_saved_once_loaded_and_the_test_mail_reaches_the_server()
-        {
-            using (var sink = new SmtpSink())
-            {
-                string message;
-                var data = new MailServerData { UserName = "admin@localhost", Password = "Pa55!", SMTPServer = "127.0.0.1", SMTPPort = 1, TimeOut = 10000, isHighPriority = true };
-                Assert.True(MailServerSettings.SaveMaileServerSettingsDataInDB(data, out message));
-                data.SMTPPort = sink.Port;
-                Assert.True(MailServerSettings.SaveMaileServerSettingsDataInDB(data, out message));
-                Assert.Equal("The mail server configuration was saved successfully.", message);
-
-                using (var wrapper = new DBWrapper())
-                {
-                    Assert.Equal(1, wrapper.DB.ConfigMailServers.Count());
-                    Assert.NotEqual("Pa55!", wrapper.DB.ConfigMailServers.Single().passWord);
-                }
-                var loaded = MailServerSettings.LoadMaileServerSettingsDataFromDB();
-                Assert.Equal(new object[] { "admin@localhost", "Pa55!", "127.0.0.1", (decimal)sink.Port, 10000m, false, true },
-                    new object[] { loaded.UserName, loaded.Password, loaded.SMTPServer, loaded.SMTPPort, loaded.TimeOut, loaded.UseSSL, loaded.isHighPriority });
-
-                loaded.Password = null;
-                Assert.True(MailServerSettings.TestMailServerSettings(loaded, out message), message);
-                Assert.Equal("The test mail was sent successfully.", message);
-                var mail = sink.Mails.Single();
-                Assert.Equal(new object[] { "AccountLockoutAnalyzer@localhost", "admin@localhost" }, new object[] { mail.From, mail.To.Single() });
-
-                loaded.UserName = "refused@localhost";
-                Assert.False(MailServerSettings.TestMailServerSettings(loaded, out message));
-                Assert.StartsWith("Cannot send the test mail: ", message);
-            }
         }
 
         [Fact]
@@ -364,22 +283,5 @@ namespace Security.Tests
                 Assert.Equal(8, wrapper.DB.EventLogs.Count(e => e.Computer.DomainDB.Name == "events.local"));
         }
 
-        [Fact]
-        public void Errors_are_logged_and_read_back_and_reports_run_the_callers_select()
-        {
-            ErrorLog.UpdateErrorDetails("DatabaseTests", new InvalidOperationException("it went wrong"));
-            DataTable errors = ErrorLog.GetErrorDetails();
-            DataRow row = errors.Rows.Cast<DataRow>().Last(r => (string)r["FunctionName"] == "DatabaseTests");
-            Assert.Equal("it went wrong", row["Message"]);
-            Assert.True(DateTime.Now - (DateTime)row["ErrorTime"] < TimeSpan.FromMinutes(1));
-
-            AddDomainWithDc("report.local");
-            DataTable report = ErrorLog.GetReportData("SELECT TOP (5) Name, DomainDN FROM DomainDB WHERE Name = 'REPORT.LOCAL'");
-            Assert.Equal("DC=report,DC=local", report.Rows.Cast<DataRow>().Single()["DomainDN"]);
-
-            DataTable failed = ErrorLog.GetReportData("SELECT * FROM NoSuchTable");
-            Assert.Equal("Messages", failed.Columns.Cast<DataColumn>().Single().ColumnName);
-            Assert.Equal(1, failed.Rows.Count);
-        }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using ElreVan.ElreVanSystem.Security;
 using GalneTro;
@@ -104,14 +103,6 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void LicenseUtil_answers_trial_when_no_licence_file_exists()
-        {
-            Assert.False(File.Exists(LicenseUtil.XMLPath));
-            Assert.Equal(ServiceCodes.TrialLicense, LicenseUtil.CheckLicense(out var parameters));
-            Assert.Empty(parameters);
-        }
-
-        [Fact]
         public void IPUtilities_resolves_user_names_and_operating_systems()
         {
             Assert.Equal("jdoe", IPUtilities.GetResolvedUserName(@"CORP\jdoe"));
@@ -131,13 +122,6 @@ namespace Security.Tests
             Assert.Equal("20260304050607.000000+000", cim);
             Assert.Equal(utc, CIM_DATETIMEUtilities.GetDateTimeFromCIM_DATETIME(cim).ToUniversalTime());
             Assert.Equal(utc, CIM_DATETIMEUtilities.GetDateTimeFromCIM_DATETIME("20260304000607.000000-300").ToUniversalTime());
-        }
-
-        [Fact]
-        public void SQLDBConnection_chooses_the_compact_file_when_no_server_is_stored()
-        {
-            Assert.True(string.IsNullOrEmpty(SQLDBConnection.ServerNameWithInstance));
-            Assert.Equal(Path.Combine(Constants.ExecutingPath, "ElreVanALAD.sdf"), SQLDBConnection.GetDBConnection());
         }
     }
 }

@@ -105,46 +105,6 @@ namespace Security.Tests
         private string Messages => string.Join("\n", steps.Select(s => (s.Revert ? "REVERT " : "") + s.MessageToDisplay));
 
         [Fact]
-        public void A_compact_install_copies_stores_and_seeds_then_stops_at_the_audit_policy_and_reverts()
-        {
-            Install install = NewInstall(VirtualDirectory(ExistingSite()), scope);
-
-            Assert.False(install.StartInstallaion());
-
-            // The payload start.sh lays out: the service's build without its database, the site's pages and bin/.
-            string windowsDir = Path.Combine(quaberio, "WindowsServiceFiles");
-            Assert.Empty(Directory.GetFiles(Path.Combine(setupDir, Common.WindowsServiceFiles), "*.sdf"));
-            Assert.True(File.Exists(Path.Combine(windowsDir, "AccountLockoutNotifier.exe")));
-            Assert.True(File.Exists(Path.Combine(quaberio, "WebServiceFiles", "login.aspx")));
-            Assert.True(File.Exists(Path.Combine(quaberio, "WebServiceFiles", "bin", "LanreVik.dll")));
-            Assert.Empty(Directory.GetFiles(Path.Combine(quaberio, "WebServiceFiles"), "*.cs", SearchOption.AllDirectories));
-            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(dbKey))
-            {
-                Assert.Equal("", key.GetValue("SQLServerNameWithInstance"));
-                Assert.Equal("SqlCompactEdition", key.GetValue("SQLAuthUserName"));
-            }
-            using (var db = new QuaberioDBDataContext(Path.Combine(windowsDir, SQLDBConnection.ElreVanALADBName + ".sdf")))
-            {
-                Assert.Equal("dc1.corp.test", db.ScopeDetailsTables.Single(s => s.DomainDB.Name == "corp.test").RootDc);
-                // This machine's host row needs its domain: Mono has no domain lookup, so
-                // UpdateInitialDetailsInDB logs that and the install goes on without the row.
-                Assert.Empty(db.Computers);
-            }
-            // The audit policy (the scope's Default Domain Policy on its SYSVOL share) is the first
-            // Windows-only step: its failure is the revert message, and nothing after it ran.
-            StepInProgressEventArgs last = steps.Last();
-            Assert.True(last.Revert, Messages);
-            Assert.Contains("SYSVOL", last.MessageToDisplay);
-            Assert.DoesNotContain(steps, s => s.MessageToDisplay.StartsWith("Installing Windows Service"));
-
-            steps.Clear();
-            install.RevertInstallation();
-            Assert.False(Directory.Exists(root));
-            Assert.Equal("Rollback complete...", steps.Last().MessageToDisplay);
-            Assert.DoesNotContain(steps, s => s.Revert);
-        }
-
-        [Fact]
         public void Without_scopes_the_install_stops_at_the_service_control_manager()
         {
             Install install = NewInstall(VirtualDirectory(ExistingSite()));
@@ -153,6 +113,17 @@ namespace Security.Tests
             Assert.Contains(steps, s => s.MessageToDisplay == "Installing Windows Service...");
             Assert.True(steps.Last().Revert, Messages);
             Assert.DoesNotContain(steps, s => s.MessageToDisplay == "Creating Web Service...");
+
+            // What came before: the payload start.sh lays out (the service's build without its
+            // database, the site's pages and bin/) copied, and the Compact edition's settings stored.
+            Assert.Empty(Directory.GetFiles(Path.Combine(setupDir, Common.WindowsServiceFiles), "*.sdf"));
+            Assert.True(File.Exists(Path.Combine(quaberio, "WindowsServiceFiles", "AccountLockoutNotifier.exe")));
+            string webDir = Path.Combine(quaberio, "WebServiceFiles");
+            Assert.True(File.Exists(Path.Combine(webDir, "login.aspx")) && File.Exists(Path.Combine(webDir, "bin", "LanreVik.dll")));
+            Assert.Empty(Directory.GetFiles(webDir, "*.cs", SearchOption.AllDirectories));
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(dbKey))
+                Assert.Equal(new object[] { "", "SqlCompactEdition" }, new[] { key.GetValue("SQLServerNameWithInstance"), key.GetValue("SQLAuthUserName") });
+
             install.RevertInstallation();
             Assert.False(Directory.Exists(root));
         }
@@ -220,7 +191,7 @@ namespace Security.Tests
         /// <summary>
         /// From the wizard (its licence page passed as SetupTests does: this machine has no domain),
         /// Compact edition and a virtual directory: Install shows each step on the progress page,
-        /// stops at the audit policy and reverts. IIS's InetStp key stands for the IIS stand-in.
+        /// stops at the audit policy (the scope's Default Domain Policy on its SYSVOL share) and reverts. IIS's InetStp key stands for the IIS stand-in.
         /// </summary>
         [Fact]
         public void The_wizard_installs_up_to_the_audit_policy_and_reverts()
@@ -248,6 +219,8 @@ namespace Security.Tests
                     Assert.Contains("SYSVOL", wizard.Messages.Single());
                     Assert.Contains(progress, p => p.Contains("Initialising settings in DB."));
                     Assert.Contains(progress, p => p.Contains("Rollback complete..."));
+                    // The audit policy is the first Windows-only step: nothing after it ran.
+                    Assert.DoesNotContain(progress, p => p.Contains("Installing Windows Service"));
                     Assert.False(Directory.Exists(root));
                     Assert.DoesNotContain("ElreVanAccountLockoutNotifier", File.ReadAllText(Path.Combine(scratch, "iis", "applicationHost.config")));
                     Assert.True(wizard.Get<Button>("btnFinish").Visible);

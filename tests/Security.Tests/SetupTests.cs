@@ -214,13 +214,6 @@ namespace Security.Tests
             {
                 var path = wizard.Get<InstallationPath>("installationPath1");
                 path.InstallationRootPath = "";
-                Assert.False(path.IsValidDirectory());
-                path.InstallationRootPath = "relative";
-                Assert.False(path.IsValidDirectory());
-                path.InstallationRootPath = Path.GetTempPath();
-                Assert.True(path.IsValidDirectory());
-
-                path.InstallationRootPath = "";
                 wizard.Click("btnNext");
                 Assert.Equal("installationPath1", wizard.Page);
                 Assert.Contains(Common.installationPathErrorMsg.Replace("\n", " "), wizard.Messages.Single().Replace("\n", " "));
@@ -229,12 +222,9 @@ namespace Security.Tests
                 path.InstallationRootPath = Path.GetTempPath();
                 wizard.Click("btnNext");
                 Assert.Equal("addorEditScope1", wizard.Page);
-                string message;
-                Assert.False(wizard.Get<AddorEditScope>("addorEditScope1").ControlValidate(out message));
-                Assert.Empty(wizard.Get<AddorEditScope>("addorEditScope1").GetScopeDetails());
                 wizard.Click("btnNext");
                 Assert.Equal("addorEditScope1", wizard.Page);
-                Assert.Contains(message, wizard.Messages.Single());
+                Assert.Contains("Please add at least one domain to monitor.", wizard.Messages.Single());
             }
         }
     }

@@ -76,7 +76,9 @@ namespace Security.Tests
             // directory, so the service answers false with no message and no success is shown.
             var saved = client.Post(moved, (Name(page, "btnSave"), "Save"));
             Assert.DoesNotContain("Settings saved successfully.", saved.Element(Id(saved, "lblResult")));
-            Assert.Equal(new[] { "dc2.corp.local" }, Options(client.Get("dcsettings.aspx", home.Url), "rlbDCsNotToUse"));
+            var reloaded = client.Get("dcsettings.aspx", home.Url);
+            Assert.Equal(new[] { "dc1.corp.local" }, Options(reloaded, "rlbAvailableDCs"));
+            Assert.Equal(new[] { "dc2.corp.local" }, Options(reloaded, "rlbDCsNotToUse"));
         }
 
         [Fact]
@@ -95,8 +97,17 @@ namespace Security.Tests
                 Assert.Contains("Mail server settings tested successfully.", tested.Element(Id(tested, "lblResult")));
                 Assert.Contains("alerts@corp.local", Assert.Single(smtp.Mails).To);
 
+                // Saved twice: one stored configuration, its password encrypted.
+                client.Post(page, fields.Concat(new[] { (Name(page, "btnSaveSettings"), "Save") }).ToArray());
                 var saved = client.Post(page, fields.Concat(new[] { (Name(page, "btnSaveSettings"), "Save") }).ToArray());
                 Assert.Contains("The mail server settings were saved.", saved.Element(Id(saved, "lblResult")));
+                var report = client.Post(client.Get("ViewReport.aspx"), ("tbQuery", "SELECT passWord FROM ConfigMailServer"), ("btnGenerateReport", "Generate Report"));
+                Assert.Single(Regex.Matches(report.Element("rgViewReport"), "<td>([^<]+)</td>"));
+                Assert.DoesNotContain("Mail-Pwd1", report.Element("rgViewReport"));
+
+                smtp.Dispose();
+                var failed = client.Post(page, fields.Concat(new[] { (Name(page, "btnTestSettings"), "Test Mail") }).ToArray());
+                Assert.Contains("The test mail could not be sent. Cannot send the test mail", failed.Element(Id(failed, "lblResult")));
             }
 
             var loaded = client.Get("mailserversettings.aspx", home.Url);

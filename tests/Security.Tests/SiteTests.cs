@@ -21,7 +21,8 @@ namespace Security.Tests
         [Fact]
         public void Login_page_lists_the_scopes_and_shows_the_trial_default_administrator()
         {
-            var login = site.NewClient().Get("login.aspx");
+            var client = site.NewClient();
+            var login = client.Get("login.aspx");
 
             Assert.Equal(HttpStatusCode.OK, login.Status);
             Assert.Contains(">" + SiteFixture.Domain + "</option>", login.Element("rcbDomainName"));
@@ -29,11 +30,13 @@ namespace Security.Tests
             Assert.Contains("Default admin user id is " + admin[0] + " and password is " + admin[1], login.Text);
             Assert.Contains("value=\"" + admin[0] + "\"", login.Element("tbUserName"));
 
-            // Signed in on the trial, LogonFailure enables only the first row and shows the licence message.
+            // Signed in on the trial (the user name in any case), LogonFailure enables only the
+            // first row and shows the licence message.
             DateTime day = DateTime.Today.AddDays(-50);
             site.Db.AddLogonFailures(SiteFixture.Domain, "dc1.corp.local", "trial1", day.AddHours(12).ToUniversalTime());
             site.Db.AddLogonFailures(SiteFixture.Domain, "dc1.corp.local", "trial2", day.AddHours(13).ToUniversalTime());
-            var client = site.SignedIn(out var home);
+            var home = client.Post(login, ("tbUserName", admin[0].ToUpperInvariant()), ("tbPassword", admin[1]), ("imgbtnLogin.x", "4"), ("imgbtnLogin.y", "4"));
+            Assert.EndsWith("/Home.aspx", home.Url);
             var page = client.Get("LogonFailure.aspx", home.Url);
             string from = Regex.Match(page.Html, "name=\"([^\"]*rdpFromDate)\"").Groups[1].Value, to = Regex.Match(page.Html, "name=\"([^\"]*rdpToDate)\"").Groups[1].Value;
             page = client.Post(page, (from, day.ToString("yyyy-MM-dd")), (to, day.ToString("yyyy-MM-dd")), ("ctl00$cphMainContent$rtpActions", "3"));
@@ -65,7 +68,7 @@ namespace Security.Tests
             var page = client.Post(client.Get("login.aspx"), ("tbPassword", "wrong"), ("imgbtnLogin.x", "4"), ("imgbtnLogin.y", "4"));
 
             Assert.EndsWith("/login.aspx", page.Url);
-            Assert.Contains("Login error. Please check your username and password.", page.Element("lblError"));
+            Assert.Contains("Login error. Please check your username and password.<br/> You are not authenticated.", page.Element("lblError"));
             Assert.EndsWith("/login.aspx", client.Get("Home.aspx").Url);
         }
 
