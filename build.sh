@@ -8,7 +8,7 @@ runner="$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.conso
 if [ -z "${DISPLAY:-}" ]; then
     Xvfb :79 -screen 0 1024x768x24 -nolisten tcp >/dev/null 2>&1 &
     xvfb=$!
-    trap 'kill $xvfb 2>/dev/null' EXIT
+    trap 'kill $xvfb 2>/dev/null || true' EXIT
     export DISPLAY=:79
     sleep 1
 fi
