@@ -123,7 +123,6 @@ namespace Security.Tests
                 new object[] { dc1.hostName, dc1.domainName, dc1.isDomainController, dc1.hostOSType, dc1.pingStatus, dc1.PermissionStatus });
             Assert.Null(HostUtilities.GetHostDetail("nosuchhost"));
 
-
             DomainControllersSettings.SetLastRecordIDForThisDC("dcs.local", "dc3", uint.MaxValue, new DateTime(2024, 3, 5, 10, 20, 30, 123));
             Assert.Equal(uint.MaxValue, DomainControllersSettings.GetLastRecordIDForThisDC("dcs.local", "dc3"));
         }

@@ -20,26 +20,26 @@ namespace Security.Tests
     /// The setup's jobs as its forms run them: Install (StartInstallaion, then RevertInstallation on
     /// failure), Uninstall and VersionUpdation, on an install root and an IIS stand-in folder in a
     /// scratch folder. The setup's payload (WindowsServiceFiles/, WebServiceFiles/ beside ALASetup)
-    /// is laid out by 002_ALASetup/start.sh for the test and removed after it; so are the database
-    /// settings in the registry.
+    /// is laid out by 002_ALASetup/start.sh once for the class and removed after it; the database
+    /// settings in the registry are put back after each test.
     /// </summary>
-    public class InstallTests : IDisposable
+    public class InstallTests : IClassFixture<InstallTests.Payload>, IDisposable
     {
         private const string dbKey = @"SOFTWARE\Wow6432Node\ElreVan Technologies\ElreVanDB";
         private readonly string scratch = Path.Combine(Path.GetTempPath(), "install-" + Guid.NewGuid().ToString("N"));
         private readonly string root, quaberio, previousIis = Environment.GetEnvironmentVariable(ServerManagerSetting);
-        private readonly string setupDir = Path.GetDirectoryName(typeof(Install).Assembly.Location);
-        private readonly List<string> payload = new List<string>();
+        private static readonly string setupDir = Path.GetDirectoryName(typeof(Install).Assembly.Location);
+        private readonly List<string> payload;
         private readonly Dictionary<string, object> dbValues;
         private readonly List<StepInProgressEventArgs> steps = new List<StepInProgressEventArgs>();
         private const string ServerManagerSetting = "IIS_STANDIN_DIR";
 
-        public InstallTests()
+        public InstallTests(Payload payload)
         {
+            this.payload = payload.Folders;
             root = Path.Combine(scratch, "ALA");
             quaberio = Path.Combine(root, "QUABERIO");
             Environment.SetEnvironmentVariable(ServerManagerSetting, Path.Combine(scratch, "iis"));
-            LayOutPayload();
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(dbKey))
                 dbValues = key?.GetValueNames().ToDictionary(n => n, n => key.GetValue(n));
         }
@@ -47,7 +47,6 @@ namespace Security.Tests
         public void Dispose()
         {
             Environment.SetEnvironmentVariable(ServerManagerSetting, previousIis);
-            payload.ForEach(dir => Directory.Delete(dir, true));
             if (Directory.Exists(scratch)) Directory.Delete(scratch, true);
             if (Registry.LocalMachine.OpenSubKey(dbKey) != null) Registry.LocalMachine.DeleteSubKeyTree(dbKey);
             if (dbValues != null)
@@ -56,29 +55,38 @@ namespace Security.Tests
         }
 
         /// <summary>
-        /// start.sh lays the setup out (its argument "none" makes the setup exit at once) after a run of
-        /// the service has left its database beside it; its payload folders are moved beside ALASetup.
+        /// The payload, laid out once for the class: start.sh lays the setup out (its argument "none"
+        /// makes the setup exit at once) after a run of the service has left its database beside it;
+        /// its payload folders are moved beside ALASetup, and removed after the class.
         /// </summary>
-        private void LayOutPayload()
+        public sealed class Payload : IDisposable
         {
-            string repo = Path.GetDirectoryName(new Uri(typeof(InstallTests).Assembly.CodeBase).LocalPath), layout = Path.Combine(setupDir, "layout");
-            while (!File.Exists(Path.Combine(repo, "Security.sln")))
-                repo = Path.GetDirectoryName(repo);
-            string runFile = Path.Combine(repo, "004_AccountLockoutNotifier", "bin", "Debug", SQLDBConnection.ElreVanALADBName + ".sdf");
-            bool madeRunFile = !File.Exists(runFile);
-            if (madeRunFile) File.WriteAllText(runFile, "");
-            var start = new ProcessStartInfo("bash", "002_ALASetup/start.sh none") { WorkingDirectory = repo, UseShellExecute = false };
-            start.EnvironmentVariables["SETUP_DIR"] = layout;
-            using (Process process = Process.Start(start))
-                process.WaitForExit();
-            if (madeRunFile) File.Delete(runFile);
-            foreach (string folder in new[] { Common.WindowsServiceFiles, Common.WebServiceFiles })
+            public readonly List<string> Folders = new List<string>();
+
+            public Payload()
             {
-                payload.Add(Path.Combine(setupDir, folder));
-                if (Directory.Exists(payload.Last())) Directory.Delete(payload.Last(), true);
-                Directory.Move(Path.Combine(layout, folder), payload.Last());
+                string repo = SiteFixture.Root(), layout = Path.Combine(setupDir, "layout");
+                string runFile = Path.Combine(repo, "004_AccountLockoutNotifier", "bin", "Debug", SQLDBConnection.ElreVanALADBName + ".sdf");
+                bool madeRunFile = !File.Exists(runFile);
+                if (madeRunFile) File.WriteAllText(runFile, "");
+                var start = new ProcessStartInfo("bash", "002_ALASetup/start.sh none") { WorkingDirectory = repo, UseShellExecute = false };
+                start.EnvironmentVariables["SETUP_DIR"] = layout;
+                using (Process process = Process.Start(start))
+                    process.WaitForExit();
+                if (madeRunFile) File.Delete(runFile);
+                foreach (string folder in new[] { Common.WindowsServiceFiles, Common.WebServiceFiles })
+                {
+                    Folders.Add(Path.Combine(setupDir, folder));
+                    if (Directory.Exists(Folders.Last())) Directory.Delete(Folders.Last(), true);
+                    Directory.Move(Path.Combine(layout, folder), Folders.Last());
+                }
+                Directory.Delete(layout, true);
             }
-            Directory.Delete(layout, true);
+
+            public void Dispose()
+            {
+                Folders.ForEach(dir => Directory.Delete(dir, true));
+            }
         }
 
         private static readonly ScopeDetails scope = new ScopeDetails("corp.test", "DC=corp,DC=test", "dc1.corp.test", "admin", SecureStringUtil.GetSecureStringFromPasswordString("pw"));
@@ -191,7 +199,8 @@ namespace Security.Tests
         /// <summary>
         /// From the wizard (its licence page passed as SetupTests does: this machine has no domain),
         /// Compact edition and a virtual directory: Install shows each step on the progress page,
-        /// stops at the audit policy (the scope's Default Domain Policy on its SYSVOL share) and reverts. IIS's InetStp key stands for the IIS stand-in.
+        /// stops at the audit policy (the scope's Default Domain Policy on its SYSVOL share) and reverts.
+        /// IIS's InetStp key stands for the IIS stand-in.
         /// </summary>
         [Fact]
         public void The_wizard_installs_up_to_the_audit_policy_and_reverts()

@@ -33,10 +33,7 @@ namespace Security.Tests
 
         public SiteFixture()
         {
-            string dir = Path.GetDirectoryName(new Uri(typeof(SiteFixture).Assembly.CodeBase).LocalPath);
-            while (!File.Exists(Path.Combine(dir, "Security.sln")))
-                dir = Path.GetDirectoryName(dir);
-            root = dir;
+            root = Root();
             string serviceBin = Path.Combine(root, "004_AccountLockoutNotifier", "bin", "Debug");
             if (!WaitFor(() => !PortInUse(8090), 60))
                 throw new InvalidOperationException("Port 8090 is in use by another process; the site tests start their own notifier service there.");
@@ -61,6 +58,15 @@ namespace Security.Tests
                 Script("stop");
                 throw new InvalidOperationException("The login page did not answer at " + BaseUrl + "; its logs are in " + runDir);
             }
+        }
+
+        /// <summary>The checkout: the folder of Security.sln above the tests' build output.</summary>
+        public static string Root()
+        {
+            string dir = Path.GetDirectoryName(new Uri(typeof(SiteFixture).Assembly.CodeBase).LocalPath);
+            while (!File.Exists(Path.Combine(dir, "Security.sln")))
+                dir = Path.GetDirectoryName(dir);
+            return dir;
         }
 
         public string BaseUrl { get; }

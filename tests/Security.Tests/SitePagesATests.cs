@@ -64,9 +64,7 @@ namespace Security.Tests
             site.Db.AddLogonFailures(SiteFixture.Domain, "dc1.corp.local", user, day.AddHours(12).ToUniversalTime());
             var client = site.SignedIn(out var home);
 
-            var page = client.Get("LogonFailure.aspx", home.Url);
-            string from = Regex.Match(page.Html, "name=\"([^\"]*rdpFromDate)\"").Groups[1].Value, to = Regex.Match(page.Html, "name=\"([^\"]*rdpToDate)\"").Groups[1].Value;
-            page = client.Post(page, (from, day.ToString("yyyy-MM-dd")), (to, day.ToString("yyyy-MM-dd")), (Actions, "3"));
+            var page = LogonFailuresOf(client, home, day);
             Match row = Regex.Match(page.Html, "id=\"(ctl00_cphMainContent_rgLogonFailures_mtv_i\\d+)\">(?:(?!</tr>)[\\s\\S])*?<td>" + user + "</td>(?:(?!</tr>)[\\s\\S])*");
             Assert.True(row.Success, "the failure is listed");
             Assert.Contains("<td>dc1.corp.local</td><td>ws01.corp.local</td>", row.Value);
@@ -75,6 +73,14 @@ namespace Security.Tests
             // 0x18, not the collector's "Processing".
             page = client.PostBack(page, row.Groups[1].Value.Replace('_', '$') + "$b1");
             Assert.Contains("<td>" + user + "</td><td>" + EventLogHelper.GetReasonFromKerberoPreAuthFailureCode("0x18") + "</td>", page.Html);
+        }
+
+        /// <summary>LogonFailure with both pickers set to the day and Show clicked.</summary>
+        internal static SitePage LogonFailuresOf(SiteClient client, SitePage home, DateTime day)
+        {
+            var page = client.Get("LogonFailure.aspx", home.Url);
+            string from = Regex.Match(page.Html, "name=\"([^\"]*rdpFromDate)\"").Groups[1].Value, to = Regex.Match(page.Html, "name=\"([^\"]*rdpToDate)\"").Groups[1].Value;
+            return client.Post(page, (from, day.ToString("yyyy-MM-dd")), (to, day.ToString("yyyy-MM-dd")), (Actions, "3"));
         }
 
         [Fact]

@@ -37,9 +37,7 @@ namespace Security.Tests
             site.Db.AddLogonFailures(SiteFixture.Domain, "dc1.corp.local", "trial2", day.AddHours(13).ToUniversalTime());
             var home = client.Post(login, ("tbUserName", admin[0].ToUpperInvariant()), ("tbPassword", admin[1]), ("imgbtnLogin.x", "4"), ("imgbtnLogin.y", "4"));
             Assert.EndsWith("/Home.aspx", home.Url);
-            var page = client.Get("LogonFailure.aspx", home.Url);
-            string from = Regex.Match(page.Html, "name=\"([^\"]*rdpFromDate)\"").Groups[1].Value, to = Regex.Match(page.Html, "name=\"([^\"]*rdpToDate)\"").Groups[1].Value;
-            page = client.Post(page, (from, day.ToString("yyyy-MM-dd")), (to, day.ToString("yyyy-MM-dd")), ("ctl00$cphMainContent$rtpActions", "3"));
+            var page = SitePagesATests.LogonFailuresOf(client, home, day);
             Assert.Contains("tool after month of trial usage", page.Element("ctl00_cphMainContent_rgLogonFailures_mtv_cmdTop_lblLicenseMessage"));
             Assert.Matches("id=\"ctl00_cphMainContent_rgLogonFailures_mtv_i0\">\\s*<td><a [^>]* href=[^\\n]*<td>trial2</td>", page.Html);
             Assert.Matches("id=\"ctl00_cphMainContent_rgLogonFailures_mtv_i1\" class=\"aspNetDisabled\">\\s*[^\\n]*<td class=\"aspNetDisabled\">trial1</td>", page.Html);
