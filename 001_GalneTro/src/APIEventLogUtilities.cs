@@ -602,9 +602,9 @@ namespace GalneTro
                     // The error code is the last Win32 error read right after OpenEventLog, even
                     // when a handle was returned.
                     IntPtr hEventLog = OpenEventLogHandle(dcName, providerName, out erroCode);
-                    // Only 0 and 997 count as connected; any other code gives "Not connected" even
-                    // if a handle exists, and the records below are still read when it does.
-                    if (0 != erroCode && OverlappedIoOperationIsInProgress != erroCode)
+                    // A returned handle counts as connected; without one, only 0 and 997 count as
+                    // connected, and the records below are read only when a handle exists.
+                    if (IntPtr.Zero == hEventLog && 0 != erroCode && OverlappedIoOperationIsInProgress != erroCode)
                     {
                         Tracer.Log("GetDcsQueryStatus::Hidden Inside IF..", new object[] { });
                         DCQueryStatus.isConnected = "Not connected";
@@ -970,7 +970,7 @@ namespace GalneTro
                 // No stored id, or one above the highest record: read only about the last 100
                 // records. E.g. highest 5000 starts at 4899.
                 eventsCountToCheck = 100;
-                lockSourcerecordNumber = hightesRecordNumber - (eventsCountToCheck + 1);
+                lockSourcerecordNumber = (hightesRecordNumber - oldestRecordNumber > eventsCountToCheck + 1) ? hightesRecordNumber - (eventsCountToCheck + 1) : oldestRecordNumber;
             }
             // Caps the read at 15000 records by moving the start forward; e.g. 20000 records from
             // 1000 becomes 15000 from 6000.
@@ -1078,10 +1078,10 @@ namespace GalneTro
                 {
                     EVENTLOGRECORD evlr = (EVENTLOGRECORD)Marshal.PtrToStructure(pOffset, typeof(EVENTLOGRECORD));
                     evRecoCount += 1;
-                    // Keeps the last walked record's number in dwRecordNumber, and the next outer
-                    // read passes it as the offset, so a seek read on the next pass starts from
-                    // that record.
-                    dwRecordNumber = evlr.RecordNumber;
+                    // Keeps the number of the record after the last walked one in dwRecordNumber,
+                    // and the next outer read passes it as the offset, so a seek read on the next
+                    // pass starts after that record.
+                    dwRecordNumber = (flag2 == EVT_READ_FLAGS.EVENTLOG_BACKWARDS_READ) ? evlr.RecordNumber - 1 : evlr.RecordNumber + 1;
                     //EventLogEntryType status check also
                     if (lstEventIDs.Contains(evlr.EventID) && eventLogEntrytype.Equals((EventLogEntryType)evlr.EventType))
                     {
@@ -1227,6 +1227,7 @@ namespace GalneTro
                 else
                     Tracer.Log("GetRequestedEventsForThisUserInThisMachine::Error is with Window's DateTime retriver method.........", new object[] { });
             }
+            CloseEventLogHandle(hEventLog);
             Tracer.LogExit(new object[] { rslt.Count });
             return rslt;
         }
