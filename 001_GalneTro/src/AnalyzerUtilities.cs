@@ -230,9 +230,9 @@ namespace GalneTro
                 }
                 else if (logOnAs.Contains("@"))
                 {
-                    // Keeps only the text after the first "@". For example, "a@b" becomes "b",
+                    // Keeps only the text before the first "@". For example, "a@b" becomes "a",
                     // which is then compared with userSamAccountName.
-                    logOnAs = logOnAs.Remove(0, logOnAs.IndexOf("@") + 1);
+                    logOnAs = logOnAs.Remove(logOnAs.IndexOf("@"));
                     if (logOnAs.Equals(userSamAccountName, StringComparison.InvariantCultureIgnoreCase))
                     {
                         reasonList.Add(scTemp.DisplayName);
@@ -290,7 +290,9 @@ namespace GalneTro
                             Tracer.Log("Added to Reason List: " + atTasks.Name);
                         }
                     }
+                    atTasks.Close();
                 }
+                scObj.Dispose();
                 #endregion
             }
             else if (targetHostOsType == OSType.Windows7 || targetHostOsType == OSType.WindowsVista || targetHostOsType == OSType.Server2008)
@@ -307,7 +309,7 @@ namespace GalneTro
 
                     Tracer.Log("Account Name: " + accountName);
 
-                    if (accountName.Contains("\\"))
+                    if (accountName != null && accountName.Contains("\\"))
                     {
                         // Same domain stripping as the legacy branch, applied to the principal's
                         // UserId.
@@ -323,6 +325,7 @@ namespace GalneTro
                         }
                     }
                 }
+                ts.Dispose();
                 #endregion
             }
             Tracer.LogExit(reasonList.Count);
@@ -374,10 +377,14 @@ namespace GalneTro
 
                             if (currentUserSid.Equals(usernameInMapped, StringComparison.InvariantCultureIgnoreCase))
                                 reasonList.Add("Network Drive Mapped in System: " + mappedDriveKey + " RemotePath- " + userName + " RemoteName- " + netDriveKey.GetValue("RemoteName").ToString());
+                            netDriveKey.Close();
                         }
                     }
+                    networkKey.Close();
                 }
+                subkey.Close();
             }
+            key.Close();
             Tracer.LogExit(reasonList.Count);
             return reasonList;
         }
@@ -437,6 +444,8 @@ namespace GalneTro
                     if (logOnAs.Contains(userName))
                         reasonList.Add(service["DisplayName"].ToString());
                 }
+                collection.Dispose();
+                searcher.Dispose();
             }
             catch (Exception e)
             {

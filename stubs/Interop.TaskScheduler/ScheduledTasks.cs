@@ -6,7 +6,7 @@ using System;
 
 namespace TaskScheduler
 {
-    public class ScheduledTasks
+    public class ScheduledTasks : IDisposable
     {
         private readonly string machineName;
 
@@ -26,6 +26,11 @@ namespace TaskScheduler
             throw NotReachable();
         }
 
+        public void Dispose()
+        {
+            throw NotReachable();
+        }
+
         private PlatformNotSupportedException NotReachable()
         {
             return new PlatformNotSupportedException("Task Scheduler 1.0 on " + machineName + " is reached through Windows COM, which this host does not have.");
@@ -37,5 +42,9 @@ namespace TaskScheduler
         public string Name { get; set; }
 
         public string AccountName { get; set; }
+
+        public void Close()
+        {
+        }
     }
 }
