@@ -4,6 +4,7 @@
  * reads, while formatting always writes UTC with a zero offset.
  */
 using System;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 using ElreVan.Utilities;
 
@@ -24,9 +25,9 @@ namespace GalneTro
             string actualDatetime = cim_dateTime.Substring(0, cim_dateTime.Length - 3);
             actualDatetime = actualDatetime + hourOffset.ToString("00") + ":" + extraMinOffset.ToString("00");
 
-            // A null provider means the current culture. The parsed instant comes back converted
-            // to local time.
-            DateTime dt = DateTime.ParseExact(actualDatetime, "yyyyMMddHHmmss.ffffffzzz", null);
+            // The invariant culture keeps the digits in the Gregorian calendar. The parsed instant
+            // comes back converted to local time.
+            DateTime dt = DateTime.ParseExact(actualDatetime, "yyyyMMddHHmmss.ffffffzzz", CultureInfo.InvariantCulture);
             Tracer.LogExit(dt);
             return dt;
         }
@@ -36,7 +37,7 @@ namespace GalneTro
         {
             Tracer.LogEntrace(dateTime);
             // Converting to UTC first is what makes the fixed "+000" suffix correct.
-            string cim_dateTime = dateTime.ToUniversalTime().ToString("yyyyMMddHHmmss.ffffff") + "+000";
+            string cim_dateTime = dateTime.ToUniversalTime().ToString("yyyyMMddHHmmss.ffffff", CultureInfo.InvariantCulture) + "+000";
             Tracer.LogExit(cim_dateTime);
             return cim_dateTime;
         }

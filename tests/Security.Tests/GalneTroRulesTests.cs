@@ -122,6 +122,19 @@ namespace Security.Tests
             Assert.Equal("20260304050607.000000+000", cim);
             Assert.Equal(utc, CIM_DATETIMEUtilities.GetDateTimeFromCIM_DATETIME(cim).ToUniversalTime());
             Assert.Equal(utc, CIM_DATETIMEUtilities.GetDateTimeFromCIM_DATETIME("20260304000607.000000-300").ToUniversalTime());
+
+            // A culture whose calendar is not the Gregorian one leaves the digits Gregorian.
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            try
+            {
+                Assert.Equal(cim, CIM_DATETIMEUtilities.GetCIM_DATETIMEFromDateTime(utc));
+                Assert.Equal(utc, CIM_DATETIMEUtilities.GetDateTimeFromCIM_DATETIME(cim).ToUniversalTime());
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
