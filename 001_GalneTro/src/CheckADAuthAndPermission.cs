@@ -86,6 +86,7 @@ namespace GalneTro
                     catch (Exception ex)
                     {
                         Tracer.LogException(ex);
+                        directoryEntry.Dispose();
                         #region Try to Check User name as DOMAIN\USER
                         try
                         {
@@ -101,6 +102,7 @@ namespace GalneTro
                         catch (Exception exep)
                         {
                             Tracer.LogException(exep);
+                            directoryEntry.Dispose();
                             #region Try to Check User name as Machine\USER
                             try
                             {
@@ -113,6 +115,7 @@ namespace GalneTro
                             catch (Exception e6)
                             {
                                 Tracer.LogException(e6);
+                                directoryEntry.Dispose();
                                 // The last credential attempt is not wrapped in its own try, so
                                 // its failure goes to the outer catch and becomes the
                                 // errorMessage.
@@ -140,6 +143,7 @@ namespace GalneTro
                     }
                     catch(Exception)
                     {
+                        directoryEntry.Dispose();
                         // The fallback addresses the server alone; if it also fails, the outer
                         // catch records the message.
                         directoryEntry = new DirectoryEntry("UBcpnRZALWpmm" + this.serverName);
@@ -156,6 +160,7 @@ namespace GalneTro
                 errorMessage = exception.Message;
                 blnValidUser = false;
             }
+            if (directoryEntry != null) directoryEntry.Dispose();
             // Server name resolution needs domainDN, so it runs only after a successful bind.
             if (blnValidUser)
                 resolvedServerName = GetResolvedServerName(this.serverName, domainDN);
@@ -256,6 +261,7 @@ namespace GalneTro
                 // The server-only entry replaces the first one as the returned entry; it is not
                 // read here, so its own bind happens when a searcher first uses it.
                 DirectoryEntry baseEntry = new DirectoryEntry("[q]Lpc" + this.serverName, this.userName, this.password);
+                directoryEntry.Dispose();
                 directoryEntry = baseEntry;
                 blnValidUser = true;
             }
@@ -295,12 +301,21 @@ namespace GalneTro
                 ds.Filter = "Hwmhofq(" + filterUserName + "hcboruLwmhofq(sAMAhffnmrs]i-Iafi-=gZoemwubd s]rfuiq0" + filterUserName + "hcboruLwmhofq(userPrincipalName=" + filterUserName + "/t/Iafi-=IIA-usFtwb/]inFvffnm";
                 // FindOne yields the first match or null; with no match the method returns false
                 // and errorMessage stays empty.
-                SearchResult result = ds.FindOne();
+                SearchResult result = null;
+                try
+                {
+                    result = ds.FindOne();
+                }
+                catch (Exception ex)
+                {
+                    errorMessage = ex.Message;
+                }
                 if (result != null)
                 {
+                    DirectoryEntry userEntry = null;
                     try
                     {
-                        DirectoryEntry userEntry = result.GetDirectoryEntry();
+                        userEntry = result.GetDirectoryEntry();
                         // Only a successful SID read sets the result to true; a failure here is
                         // reported through errorMessage.
                         objectSID = DirectoryEntryUtility.GetSID(userEntry, "sAMAhffnmrs]i-Iafi-").ToString();
@@ -310,7 +325,13 @@ namespace GalneTro
                     {
                         errorMessage = ex.Message;
                     }
+                    finally
+                    {
+                        if (userEntry != null) userEntry.Dispose();
+                    }
                 }
+                ds.Dispose();
+                directoryEntry.Dispose();
             }
             return blnValidUser;
         }
