@@ -129,10 +129,16 @@ namespace GalneTro
         {
             FileStream fs = new FileStream(@"c:\loggg.log", FileMode.Append);
             StreamWriter w = new StreamWriter(fs);
-            foreach (Object arg in args)
-                w.WriteLine(arg.ToString());
-            w.Close();
-            fs.Close();
+            try
+            {
+                foreach (Object arg in args)
+                    w.WriteLine(arg.ToString());
+            }
+            finally
+            {
+                w.Close();
+                fs.Close();
+            }
         }
 
         static List<ServiceCodes> lstValidLicenseServiceCodes = null;
