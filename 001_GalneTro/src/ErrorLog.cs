@@ -252,6 +252,7 @@ namespace GalneTro
             ScopeDetails scopeDetails = ScopeConfiguration.GetScopeDetailsFromDomainName(domainName);
             DomainUtilities domainUtilities = new DomainUtilities(DomainUtilities.GetDomainFromScopeDetails(scopeDetails), scopeDetails);
             List<string> lstDcname = domainUtilities.GetDcsAsListFromDomain();
+            domainUtilities.Dispose();
             List<DCQueryStatus> lstDcqueryStatus = new List<DCQueryStatus>();
             foreach (var dcName in lstDcname)
             {
@@ -356,7 +357,9 @@ namespace GalneTro
                 string filter = @"(objectClass=server)";
                 searcher.Filter = filter;
                 System.DirectoryServices.SearchResultCollection col = searcher.FindAll();
+                searcher.SearchRoot.Dispose();
                 searcher.Dispose();
+                using (col)
                 if (col != null)
                 {
                     foreach (System.DirectoryServices.SearchResult result in col)
@@ -390,13 +393,15 @@ namespace GalneTro
                 string filter = @"(objectClass=server)";
                 searcher.Filter = filter;
                 System.DirectoryServices.SearchResultCollection col = searcher.FindAll();
+                searcher.SearchRoot.Dispose();
                 searcher.Dispose();
+                using (col)
                 if (col != null)
                 {
                     foreach (System.DirectoryServices.SearchResult result in col)
                     {
                         Dictionary<string, string> dict = new Dictionary<string, string>();
-                        dict["dn"] = result.Properties["dn"][0].ToString();
+                        dict["dn"] = result.Properties["distinguishedName"][0].ToString();
                         dict["HostName"] = result.Properties["dnshostName"][0].ToString();
                         dcs.Add(dict);
                     }
@@ -425,7 +430,9 @@ namespace GalneTro
                 System.DirectoryServices.DirectorySearcher searcher = new System.DirectoryServices.DirectorySearcher(domain.GetDirectoryEntry());
                 searcher.Filter = @"(objectClass=computer)";
                 System.DirectoryServices.SearchResultCollection col = searcher.FindAll();
+                searcher.SearchRoot.Dispose();
                 searcher.Dispose();
+                using (col)
                 if (col != null)
                 {
                     computers = new List<string>();
@@ -459,7 +466,9 @@ namespace GalneTro
                 System.DirectoryServices.DirectorySearcher searcher = new System.DirectoryServices.DirectorySearcher(domain.GetDirectoryEntry());
                 searcher.Filter = @"(objectClass=computer)";
                 System.DirectoryServices.SearchResultCollection col = searcher.FindAll();
+                searcher.SearchRoot.Dispose();
                 searcher.Dispose();
+                using (col)
                 if (col != null)
                 {
                     foreach (System.DirectoryServices.SearchResult result in col)
@@ -535,8 +544,14 @@ namespace GalneTro
                 Tracer.LogException(exc);
             }
 
-            if (domain == null && scopeDetails.DomainName.Equals(CurrentDomain.Name, StringComparison.InvariantCultureIgnoreCase))
-                domain = DomainUtilities.CurrentDomain;
+            if (domain == null)
+            {
+                Domain current = DomainUtilities.CurrentDomain;
+                if (scopeDetails.DomainName.Equals(current.Name, StringComparison.InvariantCultureIgnoreCase))
+                    domain = current;
+                else
+                    current.Dispose();
+            }
 
             Tracer.LogExit();
             return domain;
@@ -553,6 +568,7 @@ namespace GalneTro
             bool isDC = false;
             DomainUtilities domainutilities = new DomainUtilities(DomainUtilities.CurrentDomain, new ScopeDetails());
             List<string> lstdcs = domainutilities.GetDcsAsListFromDomain();
+            domainutilities.Dispose();
             foreach (var dc in lstdcs)
             {
                 if (hostName.Equals(dc, StringComparison.InvariantCultureIgnoreCase))
