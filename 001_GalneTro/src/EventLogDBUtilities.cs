@@ -228,7 +228,7 @@ namespace GalneTro
                         {
                             itemindex = item.EventLogId,
                             userName = item.UserName,
-                            failureTime = item.TimeGenerated.ToLocalTime(),
+                            failureTime = item.TimeGenerated,
                             authenticatedDC = item.MachineName,
                             sourceMachineName = item.SourceIP,
                             recordID= item.RecordId
@@ -236,7 +236,7 @@ namespace GalneTro
                         lstEventLogWrappers = lstEventLogWrappers.Distinct();
                         foreach (var item in lstEventLogWrappers)
                             dtDcLogons.Rows.Add(
-                                    new object[] { item.itemindex, item.userName, item.failureTime, item.authenticatedDC, item.sourceMachineName, item.recordID});
+                                    new object[] { item.itemindex, item.userName, item.failureTime.ToLocalTime(), item.authenticatedDC, item.sourceMachineName, item.recordID});
                     }
                 }
                 else
