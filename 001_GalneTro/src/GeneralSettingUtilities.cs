@@ -63,9 +63,8 @@ namespace GalneTro
                 {
                     Tracer.LogException(ex);
                     // Failures are keyed by address. If the same address is listed twice and fails
-                    // both times, Add throws a duplicate-key exception from inside the catch. That
-                    // exception leaves the method and skips the failure record below.
-                    mailFailureInformation.Add(mailID, ex.Message);
+                    // both times, the later message replaces the earlier one for that address.
+                    mailFailureInformation[mailID] = ex.Message;
                 }
             }
 
@@ -237,18 +236,21 @@ namespace GalneTro
         public static string GetLockoutNotifyMailBody()
         {
             Tracer.LogEntrace();
-            var db = new DBWrapper().DB;
-            GeneralSetting mailBody = db.GeneralSettings.FirstOrDefault(x => x.Name == "LockoutNotifyMailBody");
-            if (mailBody == null)
+            using (DBWrapper dbWrapper = new DBWrapper())
             {
-                mailBody = new GeneralSetting();
-                mailBody.Name = "LockoutNotifyMailBody";
-                mailBody.Value = "Your account has been locked out.";
-                db.GeneralSettings.InsertOnSubmit(mailBody);
-                db.SubmitChanges();
+                var db = dbWrapper.DB;
+                GeneralSetting mailBody = db.GeneralSettings.FirstOrDefault(x => x.Name == "LockoutNotifyMailBody");
+                if (mailBody == null)
+                {
+                    mailBody = new GeneralSetting();
+                    mailBody.Name = "LockoutNotifyMailBody";
+                    mailBody.Value = "Your account has been locked out.";
+                    db.GeneralSettings.InsertOnSubmit(mailBody);
+                    db.SubmitChanges();
+                }
+                Tracer.LogExit(mailBody.Value);
+                return mailBody.Value;
             }
-            Tracer.LogExit(mailBody.Value);
-            return mailBody.Value;
         }
 
         /// <summary>
@@ -260,18 +262,21 @@ namespace GalneTro
         public static string GetLockoutMailNotifySubject()
         {
             Tracer.LogEntrace();
-            var db = new DBWrapper().DB;
-            GeneralSetting mailNotifySubject = db.GeneralSettings.FirstOrDefault(x => x.Name == "MailNotifySubject");
-            if (mailNotifySubject == null)
+            using (DBWrapper dbWrapper = new DBWrapper())
             {
-                mailNotifySubject = new GeneralSetting();
-                mailNotifySubject.Name = "MailNotifySubject";
-                mailNotifySubject.Value = "Account Lockout";
-                db.GeneralSettings.InsertOnSubmit(mailNotifySubject);
-                db.SubmitChanges();
+                var db = dbWrapper.DB;
+                GeneralSetting mailNotifySubject = db.GeneralSettings.FirstOrDefault(x => x.Name == "MailNotifySubject");
+                if (mailNotifySubject == null)
+                {
+                    mailNotifySubject = new GeneralSetting();
+                    mailNotifySubject.Name = "MailNotifySubject";
+                    mailNotifySubject.Value = "Account Lockout";
+                    db.GeneralSettings.InsertOnSubmit(mailNotifySubject);
+                    db.SubmitChanges();
+                }
+                Tracer.LogExit(mailNotifySubject.Value);
+                return mailNotifySubject.Value;
             }
-            Tracer.LogExit(mailNotifySubject.Value);
-            return mailNotifySubject.Value;
         }
 
         /// <summary>
@@ -339,14 +344,13 @@ namespace GalneTro
 
                 //saving mail notification subject
                 settings = db.GeneralSettings.FirstOrDefault(x => x.Name == "MailNotifySubject");
-                // When the row is absent, a fixed default subject is inserted and the supplied
-                // subject is not used. The supplied subject is written only when the row already
-                // exists.
+                // When the row is absent, a row with the supplied subject is inserted; otherwise
+                // the supplied subject is written to the existing row.
                 if (settings == null)
                 {
                     settings = new GeneralSetting();
                     settings.Name = "MailNotifySubject";
-                    settings.Value = "Account Lock Out";
+                    settings.Value = generalSettingsData.MailNotificationSubject;
                     db.GeneralSettings.InsertOnSubmit(settings);
                 }
                 else
@@ -354,13 +358,13 @@ namespace GalneTro
 
                 //saving mail body specified to notify on account lockout time
                 settings = db.GeneralSettings.FirstOrDefault(x => x.Name == "LockoutNotifyMailBody");
-                // Same pattern as the subject: a missing row gets fixed placeholder text, and an
-                // existing row gets the supplied body.
+                // Same pattern as the subject: a missing row is inserted with the supplied body, and
+                // an existing row gets the supplied body.
                 if (settings == null)
                 {
                     settings = new GeneralSetting();
                     settings.Name = "LockoutNotifyMailBody";
-                    settings.Value = "add mail body message";
+                    settings.Value = generalSettingsData.MailBody;
                     db.GeneralSettings.InsertOnSubmit(settings);
                 }
                 else

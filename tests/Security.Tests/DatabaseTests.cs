@@ -154,7 +154,8 @@ namespace Security.Tests
             {
                 string message;
                 MailServerSettings.SaveMaileServerSettingsDataInDB(new MailServerData { UserName = "ala@localhost", SMTPServer = "127.0.0.1", SMTPPort = sink.Port, TimeOut = 10000 }, out message);
-                GeneralSettingUtilities.SendAccountLockoutDetailMail("mail.local", "jmail", "J Mail", lockoutTime, loaded.TargetMailIDs, id, "OU=x");
+                // The refused address listed twice still gives the one failure row below.
+                GeneralSettingUtilities.SendAccountLockoutDetailMail("mail.local", "jmail", "J Mail", lockoutTime, loaded.TargetMailIDs.Concat(new[] { "refused@localhost" }).ToList(), id, "OU=x");
                 var mail = sink.Mails.Single();
                 Assert.Equal("ops@localhost", mail.To.Single());
                 Assert.Contains("Account Lockout", mail.Data);
