@@ -53,16 +53,21 @@ namespace GalneTro
             Tracer.LogEntrace();
             // -1 means wait for the writer lock with no timeout.
             rwlHostUpdation.AcquireWriterLock(-1);
-
-            timerHostsUpdation.Enabled = false;
-            //Dont disturb the other processes. Let the reads be performed smoothly
-            Thread.CurrentThread.Priority = ThreadPriority.BelowNormal;
-            UpdateHostDetails();
-            // 18000000 ms is 18000 s, which is 5 hours. The first tick used the one-minute
-            // interval set at start, and every later tick uses this one.
-            timerHostsUpdation.Interval = 18000000;
-            timerHostsUpdation.Enabled = true;
-            rwlHostUpdation.ReleaseWriterLock();
+            try
+            {
+                timerHostsUpdation.Enabled = false;
+                //Dont disturb the other processes. Let the reads be performed smoothly
+                Thread.CurrentThread.Priority = ThreadPriority.BelowNormal;
+                UpdateHostDetails();
+            }
+            finally
+            {
+                rwlHostUpdation.ReleaseWriterLock();
+                // 18000000 ms is 18000 s, which is 5 hours. The first tick used the one-minute
+                // interval set at start, and every later tick uses this one.
+                timerHostsUpdation.Interval = 18000000;
+                timerHostsUpdation.Enabled = true;
+            }
             Tracer.LogExit();
         }
 
@@ -80,43 +85,45 @@ namespace GalneTro
         public static void UpdateComputerDetailsInDB(HostDetail hostDetail, string domainName, string dbFilePath)
         {
             Tracer.LogEntrace(hostDetail.hostName, domainName);
-            DBWrapper dbWrapper = new DBWrapper(dbFilePath);
-            var db = dbWrapper.DB;
-            DomainDB domain = db.DomainDBs.Where(objDomain => objDomain.Name == domainName).FirstOrDefault();
-            if (domain != null)
+            using (DBWrapper dbWrapper = new DBWrapper(dbFilePath))
             {
-                Computer computer = db.Computers.Where(objComputer => objComputer.DomainDB.Name == domainName && objComputer.Name == hostDetail.hostName).FirstOrDefault();
-                if (computer != null)
+                var db = dbWrapper.DB;
+                DomainDB domain = db.DomainDBs.Where(objDomain => objDomain.Name == domainName).FirstOrDefault();
+                if (domain != null)
                 {
-                    // Name and IsDomainController are left as stored on an update; only a new row
-                    // takes IsDomainController from hostDetail.
-                    computer.APIEventLogAccessPermission = hostDetail.APIEventLogAccessPermission;
-                    computer.PermissionStatus = hostDetail.PermissionStatus;
-                    // The OS type is stored as the enum member name, which the readers below turn
-                    // back with Enum.Parse, so this column must only ever hold OSType names.
-                    computer.OSType = hostDetail.hostOSType.ToString();
-                    computer.PingStatus = hostDetail.pingStatus;
-                    computer.Reason = hostDetail.reason;
+                    Computer computer = db.Computers.Where(objComputer => objComputer.DomainDB.Name == domainName && objComputer.Name == hostDetail.hostName).FirstOrDefault();
+                    if (computer != null)
+                    {
+                        // Name and IsDomainController are left as stored on an update; only a new row
+                        // takes IsDomainController from hostDetail.
+                        computer.APIEventLogAccessPermission = hostDetail.APIEventLogAccessPermission;
+                        computer.PermissionStatus = hostDetail.PermissionStatus;
+                        // The OS type is stored as the enum member name, which the readers below turn
+                        // back with Enum.Parse, so this column must only ever hold OSType names.
+                        computer.OSType = hostDetail.hostOSType.ToString();
+                        computer.PingStatus = hostDetail.pingStatus;
+                        computer.Reason = hostDetail.reason;
+                    }
+                    else
+                    {
+
+                        computer = new Computer();
+                        computer.Name = hostDetail.hostName;
+                        computer.DomainId = domain.DomainId;
+                        computer.IsDomainController = hostDetail.isDomainController;
+                        computer.APIEventLogAccessPermission = hostDetail.APIEventLogAccessPermission;
+                        computer.PermissionStatus = hostDetail.PermissionStatus;
+                        computer.OSType = hostDetail.hostOSType.ToString();
+                        computer.PingStatus = hostDetail.pingStatus;
+                        computer.Reason = hostDetail.reason;
+                        db.Computers.InsertOnSubmit(computer);
+                    }
+                    // A single SubmitChanges covers both the update branch and the insert branch.
+                    db.SubmitChanges();
                 }
                 else
-                {
-
-                    computer = new Computer();
-                    computer.Name = hostDetail.hostName;
-                    computer.DomainId = domain.DomainId;
-                    computer.IsDomainController = hostDetail.isDomainController;
-                    computer.APIEventLogAccessPermission = hostDetail.APIEventLogAccessPermission;
-                    computer.PermissionStatus = hostDetail.PermissionStatus;
-                    computer.OSType = hostDetail.hostOSType.ToString();
-                    computer.PingStatus = hostDetail.pingStatus;
-                    computer.Reason = hostDetail.reason;
-                    db.Computers.InsertOnSubmit(computer);
-                }
-                // A single SubmitChanges covers both the update branch and the insert branch.
-                db.SubmitChanges();
+                    Tracer.Log("Weird, domain doesnt exists in the database");
             }
-            else
-                Tracer.Log("Weird, domain doesnt exists in the database");
             Tracer.LogExit();
         }
 
@@ -262,7 +269,7 @@ namespace GalneTro
                         result = OSType.WindowsXP;
                     else if (OSName.Contains("Vista"))
                         result = OSType.WindowsVista;
-                    else if (OSName.Contains("Win7 Ent"))
+                    else if (OSName.Contains("Windows 7"))
                         result = OSType.Windows7;
                 }
                 else
