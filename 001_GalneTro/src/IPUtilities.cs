@@ -87,7 +87,7 @@ namespace GalneTro
                 {
                     IPHostEntry hostEntry = Dns.GetHostEntry(hostName);
                     machineName = hostEntry.HostName.ToLower();
-                    if (machineName.IndexOf(domainName, 0, StringComparison.InvariantCultureIgnoreCase) != -1)
+                    if (!string.IsNullOrEmpty(domainName) && machineName.IndexOf(domainName, 0, StringComparison.InvariantCultureIgnoreCase) != -1)
                     {
                         // Both sides are lower-cased, so the suffix is removed whatever its case:
                         // "PC1.Corp.Local" with domain "corp.local" becomes "pc1".
@@ -103,7 +103,7 @@ namespace GalneTro
             }
             // sometime it reports the machine name like test.test.test.com
             // we will trim the domain name.
-            else if (hostName.Contains(domainName))
+            else if (!string.IsNullOrEmpty(domainName) && hostName.Contains(domainName))
                 machineName = machineName.Replace("." + domainName, "");
             Tracer.LogExit(machineName);
             return machineName;
@@ -163,6 +163,10 @@ namespace GalneTro
             catch( Exception ex )
             {
                 pingStatus = ex.Message;
+            }
+            finally
+            {
+                ping.Dispose();
             }
             Tracer.LogExit(pingStatus);
             return pingStatus;

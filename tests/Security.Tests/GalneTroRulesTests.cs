@@ -112,6 +112,8 @@ namespace Security.Tests
             Assert.Equal(OSType.Server2003, IPUtilities.GetOS("Windows Server 2003"));
             Assert.Equal(OSType.Windows7, IPUtilities.GetOS("Windows 7 Professional"));
             Assert.Equal(OSType.NotFound, IPUtilities.GetOS("Ubuntu"));
+            // Without a domain, a dotted host name is kept whole.
+            Assert.Equal("pc1.corp.local", IPUtilities.GetMachineNameFromIPAddress("pc1.corp.local", ""));
         }
 
         [Fact]
