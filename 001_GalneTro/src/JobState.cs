@@ -30,23 +30,25 @@ namespace GalneTro
         {
             string jobReturn = (string)outParams["job"];
 
-            ManagementObject myJob = new ManagementObject(scope, new ManagementPath(jobReturn), null);
-            myJob.Get();
-
-            while ((ushort)myJob["JobState"] == JobState.Starting || (ushort)myJob["JobState"] == JobState.Running)
+            using (ManagementObject myJob = new ManagementObject(scope, new ManagementPath(jobReturn), null))
             {
-                Tracer.Log("Still running job {0}.", myJob["Name"]);
-                Thread.Sleep(1000);
                 myJob.Get();
-            }
 
-            ushort state = (ushort)myJob["JobState"];
+                while ((ushort)myJob["JobState"] == JobState.Starting || (ushort)myJob["JobState"] == JobState.Running)
+                {
+                    Tracer.Log("Still running job {0}.", myJob["Name"]);
+                    Thread.Sleep(1000);
+                    myJob.Get();
+                }
 
-            if (state != JobState.Completed)
-            {
-                ushort errCode = (ushort)myJob["ErrorCode"];
-                Tracer.Log("Job ran longer than 1 second. Error code: {0}.", errCode);
-                Tracer.Log("Description of the occured error: {0}.", (string)myJob["ErrorDescription"]);
+                ushort state = (ushort)myJob["JobState"];
+
+                if (state != JobState.Completed)
+                {
+                    ushort errCode = (ushort)myJob["ErrorCode"];
+                    Tracer.Log("Job ran longer than 1 second. Error code: {0}.", errCode);
+                    Tracer.Log("Description of the occured error: {0}.", (string)myJob["ErrorDescription"]);
+                }
             }
 
         }
