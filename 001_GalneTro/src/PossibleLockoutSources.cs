@@ -63,7 +63,8 @@ namespace GalneTro
                     // dictionary, so that cannot happen here.
                     dictPosibleLockoutSources.Add(CommonVariableConstants.Services, AnalyzerUtilities.GetServicesForThisUserUsingWMI(targetHostName, scopeDetails, userName));
                     dictPosibleLockoutSources.Add(CommonVariableConstants.TaskSchedulers, AnalyzerUtilities.GetSchedulersForThisUser(targetHostName, scopeDetails, userName));
-                    dictPosibleLockoutSources.Add(CommonVariableConstants.MappedNetworkDrives,AnalyzerUtilities.GetMappedDrivesForThisUserUsingWMI(targetHostName, scopeDetails, userName,objDomainUtilities.domain.GetDirectoryEntry()));
+                    using (var mappedDrivesEntry = objDomainUtilities.domain.GetDirectoryEntry())
+                        dictPosibleLockoutSources.Add(CommonVariableConstants.MappedNetworkDrives,AnalyzerUtilities.GetMappedDrivesForThisUserUsingWMI(targetHostName, scopeDetails, userName,mappedDrivesEntry));
                     dictPosibleLockoutSources.Add(CommonVariableConstants.Process,AnalyzerUtilities.GetProcessForThisUserUsingWMI(targetHostName, scopeDetails, userName));
                 }
                 // Runs after the domain object is disposed, and only if all four category queries
@@ -119,7 +120,8 @@ namespace GalneTro
                             {
                                 // Indexer assignment rather than Add, so the catch below can set
                                 // the same key without a duplicate-key error.
-                                dictPosibleLockoutSources[CommonVariableConstants.Services] = AnalyzerUtilities.GetServiceWithThisAccountInServer(targetHostName, userName, objDomainUtility.domain.GetDirectoryEntry());
+                                using (var servicesEntry = objDomainUtility.domain.GetDirectoryEntry())
+                                    dictPosibleLockoutSources[CommonVariableConstants.Services] = AnalyzerUtilities.GetServiceWithThisAccountInServer(targetHostName, userName, servicesEntry);
                             }
                             catch (Exception exception)
                             {
@@ -143,7 +145,8 @@ namespace GalneTro
                             }                            
                             try
                             {
-                                dictPosibleLockoutSources[CommonVariableConstants.MappedNetworkDrives] = AnalyzerUtilities.GetMappedNetworkDrivesWithThisAccount(targetHostName, userName,objDomainUtility.domain.GetDirectoryEntry());
+                                using (var mappedDrivesEntry = objDomainUtility.domain.GetDirectoryEntry())
+                                    dictPosibleLockoutSources[CommonVariableConstants.MappedNetworkDrives] = AnalyzerUtilities.GetMappedNetworkDrivesWithThisAccount(targetHostName, userName,mappedDrivesEntry);
                             }
                             catch (Exception exception)
                             {
