@@ -34,9 +34,9 @@ namespace GalneTro
             try
             {
                 if (userName.Contains("\\"))
-                    userName = userName.Substring(0, userName.IndexOf("\\"));
+                    userName = userName.Substring(userName.IndexOf("\\") + 1);
                 else if (userName.Contains("@"))
-                    userName = userName.Remove(0, (userName.IndexOf("@") + 1));
+                    userName = userName.Substring(0, userName.IndexOf("@"));
                 DirectorySearcher dSearcher = new DirectorySearcher(domainEntry);
                 // Escaping stops characters such as '*' or '(' in the name from changing the
                 // filter. For example, "a*" becomes (sAMAccountName=a\2a) and matches only that
@@ -67,9 +67,9 @@ namespace GalneTro
             try
             {
                 if (userName.Contains("\\"))
-                    userName = userName.Substring(0, userName.IndexOf("\\"));
+                    userName = userName.Substring(userName.IndexOf("\\") + 1);
                 else if (userName.Contains("@"))
-                    userName = userName.Remove(0, (userName.IndexOf("@") + 1));
+                    userName = userName.Substring(0, userName.IndexOf("@"));
                 DirectorySearcher dSearcher = new DirectorySearcher(domainEntry);
                 dSearcher.Filter = (string.Format("(sAMAccountName={0})", EscapeLdapFilterValue(userName)));
                 SearchResult result = dSearcher.FindOne();
@@ -164,27 +164,29 @@ namespace GalneTro
         {
             Tracer.LogEntrace(domainUtilities.domain.Name, userName);
             if (userName.Contains("\\"))
-                userName = userName.Substring(0, userName.IndexOf("\\"));
+                userName = userName.Substring(userName.IndexOf("\\") + 1);
             else if (userName.Contains("@"))
-                userName = userName.Remove(0, (userName.IndexOf("@") + 1));
+                userName = userName.Substring(0, userName.IndexOf("@"));
             // Have a domain entry and if it is in Domain Admin's Group membership
             bool membershipAvailable = false;
             // The search starts from the directory entry returned by domainUtilities.domain.
             DirectoryEntry tempEntry = domainUtilities.domain.GetDirectoryEntry();
             DirectoryEntry directoryEntry;
             directoryEntry = GetDirectoryEntryFromUserName(tempEntry, userName);
-            foreach (string group in directoryEntry.Properties["memberOf"])
-            {
-                // Each group DN is reduced by ActiveDirectoryUtility.GetNameFromDN before it is
-                // compared.
-                string name = ActiveDirectoryUtility.GetNameFromDN(group);
-                if (name.Equals("Domain Admins", StringComparison.InvariantCultureIgnoreCase))
+            tempEntry.Dispose();
+            if (directoryEntry != null)
+                foreach (string group in directoryEntry.Properties["memberOf"])
                 {
-                    membershipAvailable = true;
-                    // The first match settles the answer, so the loop stops there.
-                    break;
+                    // Each group DN is reduced by ActiveDirectoryUtility.GetNameFromDN before it is
+                    // compared.
+                    string name = ActiveDirectoryUtility.GetNameFromDN(group);
+                    if (name.Equals("Domain Admins", StringComparison.InvariantCultureIgnoreCase))
+                    {
+                        membershipAvailable = true;
+                        // The first match settles the answer, so the loop stops there.
+                        break;
+                    }
                 }
-            }
             Tracer.LogExit(membershipAvailable);
             return membershipAvailable;
         }
@@ -281,9 +283,9 @@ namespace GalneTro
             Tracer.LogEntrace(domainEntry.Name, userName);
             bool isValidUser = false;
             if (userName.Contains("\\"))
-                userName = userName.Substring(0, userName.IndexOf("\\"));
+                userName = userName.Substring(userName.IndexOf("\\") + 1);
             else if (userName.Contains("@"))
-                userName = userName.Remove(0, (userName.IndexOf("@") + 1));
+                userName = userName.Substring(0, userName.IndexOf("@"));
             if (!string.IsNullOrEmpty(userName))
             {
                 //Bind to user entry and find the user object in active directory
@@ -293,6 +295,8 @@ namespace GalneTro
                 SearchResultCollection searchResult = directorySearcher.FindAll();
                 if (searchResult.Count > 0)
                     isValidUser = true;
+                searchResult.Dispose();
+                directorySearcher.Dispose();
             }
             Tracer.LogExit(isValidUser);
             return isValidUser;
