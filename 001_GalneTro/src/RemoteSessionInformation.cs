@@ -156,10 +156,13 @@ namespace GalneTro
                         current += dataSize;
                         if (si.State == WTS_CONNECTSTATE_CLASS.WTSDisconnected)
                         {
-                            WTSQuerySessionInformation(serverHandle, si.SessionID, WTS_INFO_CLASS.WTSUserName, out userPtr, out bytesReturned);
-                            string user = Marshal.PtrToStringAnsi(userPtr);
-                            if(user.Equals(userName,StringComparison.InvariantCultureIgnoreCase))
-                                sessionId = string.Format(@"0,{0}", si.SessionID.ToString());
+                            if (WTSQuerySessionInformation(serverHandle, si.SessionID, WTS_INFO_CLASS.WTSUserName, out userPtr, out bytesReturned))
+                            {
+                                string user = Marshal.PtrToStringAnsi(userPtr);
+                                WTSFreeMemory(userPtr);
+                                if(string.Equals(user, userName, StringComparison.InvariantCultureIgnoreCase))
+                                    sessionId = string.Format(@"0,{0}", si.SessionID.ToString());
+                            }
                         }
                     }
                     WTSFreeMemory(sessionInfoPtr);
