@@ -48,24 +48,35 @@ namespace ALASetup
         private void ListAvailableDomains()
         {
             Tracer.LogEntrace();
-            DomainCollection domains = Forest.GetCurrentForest().Domains;
-            string pdcServerName;
-            ListBoxItemWithTag itemToBeAdded;
-            foreach (Domain domain in domains)
+            using (Forest forest = Forest.GetCurrentForest())
             {
-                Tracer.Log(domain.Name);
-                try
+                DomainCollection domains = forest.Domains;
+                string pdcServerName;
+                ListBoxItemWithTag itemToBeAdded;
+                foreach (Domain domain in domains)
                 {
-                    // Reads the dnshostname attribute of the PDC role owner's directory entry; an
-                    // unreachable domain or an empty attribute throws, and the catch below logs it
-                    // and leaves that domain out of the list.
-                    pdcServerName = domain.PdcRoleOwner.GetDirectoryEntry().Properties["dnshostname"][0].ToString();
-                    itemToBeAdded = new ListBoxItemWithTag(domain.Name, pdcServerName);
-                    lbAvailableDomains.Items.Add(itemToBeAdded);
-                }
-                catch (Exception ex)
-                {
-                    Tracer.LogException(ex);
+                    Tracer.Log(domain.Name);
+                    try
+                    {
+                        // Reads the dnshostname attribute of the PDC role owner's directory entry; an
+                        // unreachable domain or an empty attribute throws, and the catch below logs it
+                        // and leaves that domain out of the list.
+                        using (DomainController pdc = domain.PdcRoleOwner)
+                        using (var pdcEntry = pdc.GetDirectoryEntry())
+                        {
+                            pdcServerName = pdcEntry.Properties["dnshostname"][0].ToString();
+                        }
+                        itemToBeAdded = new ListBoxItemWithTag(domain.Name, pdcServerName);
+                        lbAvailableDomains.Items.Add(itemToBeAdded);
+                    }
+                    catch (Exception ex)
+                    {
+                        Tracer.LogException(ex);
+                    }
+                    finally
+                    {
+                        domain.Dispose();
+                    }
                 }
             }
             Tracer.LogExit();
