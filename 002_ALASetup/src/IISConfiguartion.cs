@@ -77,6 +77,7 @@ namespace ALASetup {
             if (IISVersion.HasValue && IISVersion.Value < 6)
             {
                 rdBtnWebSite.Checked = false;
+                rdBtnWebSite.Enabled = false;
                 webSiteInfoFetch1.Visible = false;
             }
 
@@ -156,6 +157,7 @@ namespace ALASetup {
             // Whatever value the form holds after the modal dialog closes replaces any earlier
             // thumbprint.
             sslCertificateThumbPrint = objSSLCertificateListForm.selectedCertificateThumbPrint;
+            objSSLCertificateListForm.Dispose();
 
             Tracer.LogExit();
         }
