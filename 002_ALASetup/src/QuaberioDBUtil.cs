@@ -29,6 +29,7 @@ namespace ALASetup
                 SqlConnection objSqlConnection = new SqlConnection(SQLDBConnection.GetDBConnectionStringWithoutAuth());
                 QuaberioDBDataContext objQuaberioDBDataContext = new QuaberioDBDataContext(objSqlConnection);
                 objQuaberioDBDataContext.CreateDatabase();
+                objSqlConnection.Open();
                 string userName = EscapeSqlIdentifier(SQLDBConnection.SqlAuthUserName);
                 // Creates a database user for the login, makes it db_owner with this database as
                 // its default, and grants delete on two tables. It then switches to master for the
@@ -96,6 +97,7 @@ namespace ALASetup
             {
                 // Failures are logged and not rethrown, so the caller is not told.
                 Tracer.LogException(ex);
+                objSqlConnection.Close();
             }
 
             Tracer.LogExit();
