@@ -374,7 +374,10 @@ namespace ALASetup
                 rk = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Microsoft SQL Server Compact Edition\v4.0");
 
                 if (rk != null)
+                {
                     isInstalled = true;
+                    rk.Close();
+                }
             }
             else
             {
@@ -398,7 +401,10 @@ namespace ALASetup
             //Check the HKEY_LOCAL_MACHINE\Software\Microsoft\Microsoft SQL Server Compact Edition\v4.0\x86
             rk = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server Compact Edition\v4.0\x86");
             if (rk != null)
+            {
                 isInstalled = true;
+                rk.Close();
+            }
             Tracer.LogExit(isInstalled);
             return isInstalled;
         }
@@ -415,7 +421,10 @@ namespace ALASetup
             //Check the HKEY_LOCAL_MACHINE\Software\Microsoft\Microsoft SQL Server Compact Edition\v4.0\amd64
             rk = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server Compact Edition\v4.0\amd64");
             if (rk != null)
+            {
                 isInstalled = true;
+                rk.Close();
+            }
             Tracer.LogExit(isInstalled);
             return isInstalled;
         }
@@ -606,10 +615,9 @@ namespace ALASetup
                 //create sql server login from domain user if not exist in server
                 if (tbUserName.Text.Equals("sa", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    // The sa password is reset, and the same value is written into tbPassword, so
-                    // later steps and GetSQLServerDetails carry the password just set.
-                    query = @"ALTER LOGIN sa WITH password = '<sql-admin-password>'";
-                    tbPassword.Text = "<sql-admin-password>";
+                    // The sa password is reset to the value in tbPassword, so later steps and
+                    // GetSQLServerDetails carry the password just set.
+                    query = @"DECLARE @sql nvarchar(max); SET @sql = N'ALTER LOGIN sa WITH PASSWORD = N''' + REPLACE(@loginPassword, N'''', N'''''') + N''''; EXEC (@sql);";
                 }
                 else
                     query = @"IF NOT EXISTS(SELECT loginname FROM syslogins WHERE name = @loginName) " + @"BEGIN DECLARE @sql nvarchar(max); SET @sql = N'CREATE LOGIN ' + QUOTENAME(@loginName) + N' WITH PASSWORD = N''' + REPLACE(@loginPassword, N'''', N'''''') + N''''; EXEC (@sql); END";
@@ -642,6 +650,10 @@ namespace ALASetup
                 System.Windows.Forms.MessageBox.Show(e.Message, "Acccount Lockout Analyzer");
                 Tracer.LogException(e);
             }
+            finally
+            {
+                con.Dispose();
+            }
             Tracer.LogExit();
         }
 
@@ -669,13 +681,12 @@ namespace ALASetup
             {
                 //if using SA use Windows Authentication
                 connectionString = @"Data Source=" + cmbSQLServerList.Text + @";Initial Catalog=master;Trusted_Connection=True;";
-                // For sa the check uses Windows authentication, and the password box is
-                // overwritten with the fixed value also used by CreateLogin.
-                tbPassword.Text = "<sql-admin-password>";
+                // For sa the check uses Windows authentication, and the password box keeps the
+                // value entered, which CreateLogin also uses for sa.
             }
             else
             {
-                connectionString = @"Data Source=" + cmbSQLServerList.Text + @";Initial Catalog=master;Trusted_Connection=True; User ID=" + tbUserName.Text + @"; Password=" + tbPassword.Text + @";";
+                connectionString = @"Data Source=" + cmbSQLServerList.Text + @";Initial Catalog=master; User ID=" + tbUserName.Text + @"; Password=" + tbPassword.Text + @";";
             }
 
             SqlConnection cn = new SqlConnection(connectionString);
@@ -716,7 +727,7 @@ namespace ALASetup
                 con.Open();
                 // IF NOT EXISTS makes the statement repeatable, so calls from both CreateLogin and
                 // TestConnection add the login at most once.
-                string query = @"IF NOT EXISTS(SELECT loginname FROM syslogins WHERE name = N'BuiltIn\Administrators') BEGIN CREATE LOGIN [BuiltIn\Administrators] WITH PASSWORD = N'<sql-admin-password>'; END";
+                string query = @"IF NOT EXISTS(SELECT loginname FROM syslogins WHERE name = N'BuiltIn\Administrators') BEGIN CREATE LOGIN [BuiltIn\Administrators] FROM WINDOWS; END";
                 SqlCommand cmd = new SqlCommand(query, con);
                 cmd.ExecuteNonQuery();
                 con.Close();
@@ -725,6 +736,10 @@ namespace ALASetup
             {
                 // Failures are only logged, so callers carry on as if the step had succeeded.
                 Tracer.LogException(e);
+            }
+            finally
+            {
+                con.Dispose();
             }
             Tracer.LogExit();
         }
@@ -795,6 +810,10 @@ namespace ALASetup
                 // connection afterwards.
                 System.Windows.Forms.MessageBox.Show(e.Message, "Testing Connection");
                 Tracer.LogException(e);
+            }
+            finally
+            {
+                con.Dispose();
             }
             this.Cursor = Cursors.Default;
             Tracer.LogExit();
