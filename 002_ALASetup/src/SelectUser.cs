@@ -220,21 +220,26 @@ namespace ALASetup
 
             string searchRoot = "LDAP:";
 
-            var ds = new System.DirectoryServices.DirectorySearcher(searchRoot, new string[] { "name" });
+            var ds = new System.DirectoryServices.DirectorySearcher("(objectClass=*)", new string[] { "name" });
 
-            var aDomain = ds.FindOne();
-
-            if (aDomain != null)
+            try
             {
-                Tracer.Log(searchRoot);
+                var aDomain = ds.FindOne();
 
-                name = aDomain.Properties["name"][0].ToString();
-                path = aDomain.Path;
+                if (aDomain != null)
+                {
+                    Tracer.Log(searchRoot);
+
+                    name = aDomain.Properties["name"][0].ToString();
+                    path = aDomain.Path;
+                }
             }
-
-            // Disposed after the result has been read, because the returned strings no longer
-            // depend on the searcher.
-            ds.Dispose();
+            finally
+            {
+                // Disposed after the result has been read, because the returned strings no longer
+                // depend on the searcher.
+                ds.Dispose();
+            }
             Tracer.LogExit();
         }
 
