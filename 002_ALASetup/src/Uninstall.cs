@@ -145,37 +145,40 @@ namespace ALASetup
                         entryToRemove = new DirectoryEntry("IIS://localhost/w3svc/" + websiteIdentifier);
                     else
                         entryToRemove = new DirectoryEntry("IIS://localhost/w3svc/" + websiteIdentifier + @"/root/" + alias);
-                    entryToRemove.DeleteTree();
+                    using (entryToRemove)
+                        entryToRemove.DeleteTree();
                 }
                 else
                 {
                     //Code for Deleting the virtual directory and web site under IIS 7 or Greater.
-                    ServerManager manager = new ServerManager();
-                    // The id is the site's number, alone or after the last '/' ("/w3svc/1"); anything
-                    // else makes long.Parse throw, and the catch below logs it.
-                    Site currentSite = GetSiteWithThisId(manager,websiteIdentifier);                    
-                    // When no site matches, nothing is removed, but CommitChanges below still
-                    // runs.
-                    if (currentSite != null)
-                        if (string.IsNullOrEmpty( alias ))
-                        {
-                            OnStepInProgress(false, "Deleting the web site....");
-                            manager.Sites.Remove(currentSite);
-                        }
-                        else
-                        {
-                            // Applications are keyed by path, so the alias gets a leading slash to
-                            // match "/alias".
-                            Microsoft.Web.Administration.Application webApplication = currentSite.Applications["/" + alias];
-                            if (webApplication != null)
+                    using (ServerManager manager = new ServerManager())
+                    {
+                        // The id is the site's number, alone or after the last '/' ("/w3svc/1"); anything
+                        // else makes long.Parse throw, and the catch below logs it.
+                        Site currentSite = GetSiteWithThisId(manager,websiteIdentifier);                    
+                        // When no site matches, nothing is removed, but CommitChanges below still
+                        // runs.
+                        if (currentSite != null)
+                            if (string.IsNullOrEmpty( alias ))
                             {
-                                OnStepInProgress(false,"Deleting the virtual directory....");
-                                currentSite.Applications.Remove(webApplication);
+                                OnStepInProgress(false, "Deleting the web site....");
+                                manager.Sites.Remove(currentSite);
                             }
-                        }
-                    // Removals are only staged on the ServerManager until this call writes them to
-                    // the configuration.
-                    manager.CommitChanges();
+                            else
+                            {
+                                // Applications are keyed by path, so the alias gets a leading slash to
+                                // match "/alias".
+                                Microsoft.Web.Administration.Application webApplication = currentSite.Applications["/" + alias];
+                                if (webApplication != null)
+                                {
+                                    OnStepInProgress(false,"Deleting the virtual directory....");
+                                    currentSite.Applications.Remove(webApplication);
+                                }
+                            }
+                        // Removals are only staged on the ServerManager until this call writes them to
+                        // the configuration.
+                        manager.CommitChanges();
+                    }
                 }
             }
             catch (Exception ex)
