@@ -74,6 +74,7 @@ namespace ALASetup
             Tracer.LogEntrace();
             errorMessage = string.Empty;
             bool retValue = true;
+            int sslPort;
 
              // The checks stop at the first failure, so only one message is returned. The SSL
              // checks run only when the name is filled in and not already taken on the selected
@@ -89,7 +90,12 @@ namespace ALASetup
                  retValue = false;
              }
              else if (cbEnableSSL.Checked)
-                if (WebConfigIIS.IsPortInUse(int.Parse(tbSSLPort.Text), string.Empty))
+                if (!int.TryParse(tbSSLPort.Text, out sslPort))
+                {
+                    errorMessage = "Port is not valid";
+                    retValue = false;
+                }
+                else if (WebConfigIIS.IsPortInUse(sslPort, string.Empty))
                 {
                     errorMessage = "Port is in use";
                     retValue = false;
