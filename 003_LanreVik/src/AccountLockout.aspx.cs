@@ -277,8 +277,8 @@ namespace LanreVik
                     // user picks a machine.
                     Session[GalneTro.Constants.SessionAnalyzingItemIndex] = item.ItemIndex;
                     
-                    // False covers both an analyzer error and a pending machine check. In both
-                    // cases the select-computer dialog opens.
+                    // False covers both an analyzer error and a pending machine check. Only a
+                    // pending machine check opens the select-computer dialog.
                     if (isAnalyzedSuccessfully)
                     {
                         //expand datagrid
@@ -291,7 +291,7 @@ namespace LanreVik
                         RadGrid child2GridView = (RadGrid)((Control)item.ChildItem).FindControl("tabLockedLogonFailures").FindControl("rgChild2"); //rebind child 2
                         child2GridView.Rebind();
                     }
-                    else
+                    else if (Session[GalneTro.Constants.SessionLockedAccountUsername] != null)
                         Master.ShowSelectComputerWindow = true;
                 }
                 else if (GalneTro.Constants.Expand == e.CommandName)//if command is Expand
@@ -518,11 +518,13 @@ namespace LanreVik
                 Tracer.LogEntrace();
 
             string errorMessage = string.Empty;
-            // The error message from this fetch is not passed back; only the table is returned.
+            // The error message from this fetch is shown to the user; only the table is returned.
             DataTable dataTable = LockoutLogonFailureGenerator.GetLockedLockedAccountsTable(selectedScopedomainName, out errorMessage);
+            if (!string.IsNullOrEmpty(errorMessage))
+                RadAjaxManager1.Alert(errorMessage);
 
             if (GalneTro.Constants.IsDebugEnabled)
-                Tracer.LogExit(dataTable.Rows.Count);
+                Tracer.LogExit(dataTable != null ? dataTable.Rows.Count : 0);
 
             return dataTable;
         }
@@ -606,8 +608,7 @@ namespace LanreVik
                     Session[GalneTro.Constants.SessionDCOrClientMachineNames] = DCOrClientMachines;
                     Session[GalneTro.Constants.SessionLockedAccountItemID] = lockedItemId;
                     Session[GalneTro.Constants.SessionLockedAccountUsername] = userName;
-                    if (0 < failureDetailsTable.Count)
-                        Session[GalneTro.Constants.SessionAdditionalFailureInformation] = failureDetailsTable;
+                    Session[GalneTro.Constants.SessionAdditionalFailureInformation] = (0 < failureDetailsTable.Count) ? failureDetailsTable : null;
                 }
                 else
                 {
@@ -616,6 +617,11 @@ namespace LanreVik
                     isAnalyzedSuccessfully = true;
                     UpdateChildTables(possibleLockoutSrc, failureDetailsTable);
                 }
+            }
+            else
+            {
+                Session[GalneTro.Constants.SessionLockedAccountUsername] = null;
+                RadAjaxManager1.Alert(errorMessage);
             }
 
             if (GalneTro.Constants.IsDebugEnabled)
