@@ -207,10 +207,11 @@ namespace LanreVik
                     DataRow[] dr = logonFailureReasonTable.Select(string.Format("{0} = {1}", Constants.Column_LogIndex, itemIndex));
                     object threadWorkParam = (object)itemIndex;
                     // The reason is fetched on every expand, but it is stored only when no row for
-                    // this index exists yet, so the first reason per index is the one kept.
+                    // this index exists yet and the generator reported no problem, so the first
+                    // good reason per index is the one kept.
                     string errorReason = this.AnalyzerThreadWork(threadWorkParam);
 
-                    if (dr.Length == 0)
+                    if (dr.Length == 0 && errorReason != null)
                     {
                         // Values follow the column order set in GetLogonFailureReasonTable: log
                         // index, user name, reason.
@@ -357,9 +358,16 @@ namespace LanreVik
             string errorMessage = string.Empty;
             string message = string.Empty;
 
-            // The generator's message is dropped; only the returned reason reaches ItemCommand.
+            // A non-empty generator message is shown to the user and null is returned, so no
+            // reason is stored for this index.
             errorMessage = LockoutLogonFailureGenerator.GetReasonForLogonFailureMessage(selectedScopedomainName,
                 currentItemIndex, ref message);
+
+            if (!string.IsNullOrEmpty(message))
+            {
+                RadAjaxManager1.Alert(message);
+                errorMessage = null;
+            }
 
             if (Constants.IsDebugEnabled) Tracer.LogExit(errorMessage);
 
