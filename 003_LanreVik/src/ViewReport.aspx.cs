@@ -50,9 +50,10 @@ namespace LanreVik
                 else if (e.ExportType.Equals(Telerik.Web.UI.ExportType.Pdf))
                     rgViewReport.MasterTableView.ExportToPdf();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Tracer.LogException(ex);
+                throw;
             }
         }
     }
