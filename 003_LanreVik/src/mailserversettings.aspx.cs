@@ -76,6 +76,7 @@ namespace LanreVik
          {
              if (Constants.IsDebugEnabled) Tracer.LogEntrace();
              bool bValid = true;
+             decimal dValue;
              errorMessage = string.Empty;
 
              if (string.IsNullOrEmpty(this.tbMailServer.Text))
@@ -86,6 +87,16 @@ namespace LanreVik
              else if (string.IsNullOrEmpty(this.tbPortAddress.Text))
              {
                  errorMessage = "SMTP Mail Port cannot be empty ";
+                 bValid = false;
+             }
+             else if (!decimal.TryParse(this.tbPortAddress.Text, out dValue))
+             {
+                 errorMessage = "SMTP Mail Port must be a number";
+                 bValid = false;
+             }
+             else if (!decimal.TryParse(this.tbTimeOut.Text, out dValue))
+             {
+                 errorMessage = "Timeout must be a number";
                  bValid = false;
              }
              else if (!IsValidMailID(this.tbUserName.Text))

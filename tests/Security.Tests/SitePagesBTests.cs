@@ -93,6 +93,10 @@ namespace Security.Tests
             {
                 var fields = new[] { (Name(page, "tbMailServer"), "127.0.0.1"), (Name(page, "tbPortAddress"), smtp.Port.ToString()),
                     (Name(page, "tbTimeOut"), "30"), (Name(page, "tbUserName"), "alerts@corp.local"), (Name(page, "tbPassword"), "Mail-Pwd1") };
+                // An empty timeout is refused with a message, not a crash of the page.
+                var noTimeout = client.Post(page, fields.Select(f => f.Item1 == Name(page, "tbTimeOut") ? (f.Item1, "") : f)
+                    .Concat(new[] { (Name(page, "btnTestSettings"), "Test Mail") }).ToArray());
+                Assert.Contains("Timeout must be a number", noTimeout.Element(Id(noTimeout, "lblResult")));
                 var tested = client.Post(page, fields.Concat(new[] { (Name(page, "btnTestSettings"), "Test Mail") }).ToArray());
                 Assert.Contains("Mail server settings tested successfully.", tested.Element(Id(tested, "lblResult")));
                 Assert.Contains("alerts@corp.local", Assert.Single(smtp.Mails).To);
