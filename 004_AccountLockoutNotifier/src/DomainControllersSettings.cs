@@ -161,6 +161,7 @@ namespace AccountLockoutNotifier
             Tracer.LogEntrace(domainName, serverName);
             message = string.Empty;
             bool bRetVal = false;
+            DirectoryEntry oDirectoryEntry = null;
             try
             {
                 ScopeDetails scopeinfo = ScopeConfiguration.GetScopeDetailsFromDomainName(domainName);
@@ -173,7 +174,6 @@ namespace AccountLockoutNotifier
                     if(scopeinfo.Password!=null)
                         password = SecureStringUtil.GetPasswordStringFromSecureString(scopeinfo.Password);
 
-                    DirectoryEntry oDirectoryEntry = null;
                     // Credentials are used if either the user name or the password is non-empty;
                     // only when both are empty does the code use DirectoryEntry constructors
                     // without credentials, which bind as the process identity.
@@ -193,6 +193,7 @@ namespace AccountLockoutNotifier
                         catch (Exception ex)
                         {
                             Tracer.LogException(ex);
+                            if (oDirectoryEntry != null) oDirectoryEntry.Dispose();
                             try
                             {
                                 // Second attempt keeps the same path but builds the user name as
@@ -204,6 +205,7 @@ namespace AccountLockoutNotifier
                             catch (Exception ex1)
                             {
                                 Tracer.LogException(ex1);
+                                if (oDirectoryEntry != null) oDirectoryEntry.Dispose();
                                 try
                                 {
                                     // Third attempt drops the port and the domain path and binds
@@ -215,6 +217,7 @@ namespace AccountLockoutNotifier
                                 catch (Exception ex2)
                                 {
                                     Tracer.LogException(ex2);
+                                    if (oDirectoryEntry != null) oDirectoryEntry.Dispose();
                                     // Last attempt uses the server alone with the composed user
                                     // name. It has no catch of its own, so its exception reaches
                                     // the outer catch, which sets bRetVal false and keeps only
@@ -240,6 +243,7 @@ namespace AccountLockoutNotifier
                         }
                         catch (Exception)
                         { 
+                            if (oDirectoryEntry != null) oDirectoryEntry.Dispose();
                             oDirectoryEntry = new DirectoryEntry("LDAP://" + serverName);
                             object obj = oDirectoryEntry.Properties[SchedulerConstants.NAMING_CONTEXT][0].ToString();
                             bRetVal = true;
@@ -253,6 +257,10 @@ namespace AccountLockoutNotifier
                 bRetVal = false;
                 message = ex.Message;
                 Tracer.LogException(ex);
+            }
+            finally
+            {
+                if (oDirectoryEntry != null) oDirectoryEntry.Dispose();
             }
             
 
