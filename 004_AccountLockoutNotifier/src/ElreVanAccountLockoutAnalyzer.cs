@@ -373,10 +373,13 @@ namespace AccountLockoutNotifier
                             bindEntry = ScopeDetailADBinder.GetDirectoryEntryByServerBind(dcName, scopeDetails);
                             if (bindEntry != null)
                             {
-                                DirectorySearcher directorySearcher = new DirectorySearcher(bindEntry);
-                                directorySearcher.Filter = string.Format("(&(objectCategory=person)(samaccountname={0}))", samAccountName);
-                                directorySearcher.PropertiesToLoad.AddRange(new[] { "LockoutTime", "BadPasswordTime" });
-                                SearchResult res = directorySearcher.FindOne();
+                                SearchResult res;
+                                using (DirectorySearcher directorySearcher = new DirectorySearcher(bindEntry))
+                                {
+                                    directorySearcher.Filter = string.Format("(&(objectCategory=person)(samaccountname={0}))", samAccountName);
+                                    directorySearcher.PropertiesToLoad.AddRange(new[] { "LockoutTime", "BadPasswordTime" });
+                                    res = directorySearcher.FindOne();
+                                }
 
                                 if (res != null && res.Properties.Contains("BadPasswordTime") && res.Properties.Contains("LockoutTime"))
                                 {
@@ -415,6 +418,14 @@ namespace AccountLockoutNotifier
                     {
                         Tracer.LogException(ex);
                         ErrorLog.UpdateErrorDetails("GetLockoutOriginatedDCForThisUser", ex);
+                    }
+                    finally
+                    {
+                        if (bindEntry != null)
+                        {
+                            bindEntry.Dispose();
+                            bindEntry = null;
+                        }
                     }
                 }
             }
@@ -1219,7 +1230,7 @@ namespace AccountLockoutNotifier
 
                         string unlockType = UnlockType.UnlockedByTool.ToString();
 
-                        resultForUnlockList.Add(name, CommonVariableConstants.AccountSuccessfullyUnlocked);
+                        resultForUnlockList[name] = CommonVariableConstants.AccountSuccessfullyUnlocked;
 
                         // The DB record is updated only after the directory write has succeeded,
                         // because any exception above skips this call.
@@ -1229,7 +1240,7 @@ namespace AccountLockoutNotifier
                     {
                         Tracer.LogException(ex);
                         ErrorLog.UpdateErrorDetails("UnlockUserAccount", ex);
-                        resultForUnlockList.Add(name, ex.Message);
+                        resultForUnlockList[name] = ex.Message;
                     }
                 }
             }
@@ -1274,11 +1285,11 @@ namespace AccountLockoutNotifier
                         if (ADVersion > 2)
                         {
                             Tracer.Log("GetCurrentlyLockedOutUsersInfoForThisDomain Checking UnLockable option");
-                            // Finds person objects with a nonzero lockoutTime whose
-                            // userAccountControl matches the mask under the extensible match. Each
-                            // hit is still confirmed with IsAccountLocked, because lockoutTime can
-                            // stay set after a lockout has expired.
-                            directorySearcher.Filter = "(&(objectCategory=person)(lockoutTime>=1)(UserAccountControl:1.2.840.113556.1.4.803:=256))";
+                            // Finds person objects with a nonzero lockoutTime; the directory keeps
+                            // no lockout bit in userAccountControl to filter on. Each hit is still
+                            // confirmed with IsAccountLocked, because lockoutTime can stay set
+                            // after a lockout has expired.
+                            directorySearcher.Filter = "(&(objectCategory=person)(lockoutTime>=1))";
 
                             #region For each item in userList
 
@@ -1378,7 +1389,8 @@ namespace AccountLockoutNotifier
                                 {
                                     userDirectoryEntry = user.GetDirectoryEntry();
 
-                                    _ = user.Properties["lockoutTime"][0];
+                                    if (!user.Properties.Contains("lockoutTime"))
+                                        continue;
                                     string samAccountName = QuaberioADUtilities.GetSamAccountName(userDirectoryEntry);
                                     // The zero-duration filter has no time bound, so each hit is
                                     // added only if IsAccountLocked confirms the lock.
@@ -1560,6 +1572,10 @@ namespace AccountLockoutNotifier
                     displayName = lockoutUserDetail.displayName;
                     dcName = lockoutUserDetail.dcName;
                     siteName = lockoutUserDetail.siteName;
+                    lockoutTime = string.Empty;
+                    lockoutDuration = string.Empty;
+                    timeRemainingToUnlock = string.Empty;
+                    lockoutThreshold = string.Empty;
 
                     if (lockoutUserDetail.lockoutTime.HasValue)
                         lockoutTime = lockoutUserDetail.lockoutTime.Value.ToLocalTime().ToString();
