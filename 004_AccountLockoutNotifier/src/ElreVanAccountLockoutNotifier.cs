@@ -65,12 +65,11 @@ namespace AccountLockoutNotifier
                 ElreVan.Utilities.Tracer.LogException(ex);
                 GalneTro.ErrorLog.UpdateErrorDetails("timer_StartInitialSettings_Elapsed", ex);
             }
-            // With one or more scopes, setup runs and the timer stays off, so setup runs only
-            // once.
+            // With one or more scopes, setup runs and the timer stays off once setup completes.
             if (lstScope.Count > 0)
             {
                 // The calls run in this order, and an exception skips every call after it. The
-                // exception is only logged, because the timer is never re-enabled on this path.
+                // exception is logged and the timer is re-enabled so setup is tried again.
                 try
                 {
                     GalneTro.GeneralSettingUtilities.SetEmptyMessage();
@@ -84,6 +83,8 @@ namespace AccountLockoutNotifier
                 {
                     ElreVan.Utilities.Tracer.LogException(ex);
                     GalneTro.ErrorLog.UpdateErrorDetails("timer_StartInitialSettings_Elapsed", ex);
+                    timer_StartInitialSettings.Interval = 3000;
+                    timer_StartInitialSettings.Enabled = true;
                 }
             }
             else
