@@ -136,6 +136,7 @@ namespace AccountLockoutNotifier
             catch (Exception ex)
             {
                 Tracer.LogException(ex);                
+                message = ex.Message;
             }
 
             Tracer.LogExit(dt.Rows.Count, message);
@@ -178,6 +179,7 @@ namespace AccountLockoutNotifier
             catch (Exception ex)
             {
                 Tracer.LogException(ex);                
+                message = ex.Message;
             }
             Tracer.LogExit(dictUnlockUserMessage.Count, message);
             return dictUnlockUserMessage;                       
@@ -485,9 +487,10 @@ namespace AccountLockoutNotifier
         {
             Tracer.LogEntrace(userName);       
             bool success = false;
-            message = Strings.User_Not_Authenticated_error_string;
+            message = string.Empty;
             string domainName = System.DirectoryServices.ActiveDirectory.Domain.GetCurrentDomain().Name;
             success = DomainUtility.IsADAuthenticatedUser(userName, domainName, password);
+            if (!success) message = Strings.User_Not_Authenticated_error_string;
             Tracer.LogExit(success, message);
             return success;
         }
