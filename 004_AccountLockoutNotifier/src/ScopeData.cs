@@ -50,19 +50,21 @@ namespace AccountLockoutNotifier
         {
             string oBJCategory = string.Empty;
 
-            DirectoryEntry parentDE = new DirectoryEntry("LDAP://<GUID=" + guID + ">");
-            string[] chiledDetailsSearcher = objectTypes.Split(',');
-            foreach (string loopChildDetailsSearcher in chiledDetailsSearcher)
-                oBJCategory = oBJCategory + "(objectCategory=" + EscapeLdapFilterValue(loopChildDetailsSearcher) + ")";
-
-            string filter = "(| " + oBJCategory + ")";
-
-            DirectorySearcher searcher = new DirectorySearcher(parentDE, filter, Constants.PropertiesToLoad)
+            using (DirectoryEntry parentDE = new DirectoryEntry("LDAP://<GUID=" + guID + ">"))
             {
-                SearchScope = SearchScope.OneLevel
-            }; 
+                string[] chiledDetailsSearcher = objectTypes.Split(',');
+                foreach (string loopChildDetailsSearcher in chiledDetailsSearcher)
+                    oBJCategory = oBJCategory + "(objectCategory=" + EscapeLdapFilterValue(loopChildDetailsSearcher) + ")";
 
-            return LoadSearchedObjectDetails(searcher);
+                string filter = "(| " + oBJCategory + ")";
+
+                DirectorySearcher searcher = new DirectorySearcher(parentDE, filter, Constants.PropertiesToLoad)
+                {
+                    SearchScope = SearchScope.OneLevel
+                }; 
+
+                return LoadSearchedObjectDetails(searcher);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -72,7 +74,9 @@ namespace AccountLockoutNotifier
             searcher.PageSize = 10000;
             searcher.CacheResults = false;
 
-            foreach (SearchResult entry in searcher.FindAll())
+            using (searcher)
+            using (SearchResultCollection results = searcher.FindAll())
+            foreach (SearchResult entry in results)
             {
                 string[] arr = new string[5];
                 arr[0] = GetObjectClass(entry);
@@ -96,7 +100,6 @@ namespace AccountLockoutNotifier
                     lst.Add(entryDetails1);
                 }
             }
-            searcher.Dispose();
             return lst;
         }
         #endregion
@@ -107,19 +110,20 @@ namespace AccountLockoutNotifier
         {
             String[] arr1 = new String[3];
 
-            DirectoryEntry entry = new DirectoryEntry("LDAP://<GUID=" + userGuid + ">");
+            using (DirectoryEntry entry = new DirectoryEntry("LDAP://<GUID=" + userGuid + ">"))
+            {
+                if (entry.Properties.Contains("userPrincipalName"))
+                    arr1[0] = entry.Properties["userPrincipalName"][0].ToString();
+                else
+                    arr1[0] = string.Empty;
 
-            if (entry.Properties.Contains("userPrincipalName"))
-                arr1[0] = entry.Properties["userPrincipalName"][0].ToString();
-            else
-                arr1[0] = string.Empty;
+                arr1[1] = entry.Properties["sAMAccountName"][0].ToString();
 
-            arr1[1] = entry.Properties["sAMAccountName"][0].ToString();
-
-            if (entry.Properties.Contains("displayName"))
-                arr1[2] = entry.Properties["displayName"][0].ToString();
-            else
-                arr1[2] = string.Empty;
+                if (entry.Properties.Contains("displayName"))
+                    arr1[2] = entry.Properties["displayName"][0].ToString();
+                else
+                    arr1[2] = string.Empty;
+            }
 
             return String.Join(Constants.ClientSideFieldSeprators, arr1);
         }
@@ -181,7 +185,7 @@ namespace AccountLockoutNotifier
                 oBJCategory = oBJCategory + "(objectCategory=" + EscapeLdapFilterValue(loopChildDetailsSearcher) + ")";
 
             string safeKeyword = EscapeLdapFilterValue(keyword);
-            string filter = "(| " + oBJCategory + "(| (name=*" + safeKeyword + "*)  ( description=*" + safeKeyword + "*)   (displayName=*" + safeKeyword + "*) ))";
+            string filter = "(&(| " + oBJCategory + ")(| (name=*" + safeKeyword + "*)  ( description=*" + safeKeyword + "*)   (displayName=*" + safeKeyword + "*) ))";
             DirectorySearcher searcher = new DirectorySearcher(de, filter, Constants.PropertiesToLoad);
 
             return LoadSearchedObjectDetails(searcher);
