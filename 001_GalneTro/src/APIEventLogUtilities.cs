@@ -882,7 +882,7 @@ namespace GalneTro
                 // buffer is handled.
                 IntPtr pEndOfRecords = (IntPtr)(lpBuffer.ToInt64() + pnBytesRead);
                 APIEventLogParser apiEventLogParser = new APIEventLogParser();
-                while (((IntPtr)pOffset).ToInt64() < ((IntPtr)pEndOfRecords).ToInt64())
+                while (pOffset.ToInt64() < pEndOfRecords.ToInt64())
                 {
                     EVENTLOGRECORD evlr = (EVENTLOGRECORD)Marshal.PtrToStructure(pOffset, typeof(EVENTLOGRECORD));
                     evRecoCount += 1;
@@ -908,7 +908,7 @@ namespace GalneTro
                         break;
                     }
                     // Adds the record's Length to step to the next record header.
-                    pOffset = (IntPtr)(((IntPtr)pOffset).ToInt64() + evlr.Length);
+                    pOffset = (IntPtr)(pOffset.ToInt64() + evlr.Length);
                 }
             } while (erroCode != ERROR_HANDLE_EOF && evRecoCount < eventsCountToCheck);
             // The buffer and handle are released on every path after the handle was opened.
@@ -1074,7 +1074,7 @@ namespace GalneTro
                 IntPtr pOffset = lpBuffer;
                 IntPtr pEndOfRecords = (IntPtr)(lpBuffer.ToInt64() + pnBytesRead);
                 APIEventLogParser apiEventLogParser = new APIEventLogParser();
-                while (((IntPtr)pOffset).ToInt64() < ((IntPtr)pEndOfRecords).ToInt64())
+                while (pOffset.ToInt64() < pEndOfRecords.ToInt64())
                 {
                     EVENTLOGRECORD evlr = (EVENTLOGRECORD)Marshal.PtrToStructure(pOffset, typeof(EVENTLOGRECORD));
                     evRecoCount += 1;
@@ -1098,7 +1098,7 @@ namespace GalneTro
                         break;
                     }
                     // Steps to the next record by its Length.
-                    pOffset = (IntPtr)(((IntPtr)pOffset).ToInt64() + evlr.Length);
+                    pOffset = (IntPtr)(pOffset.ToInt64() + evlr.Length);
                 }
                 // Stops at the end of the log or once enough records have been walked; otherwise
                 // another buffer is read from the updated dwRecordNumber.
@@ -1276,7 +1276,7 @@ namespace GalneTro
             IntPtr pEndOfRecords = (IntPtr)(lpBuffer.ToInt64() + pnBytesRead);
             APIEventLogParser apiEventLogParser = new APIEventLogParser();
             // Breaks after the first record, so only one wrapper is ever built.
-            while (((IntPtr)pOffset).ToInt64() < ((IntPtr)pEndOfRecords).ToInt64())
+            while (pOffset.ToInt64() < pEndOfRecords.ToInt64())
             {
                 EVENTLOGRECORD evlr = (EVENTLOGRECORD)Marshal.PtrToStructure(pOffset, typeof(EVENTLOGRECORD));
                 Console.WriteLine(evlr.RecordNumber.ToString());
