@@ -205,17 +205,16 @@ namespace LanreVik
                     // Finds an existing reason row for this log index; the filter is the log-index
                     // column name, an equals sign and the number, such as "… = 42".
                     DataRow[] dr = logonFailureReasonTable.Select(string.Format("{0} = {1}", Constants.Column_LogIndex, itemIndex));
-                    object threadWorkParam = (object)itemIndex;
                     // The reason is fetched on every expand, but it is stored only when no row for
                     // this index exists yet and the generator reported no problem, so the first
                     // good reason per index is the one kept.
-                    string errorReason = this.AnalyzerThreadWork(threadWorkParam);
+                    string reason = this.AnalyzerThreadWork(itemIndex);
 
-                    if (dr.Length == 0 && errorReason != null)
+                    if (dr.Length == 0 && reason != null)
                     {
                         // Values follow the column order set in GetLogonFailureReasonTable: log
                         // index, user name, reason.
-                        logonFailureReasonTable.Rows.Add(new object[] { itemIndex, userName, errorReason });
+                        logonFailureReasonTable.Rows.Add(new object[] { itemIndex, userName, reason });
                     }
 
                     // Written back so the reason table is carried to later requests.
@@ -322,7 +321,7 @@ namespace LanreVik
             DateTime fDate = fromDateCtrl.SelectedDate.Value;
             DateTime tDate = toDateCtrl.SelectedDate.Value;
             // The range starts at midnight of the from day.
-            DateTime fromDate = new DateTime(fDate.Year, fDate.Month, fDate.Day, (int)0, (int)0, (int)0);
+            DateTime fromDate = new DateTime(fDate.Year, fDate.Month, fDate.Day, 0, 0, 0);
             // Each AddX(-part + max) moves that part to its maximum, so the range always ends at
             // 23:59:59 of the to day; for 14:05:30, AddHours(9) gives hour 23, AddMinutes(54)
             // gives minute 59 and AddSeconds(29) gives second 59.
@@ -355,23 +354,23 @@ namespace LanreVik
             // arg must hold a boxed long; unboxing any other type throws InvalidCastException. The
             // generator call runs on this thread, so the reason is ready when the method returns.
             long currentItemIndex = (long)arg;
-            string errorMessage = string.Empty;
+            string reason = string.Empty;
             string message = string.Empty;
 
             // A non-empty generator message is shown to the user and null is returned, so no
             // reason is stored for this index.
-            errorMessage = LockoutLogonFailureGenerator.GetReasonForLogonFailureMessage(selectedScopedomainName,
+            reason = LockoutLogonFailureGenerator.GetReasonForLogonFailureMessage(selectedScopedomainName,
                 currentItemIndex, ref message);
 
             if (!string.IsNullOrEmpty(message))
             {
                 RadAjaxManager1.Alert(message);
-                errorMessage = null;
+                reason = null;
             }
 
-            if (Constants.IsDebugEnabled) Tracer.LogExit(errorMessage);
+            if (Constants.IsDebugEnabled) Tracer.LogExit(reason);
 
-            return errorMessage;
+            return reason;
         }
         #endregion
 
