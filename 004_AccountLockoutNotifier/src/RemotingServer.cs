@@ -34,7 +34,7 @@ namespace AccountLockoutNotifier
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetPort()
         {
-            return 8090;
+            return GalneTro.CommonVariableConstants.defaultPortNum;
         }
     }
 }
