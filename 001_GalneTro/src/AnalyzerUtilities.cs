@@ -394,10 +394,9 @@ namespace GalneTro
 
         /// <summary>
         /// Runs a WMI query for Win32_Service on the target and collects the display name of every
-        /// service whose StartName contains userName. The substring test is case-sensitive, and it
-        /// matches both "DOMAIN\name" and "name@domain" forms, as well as longer names that contain
-        /// userName. Any exception is traced and the list built so far is returned, so a failure
-        /// looks the same as finding nothing.
+        /// service whose StartName names userName, in the "DOMAIN\name", "name@domain" or plain
+        /// form, compared without regard to case. Any exception is traced and the list built so far
+        /// is returned, so a failure looks the same as finding nothing.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<string> GetServicesForThisUserUsingWMI(string targetHostName, ScopeDetails scopeDetails, string userName)
@@ -441,7 +440,7 @@ namespace GalneTro
                 foreach (ManagementObject service in collection)
                 {
                     string logOnAs = service["StartName"].ToString();
-                    if (logOnAs.Contains(userName))
+                    if (logOnAs.Substring(logOnAs.IndexOf('\\') + 1).Split('@')[0].Equals(userName, StringComparison.InvariantCultureIgnoreCase))
                         reasonList.Add(service["DisplayName"].ToString());
                 }
                 collection.Dispose();

@@ -577,7 +577,7 @@ namespace GalneTro
         
         private System.Nullable<bool> _isHighPriority;
         
-        private int _settingsId;
+        private long _settingsId;
         
         #region Extensibility Method Definitions
         partial void OnCreated();
@@ -595,7 +595,7 @@ namespace GalneTro
         partial void OnisUseSSLChanged();
         partial void OnisHighPriorityChanging(System.Nullable<bool> value);
         partial void OnisHighPriorityChanged();
-        partial void OnsettingsIdChanging(int value);
+        partial void OnsettingsIdChanging(long value);
         partial void OnsettingsIdChanged();
         #endregion
 
@@ -758,7 +758,7 @@ namespace GalneTro
         /// the record is saved.
         /// </summary>
         [global::System.Data.Linq.Mapping.ColumnAttribute(Storage="_settingsId", AutoSync=AutoSync.OnInsert, DbType="BigInt NOT NULL IDENTITY", IsPrimaryKey=true, IsDbGenerated=true)]
-        public int settingsId
+        public long settingsId
         {
             get
             {

@@ -142,25 +142,26 @@ namespace GalneTro
         // catch, which returns false with the exception message in message.
         DomainUtilities utility = new DomainUtilities(DomainUtilities.GetDomainFromScopeDetails(scopeDetails), scopeDetails);
         DirectoryEntry domainENtry = utility.domain.GetDirectoryEntry();
-        string path = domainENtry.Properties["Schema"].Value.ToString();
+        string path = domainENtry.SchemaClassName;
         // GetUserSid binds with the scope's own credentials and returns an empty string when the
         // lookup fails.
         string sid = GetUserSid(scopeDetails);
         // All domain controllers of the target domain are fetched and the access right is set for the user on each of them.
-        List<Dictionary<string, string>> listDictDcAndOS = utility.GetDcsAsDictionaryFromDomain();
+        List<Dictionary<string, string>> listDictDcAndOS = GetDomainControllersToSetAPIEventLogAccessPermission(domainENtry);
 
         foreach (Dictionary<string, string> dictDcAndOS in listDictDcAndOS)
         {
           string dc = dictDcAndOS["HostName"];
           // The OS text decides the method: controllers classed as Server2008 get group
           // membership, and all others get a registry entry for the SID written over WMI with the
-          // admin credentials.
+          // admin credentials. Without a SID no entry is written, as an empty one would match and
+          // drop every other entry.
           OSType os = IPUtilities.GetOS(dictDcAndOS["OS"]);
           try
           {
             if (os == OSType.Server2008)
               AddUserToGroup(scopeDetails.DomainName, dc, scopeDetails.UserName, "Event Log Readers");
-            else
+            else if (!string.IsNullOrEmpty(sid))
               SetSecurityLogRegCustumSid(scopeDetails.DomainName, dc, sid, adminName, adminPassword);
           }
           catch (Exception ex)
@@ -287,18 +288,20 @@ namespace GalneTro
        * MSDN, http://msdn.microsoft.com/en-us/library/windows/desktop/aa390788(v=vs.85).aspx, about ManagementBaseObject.
        * Returns the named parameter.
        */
-      ManagementBaseObject mnmgtInParameter = mnmgtClass.GetMethodParameters("GetCustomSacl");
+      ManagementBaseObject mnmgtInParameter = mnmgtClass.GetMethodParameters("SetStringValue");
 
       /* User rights assignment reference: http://technet.microsoft.com/en-us/library/dn579255.aspx */
-      string values = GetResolvesSecurityLogCustumSid(mnmgtClass, "SYSTEM\\CurrentControlSet\\Services\\Eventlog\\", "C;;0x002;;;", userSID);
+      string values = GetResolvesSecurityLogCustumSid(mnmgtClass, "CustomSD", "C;;0x002;;;", userSID);
 
       // The SDDL string built above is the existing value with the account's entry appended. It is
-      // written to the Security log key under HKEY_LOCAL_MACHINE through SetSecurityDescriptor.
+      // written back as the Security log key's CustomSD value under HKEY_LOCAL_MACHINE through
+      // SetStringValue.
       mnmgtInParameter["hDefKey"] = (uint)baseKey.HKEY_LOCAL_MACHINE;
       mnmgtInParameter["sSubKeyName"] = "SYSTEM\\CurrentControlSet\\Services\\Eventlog\\Security";
-      mnmgtInParameter["sSD"] = values;
+      mnmgtInParameter["sValueName"] = "CustomSD";
+      mnmgtInParameter["sValue"] = values;
 
-      ManagementBaseObject mnmgtOutParam = mnmgtClass.InvokeMethod("SetSecurityDescriptor", mnmgtInParameter, null);
+      ManagementBaseObject mnmgtOutParam = mnmgtClass.InvokeMethod("SetStringValue", mnmgtInParameter, null);
       // A ReturnValue of 4096 makes JobState.WaitToComplete block until the job ends; any other
       // value returns at once.
       if ((uint)mnmgtOutParam["ReturnValue"] == 4096)
@@ -355,17 +358,18 @@ namespace GalneTro
       string hostName = string.Empty;
       try
       {
-        // Searches below domainEntry for computer objects. For each one it stores the lower-cased
-        // hostName under HostName and the operatingSystem text under OS, the keys
+        // Searches below domainEntry for the computer objects of domain controllers (the
+        // SERVER_TRUST_ACCOUNT bit, 8192, of userAccountControl). For each one it stores the
+        // lower-cased dNSHostName under HostName and the operatingSystem text under OS, the keys
         // SetAPIEventLogAccessPermission reads from its controller list.
-        string filter = "(objectClass=computer)";
+        string filter = "(&(objectClass=computer)(userAccountControl:1.2.840.113556.1.4.803:=8192))";
         DirectorySearcher directorySearcher = new DirectorySearcher(domainEntry, filter);
         foreach (SearchResult sResult in directorySearcher.FindAll())
         {
           Dictionary<string, string> dcAndOsDict = new Dictionary<string, string>();
           // A result that lacks either attribute throws here; the catch ends the search, and the
           // entries gathered so far are returned.
-          dcAndOsDict["HostName"] = sResult.Properties["hostName"][0].ToString().ToLower();
+          dcAndOsDict["HostName"] = sResult.Properties["dNSHostName"][0].ToString().ToLower();
           dcAndOsDict["OS"] = sResult.Properties["operatingSystem"][0].ToString();
           dcAndOsslist.Add(dcAndOsDict);
         }
@@ -374,7 +378,7 @@ namespace GalneTro
       {
         Tracer.LogException(ex);
       }
-      domainEntry.Properties["Schema"].Value.ToString();
+      domainEntry.SchemaClassName.ToString();
       Tracer.LogExit(dcAndOsslist.Count);
       return dcAndOsslist;
     }
