@@ -361,8 +361,8 @@ namespace ALASetup
 
         /// <summary>
         /// Copies a folder tree recursively, overwriting existing files. Each destination is
-        /// created if needed and given permissions for the logged-in user before files go in. Any
-        /// exception is reported with Revert set and returns false.
+        /// created if needed and given permissions for the logged-in user before files go in. A
+        /// missing source or any exception is reported with Revert set and returns false.
         /// </summary>
         private bool CopyDirectory(string sourcePath, string destinationPath)
         {
@@ -397,14 +397,15 @@ namespace ALASetup
                     }
 
                     // Each subfolder is copied into a same-named folder under the destination by a
-                    // recursive call.
+                    // recursive call; one that fails leaves the whole copy failed.
                     foreach (string directories in Directory.GetDirectories(sourcePath))
-                        installationCompleted = CopyDirectory(directories, Path.Combine(destinationPath, new System.IO.DirectoryInfo(directories).Name));
+                        installationCompleted &= CopyDirectory(directories, Path.Combine(destinationPath, new System.IO.DirectoryInfo(directories).Name));
                 }
                 else
                 {
                     OnStepInProgress(true, string.Format("Source path {0} could not be found", sourcePath));
                     Tracer.Log("Source path could not be found - '{0}'", sourcePath);
+                    installationCompleted = false;
                 }
             }
             catch (Exception exc)
@@ -537,7 +538,7 @@ namespace ALASetup
         /// <param name="SSLPort">SSLPort to listen web site</param>
         public void EnableSSL(string serverId, string thumbPrint, string SSLPort)
         {
-            // Chooses the IIS 6 routine for versions below 7 and the IIS 7 routine for exactly 7.
+            // Chooses the IIS 6 routine for versions below 7 and the IIS 7 routine for 7 and later.
             // A null version matches neither comparison, so nothing is called.
             Tracer.LogEntrace(serverId, thumbPrint, SSLPort);
 
@@ -545,7 +546,7 @@ namespace ALASetup
 
             if (7 > version)
                 WebSiteConfig.WebConfigIIS.EnableSSLiis6(thumbPrint, serverId, SSLPort);
-            if (7 == version)
+            if (7 <= version)
                 WebSiteConfig.WebConfigIIS.EnableSSLiis7(thumbPrint, serverId, SSLPort);
 
             Tracer.LogExit();

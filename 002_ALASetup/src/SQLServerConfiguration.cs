@@ -33,9 +33,10 @@ namespace ALASetup
         /// </summary>
         public const string sql_UserName = "ElreVanAdmin";
         /// <summary>
-        /// Default password, written into tbPassword together with sql_UserName.
+        /// Written into tbPassword together with sql_UserName: empty, so that the user sets the
+        /// login's password and no two installations share one.
         /// </summary>
-        public const string sql_Password = "<sql-admin-password>";
+        public const string sql_Password = "";
         /// <summary>
         /// Cached result of the registry check. UpdateSQLServerAvailability, btnInstall_Click and
         /// IsValidInputs refresh it, so it is only current after one of them has run.
@@ -575,7 +576,8 @@ namespace ALASetup
                 //If a SQL Server is installed, load the default credentials
                 if (isSQLServerInstalled && 0 < cmbSQLServerList.Items.Count)
                 {
-                    // always populate user name and password with default credentials
+                    // always populate the default user name; the password box is emptied for the
+                    // user to fill
                     tbUserName.Text = SQLServerConfiguration.sql_UserName;
                     tbPassword.Text = SQLServerConfiguration.sql_Password;
                 }

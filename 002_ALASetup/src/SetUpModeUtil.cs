@@ -81,9 +81,11 @@ namespace ALASetup
         {
             Tracer.LogEntrace();
             string path = string.Empty;
-            // GetSetUpMode only calls this when serviceReg is non-null. The ImagePath text is
-            // returned as stored and passed straight to Assembly.LoadFrom.
+            // GetSetUpMode only calls this when serviceReg is non-null. An ImagePath in quotes
+            // (a path with spaces, maybe followed by arguments) gives the path between them.
             path = serviceReg.GetValue("ImagePath").ToString();
+            if (path.StartsWith("\""))
+                path = path.Substring(1, path.IndexOf('"', 1) - 1);
             Tracer.LogExit(path);
             return path;
         }

@@ -143,6 +143,7 @@ namespace ALASetup
             {
                 Tracer.LogException(ex);
                 MessageBox.Show(ex.Message, "error", MessageBoxButtons.OK);
+                result = false;
             }
             Tracer.LogExit(result);
             return result;

@@ -136,6 +136,44 @@ namespace Security.Tests
             Assert.False(Directory.Exists(root));
         }
 
+        /// <summary>
+        /// A copy that fails stops the install before the database: a subfolder of the web client's
+        /// payload that can't be made (a file of its name stands in the way) while the later ones
+        /// copy, and then a missing payload folder.
+        /// </summary>
+        [Fact]
+        public void A_failed_copy_of_the_payload_stops_the_install()
+        {
+            string web = payload[1], aside = payload[1] + ".aside", webDir = Path.Combine(quaberio, "WebServiceFiles");
+            Directory.CreateDirectory(webDir);
+            File.WriteAllText(Path.Combine(webDir, Path.GetFileName(Directory.GetDirectories(web)[0])), "");
+            Assert.False(NewInstall(VirtualDirectory(ExistingSite())).StartInstallaion());
+            Assert.Equal("Web client File directory could not be created", steps.Last().MessageToDisplay);
+
+            steps.Clear();
+            Directory.Move(web, aside);
+            try
+            {
+                Assert.False(NewInstall(VirtualDirectory(ExistingSite())).StartInstallaion());
+                Assert.StartsWith("Source path", steps[steps.Count - 2].MessageToDisplay);
+                Assert.Equal("Web client File directory could not be created", steps.Last().MessageToDisplay);
+            }
+            finally
+            {
+                Directory.Move(aside, web);
+            }
+        }
+
+        /// <summary>SSL asked for on IIS 8 or later is bound by IIS 7's routine: an https binding on the site.</summary>
+        [Fact]
+        public void SSL_is_bound_on_IIS_8()
+        {
+            string siteId = ExistingSite();
+            SetupTests.WithKey(@"SOFTWARE\Microsoft\InetStp", new Dictionary<string, object> { { "MajorVersion", 8 } },
+                () => NewInstall(VirtualDirectory(siteId)).EnableSSL(siteId, "0a1b2c3d", "8443"));
+            Assert.True(WebConfigIIS.IsSSLEnabled(siteId));
+        }
+
         /// <summary>The IIS step alone, after the files were copied, then the uninstall and upgrade of that install.</summary>
         [Theory]
         [InlineData(true)]
@@ -221,6 +259,16 @@ namespace Security.Tests
                     var progress = new List<string>();
                     IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(child => All(child).Prepend(child));
                     All(wizard.Get<ALASetup.ProgressBar>("progressBar1")).ToList().ForEach(c => c.TextChanged += (s, e) => progress.Add(c.Text));
+
+                    // With the virtual directory's name emptied, Install says so and stays on the page.
+                    var alias = (TextBox)typeof(VirtualDirInfoFetch).GetField("tbAlias", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wizard.Get<VirtualDirInfoFetch>("virtualDirInfoFetch1"));
+                    string name = alias.Text;
+                    alias.Text = "";
+                    wizard.Click("btnInstall");
+                    Assert.Equal("virtualDirInfoFetch1", wizard.Page);
+                    Assert.Equal("Virtual directory name can't be blank", wizard.Messages.Single());
+                    wizard.Messages.Clear();
+                    alias.Text = name;
 
                     wizard.Click("btnInstall");
 

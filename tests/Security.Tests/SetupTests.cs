@@ -64,6 +64,8 @@ namespace Security.Tests
 
             Assert.Equal(SetUpMode.install, ModeWithImagePath(null));
             Assert.Equal(SetUpMode.Reinstall, ModeWithImagePath(service));
+            // As the service control manager keeps a path with spaces: quoted, maybe with arguments.
+            Assert.Equal(SetUpMode.Reinstall, ModeWithImagePath("\"" + service + "\" -service"));
             Assert.Equal(SetUpMode.UpGrade, ModeWithImagePath(older));
             string setupVersion = typeof(SetUpModeUtil).Assembly.GetName().Version.ToString();
             SetUpModeUtil.PreviousVersions.Add(setupVersion);
