@@ -442,10 +442,10 @@ namespace LanreVik
             else
             {
                 string clientName = e.Argument; //Get Client name from dialog
-                if (!string.IsNullOrEmpty(clientName))
+                // The item ID is read only while the user name that AnalyzerThreadWork stored with
+                // it is pending, so no analysis left behind by an error or a finished check is used.
+                if (!string.IsNullOrEmpty(clientName) && !string.IsNullOrEmpty(Session[GalneTro.Constants.SessionLockedAccountUsername] as string))
                 {
-                    // Unboxing throws if AnalyzerThreadWork has not stored the item ID, so Analyze
-                    // must have reached the pending-machine branch earlier in this session.
                     long itemID = (long)Session[GalneTro.Constants.SessionLockedAccountItemID];
                     PossibleLockoutSources possibleLockoutSrc = new PossibleLockoutSources();
                     string errorMessage = string.Empty;

@@ -38,6 +38,10 @@ namespace Security.Tests
             // Unlock with no row selected opens no result window.
             page = client.Post(page, (Actions, "1"));
             Assert.Contains("data-visible=\"0\"", page.Element("ctl00_RadWindowManager1_rwUnlockResult"));
+
+            // A machine sent by the computer picker while no analysis waits for one analyses nothing.
+            page = client.PostBack(page, "ctl00$cphMainContent$RadAjaxManager1", "ws01.corp.local");
+            Assert.Contains("No account is locked out.", page.Element("ctl00_cphMainContent_rgLockedAccounts"));
         }
 
         [Fact]
