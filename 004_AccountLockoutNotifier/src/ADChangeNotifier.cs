@@ -231,20 +231,20 @@ namespace AccountLockoutNotifier
                             } // foreach ends here
                         } // else ends here
                     }
-
-                    //Add a timer of 60 minutes
-                    //The timer is disabled while the failed DCs are re-registered and enabled again afterwards
-                    //Each DC in ADNotifyRegistrationFailedDCs that answers a ping is registered again
-                    //and removed from ADNotifyRegistrationFailedDCs once it is successfully registered.
-                    timerRegisteringDcsForADNotification = new System.Timers.Timer(60 * 60 * 1000);
-                    // 60 * 60 * 1000 = 3,600,000 ms, one hour. AutoReset is left at its default,
-                    // so the handler fires every hour until disabled.
-                    timerRegisteringDcsForADNotification.Elapsed +=
-                        new ElapsedEventHandler(timerRegisteringDcsForADNotification_Elapsed);
-                    // Start begins the first countdown; the first retry pass runs one hour after
-                    // this call, not immediately.
-                    timerRegisteringDcsForADNotification.Start();
                 }
+
+                //Add a timer of 60 minutes, one for all the scopes
+                //The timer is disabled while the failed DCs are re-registered and enabled again afterwards
+                //Each DC in ADNotifyRegistrationFailedDCs that answers a ping is registered again
+                //and removed from ADNotifyRegistrationFailedDCs once it is successfully registered.
+                timerRegisteringDcsForADNotification = new System.Timers.Timer(60 * 60 * 1000);
+                // 60 * 60 * 1000 = 3,600,000 ms, one hour. AutoReset is left at its default,
+                // so the handler fires every hour until disabled.
+                timerRegisteringDcsForADNotification.Elapsed +=
+                    new ElapsedEventHandler(timerRegisteringDcsForADNotification_Elapsed);
+                // Start begins the first countdown; the first retry pass runs one hour after
+                // this call, not immediately.
+                timerRegisteringDcsForADNotification.Start();
             }
             catch (Exception ex)
             {
@@ -384,7 +384,8 @@ namespace AccountLockoutNotifier
                                                 // domain, root and controller is removed and
                                                 // disposed, and then replaced below. This only
                                                 // happens when the candidate is the controller named
-                                                // by the failed row itself.
+                                                // by the failed row itself; any other registered
+                                                // candidate keeps its notifier and is skipped.
                                                 if (IsAlreadyRegistered(sd.DomainName.ToLower()
                                                         , sd.DomainController.ToLower()
                                                         , dcToRegister.ToLower(), out newNotifier)
@@ -394,6 +395,8 @@ namespace AccountLockoutNotifier
                                                     lstNotifier.Remove(newNotifier);
                                                     newNotifier.Dispose();
                                                 }
+                                                else if (newNotifier != null)
+                                                    continue;
                                                 #endregion
 
                                                 // The list passed here is the candidate list for
@@ -499,15 +502,16 @@ namespace AccountLockoutNotifier
                         lstDomainControllers.Remove(dcToUnregister);
 
                     // The inner loop runs only while other controllers are left in the domain
-                    // list.
+                    // list; each of them without a notifier is stored as failed, for the hourly
+                    // pass to register.
                     if (0 < lstDomainControllers.Count)
                     {
                         foreach (string dcToReRegisterWithRemainingAssignedDCs in lstDomainControllers)
                         {
-                            if (!IsAlreadyRegistered(sd.DomainName.ToLower(), sd.DomainController.ToLower(), dcToUnregister.ToLower(), out notifier))
+                            if (!IsAlreadyRegistered(sd.DomainName.ToLower(), sd.DomainController.ToLower(), dcToReRegisterWithRemainingAssignedDCs.ToLower(), out notifier))
                             {
                                 UpdateADNotifyRegistrationFailedDCs(domainName
-                                    , sd.DomainController, dcToUnregister, sd.UserName, sd.Password);
+                                    , sd.DomainController, dcToReRegisterWithRemainingAssignedDCs, sd.UserName, sd.Password);
                             }
                         }
                     }
@@ -692,8 +696,8 @@ namespace AccountLockoutNotifier
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static ArrayList GetADGroupUsers(string groupName)
         {
-            // Collects the member DNs of the named group and updates the lockouttime attribute of
-            // each member as it goes.
+            // Collects the member DNs of the named group and sets the lockouttime attribute of
+            // each member to 0, which unlocks it, as it goes.
             ArrayList lstResult = new ArrayList();
             string domain = "elrevan.com";
             // The scope is looked up from a fixed domain name rather than from a parameter.
@@ -707,6 +711,7 @@ namespace AccountLockoutNotifier
                 // '*' or '(' are matched literally.
                 ds.Filter = string.Format("(&(cn= {0}))", EscapeLdapFilterValue(groupName));
                 ds.PropertiesToLoad.Add("cn");
+                ds.PropertiesToLoad.Add("member");
                 // FindOne returns the first match or null; a missing group returns an empty list
                 // with no changes made.
                 SearchResult sr = ds.FindOne();
@@ -723,7 +728,7 @@ namespace AccountLockoutNotifier
                             , username);
 
                         //Unlocking the user
-                        userEntry.Properties["lockouttime"].Value = 129665967394358109L;
+                        userEntry.Properties["lockouttime"].Value = 0;
                         // Each member is committed on its own. An exception here leaves earlier
                         // members changed and later ones untouched, and the method returns no
                         // list.
